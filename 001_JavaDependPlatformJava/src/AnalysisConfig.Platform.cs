@@ -1,0 +1,10 @@
+namespace JavaDepend.Platform.Java
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    internal class ComboBoxPlatformVersionTargetted
+    {
+
+    }   
+}

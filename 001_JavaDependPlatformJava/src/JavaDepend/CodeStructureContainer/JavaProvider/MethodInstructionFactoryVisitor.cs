@@ -1,0 +1,277 @@
+using NDepend.Core.CodeModelImpl;
+
+using org.objectweb.asm;
+
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider
+{
+    /// <summary>
+    /// ASM visitor for one method's bytecode. It counts instructions and branches, tracks nesting
+    /// depth, records dependencies and annotations, and flags accessors.
+    /// </summary>
+    public class MethodInstructionFactoryVisitor
+            : MethodVisitor
+    {
+        private long bcHash;
+        private int instructionOffsetForHash;
+        private int currentNestingDepth;
+        private NodeMethodAnalyzed memberVisited;
+        private int currentTryCatchCount;
+        private List<Label> nestingLabels;
+        private int currentLine;
+
+        public MethodInstructionFactoryVisitor(NodeMethodAnalyzed visitedMethod)
+                : base(Opcodes.ASM5)
+        {
+            // bcHash is never updated after this, so visitEnd always sets ILHash to 1 % 65521 = 1,
+            // replacing the per-instruction values.
+            bcHash = 1;
+            instructionOffsetForHash = 0;
+            currentNestingDepth = 0;
+            memberVisited = visitedMethod;
+            memberVisited.visited = true;
+            currentTryCatchCount = 0;
+            nestingLabels = new List<Label>();
+        }
+        private void updateBcHash(int opcode, String param)
+        {
+            // Opcode 0 (used by visitLdcInsn) neither advances the offset nor updates ILHash.
+            if (opcode != 0)
+            {
+                instructionOffsetForHash++;
+
+                // Cast to ushort keeps the low 16 bits, e.g. offset 2 * opcode 182 * hash 10 =
+                // 3640.
+                memberVisited.ILHash = (ushort)(instructionOffsetForHash * opcode * param.GetHashCode());
+
+            }
+        }
+
+        private void arrayDependency(String className)
+        {
+            try
+            {
+                if (className.StartsWith("["))
+                {
+                    org.objectweb.asm.Type tt = org.objectweb.asm.Type.getType(className);
+                    // Array descriptors are reduced to the element class name; bad descriptors are
+                    // ignored.
+                    className = SignatureBuilder.typeWithoutDimension(org.objectweb.asm.Type.getType(className).getClassName()).Replace("/", ".");
+                }
+                else
+                    className = className.Replace("/", ".");
+
+                memberVisited.unresolvedclasses.Add(className);
+            }
+            catch (System.Exception e)
+            {
+
+            }
+        }
+
+        private void notClassifiedInsn()
+        {
+            memberVisited.AddInstruction();
+        }
+
+        private void isGetter(String param0)
+        {
+            // "Active" gives "isActive" and "getActive"; an "is" prefix is kept. Only the get form
+            // is lower-cased before the compare, so the method name must match it in lower case.
+            String param1 = !param0.StartsWith("is") ? new StringBuilder().Append("is").Append(param0).ToString() : param0;
+            String param2 = new StringBuilder().Append("get").Append(param0).ToString();
+
+            String methodName = memberVisited.m_Name;
+            if ((param2.ToLower() == methodName || param1 == methodName) && memberVisited.NbParameters == 0)
+            {
+                memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertyGetter);
+            }
+        }
+
+        private void isSetter(String param0)
+        {
+            String param2 = new StringBuilder().Append("set").Append(param0).ToString();
+            String methodName = memberVisited.m_Name;
+
+            if ((param2.ToLower() == methodName) && memberVisited.NbParameters == 1)
+            {
+                memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertySetter);
+            }
+        }
+
+        public override void visitIntInsn(int opcode, int operand)
+        {
+            updateBcHash(opcode, operand.ToString());
+            notClassifiedInsn();
+        }
+        public override void visitFieldInsn(int opcode, String owner, String name, String desc)
+        {
+            updateBcHash(opcode, name + owner);
+
+            memberVisited.unresolvedtypes.Add(new DependencyInfo(opcode, owner, name, name, desc, true));
+
+
+            memberVisited.AddInstruction();
+        }
+        public override void visitMethodInsn(int opcode, String owner, String name, String desc, bool itf)
+        {
+            updateBcHash(opcode, name + owner);
+
+            if (owner.StartsWith("["))
+            {
+                notClassifiedInsn();
+                return;
+            }
+
+            memberVisited.AddInstruction();
+
+            try
+            {
+                memberVisited.unresolvedtypes.Add(new DependencyInfo(opcode, owner, name, name, desc, false));
+
+            }
+            catch (System.Exception e)
+            { }
+        }
+        public override void visitTypeInsn(int opcode, String type)
+        {
+            updateBcHash(opcode, type);
+            if (opcode == Opcodes.ANEWARRAY) arrayDependency(type);
+            else notClassifiedInsn();
+        }
+        public override void visitJumpInsn(int opcode, Label label)
+        {
+            // Each conditional jump opens a nesting level that closes when its target label is
+            // visited; the deepest level reached is recorded.
+            if (!(opcode == Opcodes.GOTO))
+            {
+                nestingLabels.Add(label);
+                currentNestingDepth++;
+                memberVisited.SetBCNestingDepth((ushort)currentNestingDepth);
+            }
+            updateBcHash(opcode, "");
+            if (Opcodes.GOTO == opcode)
+            {
+                // GOTOs are first matched against pending try/catch blocks and only then counted
+                // as plain instructions.
+                if (currentTryCatchCount > 0)
+                    currentTryCatchCount--;
+                else
+                    notClassifiedInsn();
+            }
+            else
+            {
+                // Always adds 1: the array has exactly one element.
+                memberVisited.AddControlInstruction(new String[] { label.ToString() }.GetLength(0));
+            }
+        }
+        public override void visitLookupSwitchInsn(Label arg0, int[] arg1, Label[] labels)
+        {
+            memberVisited.AddControlInstruction(labels.GetLength(0));
+        }
+        public override void visitTableSwitchInsn(int min, int max, Label dflt, params Label[] labels)
+        {
+            memberVisited.AddControlInstruction(labels.GetLength(0));
+        }
+        public override void visitLineNumber(int line, Label start)
+        {
+            currentLine = line;
+        }
+        public override void visitLabel(Label label)
+        {
+            if ((nestingLabels.Count > 0))
+            {
+                // Only the most recent target closes a level; a label for an older jump leaves the
+                // depth as it is.
+                if (label == nestingLabels[nestingLabels.Count - 1])
+                {
+                    nestingLabels.RemoveAt(nestingLabels.Count - 1);
+                    currentNestingDepth--;
+                }
+            }
+        }
+        public override void visitInsn(int opcode)
+        {
+            updateBcHash(opcode, "");
+            notClassifiedInsn();
+        }
+        public override void visitTryCatchBlock(Label start, Label end, Label handler, String type)
+        {
+            currentTryCatchCount++;
+            // Each try/catch block counts as one control instruction.
+            memberVisited.AddControlInstruction(new String[] { start.ToString() }.GetLength(0));
+        }
+        public override void visitVarInsn(int opcode, int var)
+        {
+            updateBcHash(opcode, "");
+            notClassifiedInsn();
+        }
+
+        public override void visitLocalVariable(String name, String desc, String signature, Label start, Label end, int index)
+        {
+            // "this" is not a variable; parameters are removed later in visitEnd.
+            if (name == "this")
+                return;
+            memberVisited.addVar();
+        }
+        public override void visitLdcInsn(Object cst)
+        {
+            updateBcHash(0, cst.ToString());
+            notClassifiedInsn();
+        }
+        public override void visitIincInsn(int var, int increment)
+        {
+            notClassifiedInsn();
+        }
+        public override void visitMultiANewArrayInsn(String desc, int dims)
+        {
+            arrayDependency(desc);
+            notClassifiedInsn();
+        }
+        public override void visitMaxs(int maxStack, int maxLocals)
+        {
+        }
+        public override AnnotationVisitor visitAnnotation(String desc, bool visible)
+        {
+            memberVisited.unresolvedannotations.Add(
+                    SignatureBuilder.typeWithoutDimension(org.objectweb.asm.Type.getType(desc).getClassName())
+            );
+
+            return new CQLConstraintVisitor(desc, memberVisited);
+        }
+        public override AnnotationVisitor visitAnnotationDefault()
+        {
+            return null;
+        }
+        public override void visitAttribute(org.objectweb.asm.Attribute arg0)
+        {
+
+        }
+        public override void visitEnd()
+        {
+            NodeMethodAnalyzed visitedMethod = memberVisited;
+            visitedMethod.ILHash = (ushort)(java.lang.Math.abs(bcHash) % 65521);
+            // Local variables include the parameters, e.g. 5 locals with 2 parameters gives 3. If
+            // there are fewer locals than parameters, the count is left unchanged.
+            if (visitedMethod.NbVariables > 0 &&
+                    visitedMethod.NbVariables >= visitedMethod.NbParameters)
+                visitedMethod.SetNbVariables((ushort)(visitedMethod.NbVariables - visitedMethod.NbParameters));
+            // Overwrites the recorded depth with the depth at the end, which is usually 0.
+            visitedMethod.SetBCNestingDepth((ushort)currentNestingDepth);
+
+            memberVisited.endOfVisit();
+        }
+        public override void visitFrame(int arg0, int arg1, Object[] arg2, int arg3, Object[] arg4)
+        {
+
+        }
+
+        public override AnnotationVisitor visitParameterAnnotation(int arg0, String arg1, bool arg2)
+        {
+            return null;
+        }
+    }
+}
