@@ -15,6 +15,12 @@ namespace cyvonex.java.jcf
 		public byte[] catCode;
 		public JcfExceptionTable catExceptionTable;
 		public JcfAttributeCollection catExtraAttributes;
+
+		[Throws(new String[] { "java.io.IOException", "java.lang.ClassFormatError" })]
+		public JcfCodeAttribute(JcfClassInput ist, short nameIndex, JcfConstantPool p) : base(ist, nameIndex, p)
+		{
+			// Empty: the base constructor has already parsed the body through readData.
+		}
 		
         [LineNumberTable(new byte[] { 159, 123, 66, 111 })]
         [Throws(new String[] { "java.io.IOException", "java.lang.ClassFormatError" })]
