@@ -81,17 +81,11 @@ namespace JavaDepend.Platform.Java.ComponentFile
         }
 
         /// <summary>
-        /// The local repository: M2_REPO, else MAVEN_REPO, else Maven's default .m2/repository in
-        /// the user's home.
+        /// The local repository: M2_REPO, else MAVEN_REPO.
         /// </summary>
         internal static String GetRepository()
         {
-            String repository = Environment.GetEnvironmentVariable("M2_REPO");
-            if (repository == null)
-                repository = Environment.GetEnvironmentVariable("MAVEN_REPO");
-            if (repository == null)
-                repository = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".m2", "repository");
-            return repository;
+            return Environment.GetEnvironmentVariable("M2_REPO") ?? Environment.GetEnvironmentVariable("MAVEN_REPO") ?? "";
         }
 
         /// <summary>
