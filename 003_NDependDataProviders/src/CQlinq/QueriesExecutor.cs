@@ -2,12 +2,12 @@ using NDepend.DataProviders.CQlinq.Model;
 using NDepend.DataProviders.CQlinq.GridAdapter;
 
 using IxlaVel;
-using IxlaVel.CodeModel;
-using IxlaVel.CodeQuery;
+using NDepend.CodeModel;
+using NDepend.CodeQuery;
 using IxlaVel.Helpers;
-using IxlaVel.Issue;
-using IxlaVel.Project;
-using IxlaVel.TechnicalDebt;
+using NDepend.Issue;
+using NDepend.Project;
+using NDepend.TechnicalDebt;
 
 namespace NDepend.DataProviders.CQlinq;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using NDepend.DataProviders.CQlinq.Model;
-using IxlaVel.CodeModel;
+using NDepend.CodeModel;
 
 namespace NDepend.DataProviders.CQlinq.GridAdapter
 {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NDepend.DataProviders.CQlinq.Model;
-using IxlaVel.CodeModel;
+using NDepend.CodeModel;
 using IxlaVel.Helpers;
-using IxlaVel.Issue;
-using IxlaVel.CodeQuery;
-using IxlaVel.TechnicalDebt;
+using NDepend.Issue;
+using NDepend.CodeQuery;
+using NDepend.TechnicalDebt;
 
 namespace NDepend.DataProviders.CQlinq.GridAdapter
 {
@@ -230,14 +230,14 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
         /// specific related item (method, then type, then project), and a member takes the kind of
         /// its first true flag. Unhandled cell types give "nottreated".
         /// </summary>
-        static string GetKind(IxlaVel.CodeQuery.RecordCellValue recordCellValue)
+        static string GetKind(NDepend.CodeQuery.RecordCellValue recordCellValue)
         {
             string kind = "";
             if (recordCellValue.m_RecordCellType == RecordCellType.METHOD)
                 kind = "method";
             else if (recordCellValue.m_RecordCellType == RecordCellType.IMPORTEDISSUE)
             {
-                var issue = recordCellValue.m_UntypedValue as IxlaVel.CodeModel.IImportedIssue;
+                var issue = recordCellValue.m_UntypedValue as NDepend.CodeModel.IImportedIssue;
                 if (issue.RelatedMethod != null)
                     kind = "method";
                 else if (issue.RelatedClass != null)
@@ -290,7 +290,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
         /// Produces the first cell's text together with the row's kind and status; both out values
         /// are set on every path.
         /// </summary>
-        static string GetCellContent(IxlaVel.CodeQuery.RecordCellValue recordCellValue, ICompareContext comparecontext, IIssuesSetDiff issueSetDiff, out string kind, out string status)
+        static string GetCellContent(NDepend.CodeQuery.RecordCellValue recordCellValue, ICompareContext comparecontext, IIssuesSetDiff issueSetDiff, out string kind, out string status)
         {
 
             // An empty first cell is shown as a blank row of kind "type" with no status.

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using NDepend.DataProviders.CQlinq;
 using IxlaVel;
-using IxlaVel.CodeModel;
-using IxlaVel.CodeQuery;
+using NDepend.CodeModel;
+using NDepend.CodeQuery;
 using IxlaVel.Helpers;
-using IxlaVel.Issue;
-using IxlaVel.TechnicalDebt;
+using NDepend.Issue;
+using NDepend.TechnicalDebt;
 using NDepend.DataProviders.CQlinq.Model;
 
 namespace NDepend.DataProviders.CQlinq.GridAdapter
@@ -68,7 +68,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
         /// row goes; the other cells only fill values. An empty record list leaves the tree
         /// untouched.
         /// </summary>
-        public void SetParents(IxlaVel.Helpers.IReadOnlyList<RecordBase> records, IIssuesSet issueSet, IIssuesSetDiff issueSetDiff, IDebtFormatter debtFormatter, string queryName, ICompareContext comparecontext)
+        public void SetParents(NDepend.Helpers.IReadOnlyList<RecordBase> records, IIssuesSet issueSet, IIssuesSetDiff issueSetDiff, IDebtFormatter debtFormatter, string queryName, ICompareContext comparecontext)
         {
             ResetRowId();
             m_rowsById.Clear();

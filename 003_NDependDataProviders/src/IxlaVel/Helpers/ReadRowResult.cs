@@ -1,8 +1,8 @@
-using IxlaVel.CodeModel;
-using IxlaVel.CodeQuery;
+using NDepend.CodeModel;
+using NDepend.CodeQuery;
 using IxlaVel.Helpers;
-using IxlaVel.Issue;
-using IxlaVel.TechnicalDebt;
+using NDepend.Issue;
+using NDepend.TechnicalDebt;
 using NDepend.DataProviders.CQlinq.Model;
 
 namespace IxlaVel.Helpers

@@ -47,19 +47,19 @@ orderby i.BreakingPoint";
     /// <summary>
     /// Any severity not listed, including Low, falls through to the default and gets the Low text.
     /// </summary>
-    static string GetDescription(this IxlaVel.TechnicalDebt.Severity severity)
+    static string GetDescription(this NDepend.TechnicalDebt.Severity severity)
     {
         switch(severity)
         {
             default:
                 return "Issues with a Low severity level represents small improvements, ways to make the code looks more elegant.";
-            case IxlaVel.TechnicalDebt.Severity.Medium:
+            case NDepend.TechnicalDebt.Severity.Medium:
                 return "Issues with a Medium severity level are warnings that if not fixed, won't have a significant impact on development.";
-            case IxlaVel.TechnicalDebt.Severity.High:
+            case NDepend.TechnicalDebt.Severity.High:
                 return "Issues with a High severity level should be fixed quickly, but can wait until the next scheduled interval.";
-            case IxlaVel.TechnicalDebt.Severity.Critical:
+            case NDepend.TechnicalDebt.Severity.Critical:
                 return "Issues with a Critical severity level shouldn't move to production. It still can for business imperative needs purposes, but at worth it must be fixed during the next iterations.";
-            case IxlaVel.TechnicalDebt.Severity.Blocker:
+            case NDepend.TechnicalDebt.Severity.Blocker:
                 return "Issues with a Blocker severity level cannot move to production, it must be fixed.";
         }
     }
@@ -68,15 +68,15 @@ orderby i.BreakingPoint";
     /// The returned text is spliced into "Severity.&lt;name&gt;" in the query, so it must match a
     /// member name of the query language's Severity enum or the query will not compile.
     /// </summary>
-    static string GetString(this IxlaVel.TechnicalDebt.Severity severity)
+    static string GetString(this NDepend.TechnicalDebt.Severity severity)
     {
         switch (severity)
         {
             default: return "Low";
-            case IxlaVel.TechnicalDebt.Severity.Medium: return "Medium";
-            case IxlaVel.TechnicalDebt.Severity.High: return "High";
-            case IxlaVel.TechnicalDebt.Severity.Critical: return "Critical";
-            case IxlaVel.TechnicalDebt.Severity.Blocker: return "Blocker";
+            case NDepend.TechnicalDebt.Severity.Medium: return "Medium";
+            case NDepend.TechnicalDebt.Severity.High: return "High";
+            case NDepend.TechnicalDebt.Severity.Critical: return "Critical";
+            case NDepend.TechnicalDebt.Severity.Blocker: return "Blocker";
         }
     }
 
@@ -84,7 +84,7 @@ orderby i.BreakingPoint";
     /// Lists current issues of one severity, ordered by ascending breaking point so cheap fixes
     /// with high interest come first.
     /// </summary>
-    internal static string GetQueryToMatchIssues(IxlaVel.TechnicalDebt.Severity severity)
+    internal static string GetQueryToMatchIssues(NDepend.TechnicalDebt.Severity severity)
     {
         var severityString = severity.GetString();
         // The CRLF and "//" prefixes keep the inserted text inside the query's comment block;
@@ -103,7 +103,7 @@ DEBT_DESCRIPTION.Replace(DEBT_DESCRIPTION_TAG, severityDescription);
     /// WasAdded() needs a baseline; with no issues diff in the execution context this query is not
     /// expected to give added issues.
     /// </summary>
-    internal static string GetQueryToMatchIssuesAdded(IxlaVel.TechnicalDebt.Severity severity)
+    internal static string GetQueryToMatchIssuesAdded(NDepend.TechnicalDebt.Severity severity)
     {
         var severityString = severity.GetString();
         var severityDescription = "\r\n// " + severity.GetDescription() + "\r\n//";
@@ -120,7 +120,7 @@ DEBT_DESCRIPTION.Replace(DEBT_DESCRIPTION_TAG, severityDescription);
     /// Reads from IssuesInBaseline, not Issues, because a fixed issue no longer exists in the
     /// current analysis.
     /// </summary>
-    internal static string GetQueryToMatchIssuesFixed(IxlaVel.TechnicalDebt.Severity severity)
+    internal static string GetQueryToMatchIssuesFixed(NDepend.TechnicalDebt.Severity severity)
     {
         var severityString = severity.GetString();
         var severityDescription = "\r\n// " + severity.GetDescription() + "\r\n//";

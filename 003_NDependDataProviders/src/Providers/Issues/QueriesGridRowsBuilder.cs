@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using IxlaVel;
-using IxlaVel.CodeModel;
-using IxlaVel.CodeQuery;
-using IxlaVel.Project;
+using NDepend.CodeModel;
+using NDepend.CodeQuery;
+using NDepend.Project;
 using NDepend.DataProviders.CQlinq.Model;
 
 namespace NDepend.DataProviders.Providers.Issues

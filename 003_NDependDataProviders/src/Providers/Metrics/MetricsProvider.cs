@@ -1,4 +1,4 @@
-using IxlaVel.CodeModel;
+using NDepend.CodeModel;
 using NDepend.DataProviders.CQlinq;
 using NDepend.DataProviders.CQlinq.GridAdapter;
 using NDepend.DataProviders.CQlinq.Model;
@@ -8,9 +8,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using IxlaVel.Project;
-using IxlaVel.TechnicalDebt;
-using IxlaVel.Issue;
+using NDepend.Project;
+using NDepend.TechnicalDebt;
+using NDepend.Issue;
 using IxlaVel.Helpers;
 
 namespace NDepend.DataProviders.Providers.Metrics

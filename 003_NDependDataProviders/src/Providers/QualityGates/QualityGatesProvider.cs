@@ -5,12 +5,12 @@ using NDepend.DataProviders.Providers.QualityGates.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxlaVel.Issue;
-using IxlaVel.Project;
-using IxlaVel.CodeModel;
-using IxlaVel.TechnicalDebt;
-using IxlaVel.CodeQuery;
-using IxlaVel.Helpers;
+using NDepend.Issue;
+using NDepend.Project;
+using NDepend.CodeModel;
+using NDepend.TechnicalDebt;
+using NDepend.CodeQuery;
+using NDepend.Helpers;
 
 namespace NDepend.DataProviders.Providers.QualityGates
 {
@@ -58,7 +58,7 @@ namespace NDepend.DataProviders.Providers.QualityGates
             {
                 RuleDefinition qualityGateDefinition = new RuleDefinition();
                 String qualityGateName;
-                if (IxlaVel.CodeQuery.ExtensionMethodsQuery.TryGetQueryName(qualityGate.QueryString, out qualityGateName))
+                if (NDepend.CodeQuery.ExtensionMethodsQuery.TryGetQueryName(qualityGate.QueryString, out qualityGateName))
                 {
                     // The text is HTML for display. The name, description and how-to-fix parts are
                     // appended in this order, and a part is left out when its lookup fails.
@@ -66,10 +66,10 @@ namespace NDepend.DataProviders.Providers.QualityGates
                     qualityGateDefinition.Query = qualityGate.QueryString;
                     // Add howtofix
                     String queryHowToFix;
-                    bool hasQueryHowToFix = IxlaVel.CodeQuery.ExtensionMethodsQuery.TryGetRuleHowToFix(qualityGate.QueryString, StringFormattingKind.Html, out queryHowToFix);
+                    bool hasQueryHowToFix = NDepend.CodeQuery.ExtensionMethodsQuery.TryGetRuleHowToFix(qualityGate.QueryString, StringFormattingKind.Html, out queryHowToFix);
                     // Add description
                     String queryDescription;
-                    bool hasQueryDescription = IxlaVel.CodeQuery.ExtensionMethodsQuery.TryGetQueryDescription(qualityGate.QueryString, IxlaVel.Helpers.StringFormattingKind.Html, out queryDescription);
+                    bool hasQueryDescription = NDepend.CodeQuery.ExtensionMethodsQuery.TryGetQueryDescription(qualityGate.QueryString, NDepend.Helpers.StringFormattingKind.Html, out queryDescription);
                     // A missing description leaves only the name line, with no empty heading.
                     if (hasQueryDescription)
                         description = description + "<i>Rule Description:</i><br/>" + queryDescription + "<br/><br/>";

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using IxlaVel;
-using IxlaVel.CodeModel;
-using IxlaVel.CodeQuery;
-using IxlaVel.Helpers;
-using IxlaVel.Issue;
-using IxlaVel.Project;
+using NDepend.CodeModel;
+using NDepend.CodeQuery;
+using NDepend.Helpers;
+using NDepend.Issue;
+using NDepend.Project;
 using NDepend.DataProviders.CQlinq;
 using NDepend.DataProviders.CQlinq.GridAdapter;
 using NDepend.DataProviders.CQlinq.Model;
@@ -36,7 +36,7 @@ namespace NDepend.DataProviders.Providers.Rules
         /// Marks a rule that has issues as critical or violation, keyed by rule name. If two rules
         /// share a name, the later call overwrites the earlier status.
         /// </summary>
-        public void SetQueryStatus(IxlaVel.Issue.IRule rule)
+        public void SetQueryStatus(NDepend.Issue.IRule rule)
         {
             
             if(rule.IsCritical)

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxlaVel.CodeQuery;
+using NDepend.CodeQuery;
 using IxlaVel.Helpers;
-using IxlaVel.Project;
-using IxlaVel.Shared.Collections.ImmArray;
+using NDepend.Project;
+using NDepend.Shared.Collections.ImmArray;
 using NDepend.DataProviders.CQlinq;
 using NDepend.DataProviders.CQlinq.Model;
 

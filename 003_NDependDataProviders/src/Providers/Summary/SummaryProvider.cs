@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 using IxlaVel;
-using IxlaVel.CodeModel;
-using IxlaVel.Analysis;
+using NDepend.CodeModel;
+using NDepend.Analysis;
 using IxlaVel.Helpers;
-using IxlaVel.Reports;
-using IxlaVel.Project;
+using NDepend.Reports;
+using NDepend.Project;
 using NDepend.DataProviders.Providers.Summary.Model;
 
 namespace NDepend.DataProviders.Providers.Summary

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxlaVel.CodeModel;
-using IxlaVel.Issue;
-using IxlaVel.TechnicalDebt;
+using NDepend.CodeModel;
+using NDepend.Issue;
+using NDepend.TechnicalDebt;
 using Newtonsoft.Json;
 
 namespace NDepend.DataProviders.Providers.Metrics.Model

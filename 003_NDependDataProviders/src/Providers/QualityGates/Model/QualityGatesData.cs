@@ -2,8 +2,8 @@ using NDepend.DataProviders.CQlinq;
 using NDepend.DataProviders.CQlinq.Model;
 using System;
 using System.Collections.Generic;
-using IxlaVel.Project;
-using IxlaVel.Issue;
+using NDepend.Project;
+using NDepend.Issue;
 using IxlaVel.Helpers;
 
 namespace NDepend.DataProviders.Providers.QualityGates.Model

@@ -1,4 +1,4 @@
-using IxlaVel.Issue;
+using NDepend.Issue;
 using NDepend.DataProviders.CQlinq.Model;
 using System.Collections.Generic;
 
