@@ -17,7 +17,7 @@ internal static class Program
         }
         if (args.Length == 1 && args[0] == "frames")
         {
-            Frames.Show();
+            Example.Frames.Show();
             return 0;
         }
         if (args.Length != 2)
