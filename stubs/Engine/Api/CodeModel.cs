@@ -29,6 +29,7 @@ namespace NDepend.CodeModel
         bool CoverageDataAvailable { get; }
         bool SourceFileDeclAvailable { get; }
         IEnumerable<ISourceDecl> SourceDecls { get; }
+        double? PercentageCoverage { get; }
     }
 
     public interface ICodeElementParent : ICodeElement
@@ -72,6 +73,7 @@ namespace NDepend.CodeModel
     /// </summary>
     public interface ICompareContext
     {
+        ICodeBase NewerCodeBase { get; }
         bool WasAdded(ICodeElement codeElement);
         bool WasRemoved(ICodeElement codeElement);
         bool WasChanged(ICodeElement codeElement);
@@ -82,6 +84,14 @@ namespace NDepend.CodeModel
         IEnumerable<ICodeElement> DirectChildren { get; }
         IEnumerable<INamespace> ChildNamespaces { get; }
         IEnumerable<IType> ChildTypes { get; }
+        uint NbNamespaces { get; }
+        uint NbTypes { get; }
+        uint NbMethods { get; }
+        uint NbFields { get; }
+        uint NbTypesUsingMe { get; }
+        uint NbTypesUsed { get; }
+        /// <summary>The level in the dependency graph of projects; null in a dependency cycle.</summary>
+        uint? ProjectLevel { get; }
     }
 
     public interface INamespace : ICodeContainer
@@ -90,6 +100,12 @@ namespace NDepend.CodeModel
         IEnumerable<ICodeElement> DirectChildren { get; }
         IEnumerable<INamespace> ChildNamespaces { get; }
         IEnumerable<IType> ChildTypes { get; }
+        uint? NbILInstructions { get; }
+        uint NbTypes { get; }
+        uint NbMethods { get; }
+        uint NbFields { get; }
+        uint NbNamespacesUsed { get; }
+        uint NbNamespacesUsingMe { get; }
     }
 
     /// <summary>
@@ -111,11 +127,23 @@ namespace NDepend.CodeModel
         uint? CyclomaticComplexity { get; }
         IEnumerable<ICodeElement> DirectChildren { get; }
         IEnumerable<IMethod> ChildMethods { get; }
+        bool IsSealed { get; }
+        uint NbMethods { get; }
+        uint NbFields { get; }
+        uint NbTypesUsingMe { get; }
+        uint NbTypesUsed { get; }
+        /// <summary>Association between types: the members of other types that this type's methods use.</summary>
+        uint ABT { get; }
+        /// <summary>Lack of cohesion of methods, and its Henderson-Sellers variant; null without fields or methods.</summary>
+        double? LCOM { get; }
+        double? LCOMHS { get; }
     }
 
     public interface IMethod : IMember
     {
         uint? CyclomaticComplexity { get; }
+        uint NbMethodsCalled { get; }
+        uint NbMethodsCallingMe { get; }
     }
 
     public interface IField : IMember

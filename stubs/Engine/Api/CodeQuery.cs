@@ -67,7 +67,8 @@ namespace NDepend.CodeQuery
 
     public enum QueryExecutionStatus
     {
-        Success
+        Success,
+        Exception
     }
 
     public interface IQueryExecutionResult
@@ -117,6 +118,8 @@ namespace NDepend.CodeQuery
         METHODS, FIELDS, TYPES, NAMESPACES, PROJECTS, MEMBERS, ISSUES,
         DEBT, ANNUALINTEREST, AGE,
         CodeType,
+        /// <summary>Any other value: a number, text, flag, severity or rating.</summary>
+        VALUE,
         Member = MEMBER, Type = TYPE, Namespace = NAMESPACE, Issue = ISSUE, Rule = RULE, Project = ASSEMBLY
     }
 }

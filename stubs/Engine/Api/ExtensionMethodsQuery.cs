@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using NDepend.CodeModel;
+using NDepend.Core.CodeQueryImpl;
 using NDepend.Helpers;
 
 namespace NDepend.CodeQuery
@@ -35,13 +36,16 @@ namespace NDepend.CodeQuery
 
         public static IEnumerable<QueryCompiled> CompileMany(this IEnumerable<string> queryStrings, ICodeBase codeBase)
         {
-            // The queries are not compiled yet (a later step compiles them with Roslyn), so none succeeds.
-            return queryStrings.Select(queryString => new QueryCompiled(queryString, null)).ToList();
+            return QueryCompiler.CompileMany(queryStrings, codeBase);
         }
 
+        /// <summary>
+        /// The queries run on the newer code base; the baseline comes in through the execution
+        /// context's issues set diff.
+        /// </summary>
         public static IEnumerable<QueryCompiled> CompileMany(this IEnumerable<string> queryStrings, ICompareContext compareContext)
         {
-            return queryStrings.Select(queryString => new QueryCompiled(queryString, null)).ToList();
+            return QueryCompiler.CompileMany(queryStrings, compareContext.NewerCodeBase);
         }
 
         static string TryGetTagText(string queryString, string tag)

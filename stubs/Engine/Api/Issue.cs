@@ -30,6 +30,7 @@ namespace NDepend.Issue
         Severity Severity { get; }
         Debt Debt { get; }
         AnnualInterest AnnualInterest { get; }
+        TimeSpan BreakingPoint { get; }
         IssueReferenceRecord ReferenceRecord { get; }
         RecordBase Record { get; }
         IEnumerable<string> ColumnsNames { get; }
@@ -77,6 +78,8 @@ namespace NDepend.Issue
         TimeSpan AllBreakingPointIn(ICodeElement codeElement);
         TimeSpan AllBreakingPointIn(string ruleCategory);
         DebtRating? DebtRating(ICodeElement codeElement);
+        /// <summary>The element's debt in percent of the estimated effort to develop it.</summary>
+        double? DebtRatio(ICodeElement codeElement);
     }
 
     /// <summary>

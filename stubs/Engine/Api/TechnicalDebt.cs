@@ -44,6 +44,21 @@ namespace NDepend.TechnicalDebt
         {
             return debt.Value;
         }
+
+        public static Debt Zero
+        {
+            get { return new Debt(TimeSpan.Zero); }
+        }
+
+        public static bool operator >(Debt left, Debt right)
+        {
+            return left.Value > right.Value;
+        }
+
+        public static bool operator <(Debt left, Debt right)
+        {
+            return left.Value < right.Value;
+        }
     }
 
     /// <summary>
@@ -61,6 +76,21 @@ namespace NDepend.TechnicalDebt
         public static explicit operator TimeSpan(AnnualInterest annualInterest)
         {
             return annualInterest.Value;
+        }
+
+        public static AnnualInterest Zero
+        {
+            get { return new AnnualInterest(TimeSpan.Zero); }
+        }
+
+        public static bool operator >(AnnualInterest left, AnnualInterest right)
+        {
+            return left.Value > right.Value;
+        }
+
+        public static bool operator <(AnnualInterest left, AnnualInterest right)
+        {
+            return left.Value < right.Value;
         }
     }
 
