@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider
+{
+    /// <summary>
+    /// Turns bytecode names and descriptors into the names of the code model: a method
+    /// "m(Ljava/lang/String;[I)V" becomes "m(java.lang.String,int[])", and a constructor is named
+    /// after its class.
+    /// </summary>
+    public static class SignatureBuilder
+    {
+        /// <summary>
+        /// The name, then the parameter types in Java form. The return type and the access flags
+        /// are not part of the name, so a call and the method it reaches get the same name.
+        /// </summary>
+        public static String getMethodName(String typeName, String desc, String name, int access)
+        {
+            String methodName = name;
+            if (isConstructor(name))
+            {
+                // "Outer$Inner<T>" gives "Inner".
+                methodName = typeName.Split('<')[0];
+                methodName = methodName.Substring(methodName.LastIndexOfAny(new char[] { '.', '$' }) + 1);
+            }
+            return methodName + "(" + String.Join(",", getParameterTypes(desc)) + ")";
+        }
+
+        public static bool isConstructor(String name)
+        {
+            return name == "<init>";
+        }
+
+        /// <summary>
+        /// "java.lang.String[][]" gives "java.lang.String".
+        /// </summary>
+        public static String typeWithoutDimension(String type)
+        {
+            int dimension = type.IndexOf('[');
+            return dimension < 0 ? type : type.Substring(0, dimension);
+        }
+
+        public static String typeWithoutDimension(org.objectweb.asm.Type type)
+        {
+            return typeWithoutDimension(type.getClassName());
+        }
+
+        /// <summary>
+        /// The parameter types of a method descriptor, e.g. "(I[Ljava/lang/String;)V" gives "int"
+        /// and "java.lang.String[]".
+        /// </summary>
+        internal static List<String> getParameterTypes(String desc)
+        {
+            List<String> types = new List<String>();
+            int position = desc.IndexOf('(') + 1;
+            while (position < desc.Length && desc[position] != ')')
+                types.Add(readType(desc, ref position));
+            return types;
+        }
+
+        /// <summary>
+        /// The return type of a method descriptor, "void" included.
+        /// </summary>
+        internal static String getReturnType(String desc)
+        {
+            int position = desc.IndexOf(')') + 1;
+            return readType(desc, ref position);
+        }
+
+        private static String readType(String desc, ref int position)
+        {
+            StringBuilder dimensions = new StringBuilder();
+            while (desc[position] == '[')
+            {
+                dimensions.Append("[]");
+                position++;
+            }
+            String type;
+            char code = desc[position++];
+            if (code == 'L')
+            {
+                int end = desc.IndexOf(';', position);
+                type = desc.Substring(position, end - position).Replace('/', '.');
+                position = end + 1;
+            }
+            else
+                type = primitiveName(code);
+            return type + dimensions;
+        }
+
+        private static String primitiveName(char code)
+        {
+            switch (code)
+            {
+                case 'Z': return "boolean";
+                case 'B': return "byte";
+                case 'C': return "char";
+                case 'S': return "short";
+                case 'I': return "int";
+                case 'J': return "long";
+                case 'F': return "float";
+                case 'D': return "double";
+                default: return "void";
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+// Stands in for the analysis engine: the services a platform offers to the engine (query words,
+// links, code model helpers). The engine calls none of their members yet.
+namespace NDepend.Platform
+{
+    public interface ICodeQueryWordsConversion
+    {
+    }
+
+    public interface IPlatformLinks
+    {
+    }
+
+    public interface IPlatformCodeModelHelpers
+    {
+    }
+}
+
+namespace NDepend.Base
+{
+    public class Pair<TFirst, TSecond>
+    {
+        public readonly TFirst First;
+        public readonly TSecond Second;
+
+        public Pair(TFirst first, TSecond second)
+        {
+            First = first;
+            Second = second;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Stands in for the analysis engine: source files and positions in them, as the platform declares
+// them for its code elements during an analysis.
+using Mono.Cecil.Cil;
+using NDepend.Path;
+
+namespace NDepend.Helpers.SourceCode
+{
+    public class SourceFile
+    {
+        public uint Id;
+        public readonly IAbsoluteFilePath FullPath;
+
+        public SourceFile(IAbsoluteFilePath fullPath)
+        {
+            FullPath = fullPath;
+        }
+    }
+
+    public interface IPositionInSourceFile
+    {
+        SourceFile SourceFile { get; }
+    }
+
+    /// <summary>A code element's lines in a source file.</summary>
+    public class PositionInSourceFile : IPositionInSourceFile
+    {
+        public readonly uint BeginLine;
+        public readonly uint EndLine;
+
+        public PositionInSourceFile(SourceFile sourceFile, uint beginLine, uint endLine)
+        {
+            SourceFileImpl = sourceFile;
+            BeginLine = beginLine;
+            EndLine = endLine;
+        }
+
+        public SourceFile SourceFileImpl { get; }
+        public SourceFile SourceFile { get { return SourceFileImpl; } }
+    }
+}
+
+namespace NDepend.Helpers.SourceCode.DuringAnalysis
+{
+    public class SourceFileAnalyzed : SourceFile
+    {
+        public readonly DocumentLanguage Language;
+
+        public SourceFileAnalyzed(IAbsoluteFilePath fullPath, DocumentLanguage language) : base(fullPath)
+        {
+            Language = language;
+        }
+    }
+
+    public static class AssemblyHashComputer
+    {
+        /// <summary>The first four bytes of the file's SHA-1; 0 for a missing file.</summary>
+        public static uint Go(IAbsoluteFilePath path)
+        {
+            if (path == null || !System.IO.File.Exists(path.ToString()))
+                return 0;
+            using (var stream = System.IO.File.OpenRead(path.ToString()))
+                return System.BitConverter.ToUInt32(System.Security.Cryptography.SHA1.HashData(stream), 0);
+        }
+    }
+}
