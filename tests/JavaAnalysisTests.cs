@@ -79,8 +79,10 @@ namespace Tests
             Assert.True(ctor.IsConstructor);
             Assert.True(Uses(area, radius));
             Assert.Equal(new NodeMethod[] { ctor, setRadius }, radius.ListOfMethodsThatWriteMe.OrderBy(m => m.m_Name));
-            Assert.True(Uses(draw, area));
+            // Calls reach the first declaration up the base classes: the inherited getName() and
+            // the abstract area() that Circle overrides.
             Assert.True(Uses(draw, Member<NodeMethod>(shape, "getName()")));
+            Assert.True(Uses(draw, Member<NodeMethod>(shape, "area()")));
             Assert.True(Uses(draw, Member<NodeField>(label, "text")));
             Assert.Contains(draw.m_NodesThatIUse, n => n.FullName == "java.util.List.add(Object)");
 
