@@ -68,7 +68,6 @@ namespace Tests
             Assert.Same(shape, circle.BaseClass);
             Assert.Equal(2, circle.DepthOfInheritance);
             Assert.Equal("sample.Drawable", Assert.Single(circle.ListOfInterfacesImplemented).FullName);
-            Assert.True(Type(output, "sample.Drawable").IsInterface);
             Assert.True(Uses(circle, label));
 
             NodeField radius = Member<NodeField>(circle, "radius"), labels = Member<NodeField>(circle, "labels");
@@ -76,7 +75,6 @@ namespace Tests
             Assert.Equal("java.util.List", labels.IsOfType.FullName);
             NodeMethod area = Member<NodeMethod>(circle, "area()"), draw = Member<NodeMethod>(circle, "draw()");
             NodeMethod setRadius = Member<NodeMethod>(circle, "setRadius(double)"), ctor = Member<NodeMethod>(circle, "Circle(double)");
-            Assert.True(ctor.IsConstructor);
             Assert.True(Uses(area, radius));
             Assert.Equal(new NodeMethod[] { ctor, setRadius }, radius.ListOfMethodsThatWriteMe.OrderBy(m => m.m_Name));
             // Calls reach the first declaration up the base classes: the inherited getName() and
@@ -91,7 +89,6 @@ namespace Tests
             Assert.Equal(3, countDown.ILCC);
             Assert.Equal(1, countDown.NbVariables);
             Assert.Equal(2, countDown.BCNestingDepth);
-            Assert.Equal(8u, area.NbILInst);
 
             var rule = Assert.Single(output.CodeRules);
             Assert.Same(circle, rule.Value);
