@@ -64,9 +64,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         //-------------------------------------------------------
         /// <summary>
         /// Finds or creates the type named "a/b/C" or "a.b.C". A type created here stays artificial
-        /// until its class file is read. isBaseClass marks it as a class; isDefinition means its
-        /// class file is being read, and then generics is the display suffix of its type
-        /// parameters, e.g. "&lt;K,V&gt;".
+        /// until its class file is read. isBaseClass marks it as a class; isDefinition means the
+        /// name comes from a class header (its own, or an inner-class entry of its outer class),
+        /// and then generics is the display suffix of its type parameters, e.g. "&lt;K,V&gt;".
         /// </summary>
         public static NodeTypeAnalyzed ResolveType(String name, bool isBaseClass, bool isDefinition, String generics)
         {
