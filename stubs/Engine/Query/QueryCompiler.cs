@@ -30,8 +30,8 @@ namespace NDepend.Core.CodeQueryImpl
             "using NDepend.CodeModel; using NDepend.Issue; using NDepend.TechnicalDebt; using NDepend.Core.CodeQueryImpl;\n";
 
         static readonly Lazy<List<MetadataReference>> s_references = new Lazy<List<MetadataReference>>(() =>
-            ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")).Split(Path.PathSeparator)
-                .Where(path => Path.GetFileName(path).StartsWith("System.") || Path.GetFileName(path) == "netstandard.dll")
+            ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")).Split(System.IO.Path.PathSeparator)
+                .Where(path => System.IO.Path.GetFileName(path).StartsWith("System.") || System.IO.Path.GetFileName(path) == "netstandard.dll")
                 .Append(typeof(QueryBase).Assembly.Location)
                 .Select(path => (MetadataReference)MetadataReference.CreateFromFile(path)).ToList());
 

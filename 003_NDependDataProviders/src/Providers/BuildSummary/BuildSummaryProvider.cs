@@ -13,7 +13,7 @@ public static class BuildSummaryProvider
     {
         // The template is read from the entry executable's directory, not from the working
         // directory.
-        string exeDir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+        string exeDir = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
 
         string result = System.IO.File.ReadAllText(exeDir + "/summarytemplate.html");
 
