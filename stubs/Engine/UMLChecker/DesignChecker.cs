@@ -53,7 +53,7 @@ namespace UMLChecker
                 var fields = new HashSet<string>();
                 foreach (NodeBase member in type.ListOfChildren)
                 {
-                    if (member.IsGeneratedByCompiler || (member is NodeMethod method && method.IsConstructor))
+                    if (member.IsGeneratedByCompiler || (member is NodeMethod method && method.IsConstructor) || IsInheritedStandIn(type, member))
                         continue;
                     (member is NodeMethod ? methods : fields).Add(member.SimpleName);
                 }
@@ -89,6 +89,24 @@ namespace UMLChecker
             foreach (string name in inCode)
                 if (!inModel.Contains(name))
                     missingInModel.Add(Tuple.Create(owner, name));
+        }
+
+        /// <summary>
+        /// The analysis gives a type a member without code or field type for each inherited one
+        /// that the code reaches through the type (the unused ones are dropped after this check):
+        /// such a member is not the type's own.
+        /// </summary>
+        private static bool IsInheritedStandIn(NodeType type, NodeBase member)
+        {
+            if (member is NodeField field)
+                return field.IsOfType == null;
+            if (((NodeMethod)member).NbILInst > 0)
+                return false;
+            for (NodeType baseClass = type.BaseClass; baseClass != null; baseClass = baseClass.BaseClass)
+                foreach (NodeBase inherited in baseClass.ListOfChildren)
+                    if (inherited.m_Name == member.m_Name)
+                        return true;
+            return false;
         }
 
         private static NodeType FindBySimpleName(IEnumerable<NodeType> types, string fullName)

@@ -2523,7 +2523,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             string outputFolder = s_pIn.OutputFolder.ToString() + "/Android";
             string productExecutefolder = GetExecutingDirectory();
             string jrebin = productExecutefolder + "/SourceAnalyzer/jre/bin";
-            string tools= productExecutefolder + "\\Tools\\dex2jar\\lib";
+            string tools= productExecutefolder + "/Tools/dex2jar/lib";
             string jarpath= outputFolder+ "//" + HashWithMD5(assemblyPath) + ".jar";
             var files=System.IO.Directory.GetFiles(tools, "*.jar");
             string libs = "";
