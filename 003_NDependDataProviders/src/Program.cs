@@ -1,10 +1,68 @@
+using JavaDepend.Platform.Java;
+using JavaDepend.CodeStructureContainer.JavaProvider;
+using NDepend.Core.Analysis;
+using NDepend.Core.CodeModelImpl.PlatformAnalysis;
+using NDepend.Core.CodeQueryImpl;
+using NDepend.Core.ProjectImpl;
+using NDepend.DataProviders.Providers.Metrics.Model;
+using NDepend.DataProviders.Providers.Summary;
+using NDepend.Path;
+using NDepend.Product.Persistence;
+using Newtonsoft.Json;
+
 namespace NDepend.DataProviders;
 
+/// <summary>
+/// Analyses the inputs with the Java platform through the engine, runs the providers and writes
+/// one file per result into the output folder; the analysis works in its "analysis" subfolder.
+/// </summary>
 internal static class Program
 {
-    private static int Main(string[] args)
+    internal static int Main(string[] args)
     {
-        Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--baseline <input>] [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--sonar] [--hub <link>]");
-        return 1;
+        if (args.Length < 2)
+        {
+            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--sonar]");
+            return 1;
+        }
+        string output = System.IO.Path.GetFullPath(args[0]);
+        var input = new PlatformAnalysisInput { OutputFolder = Directory.CreateDirectory(System.IO.Path.Combine(output, "analysis")).FullName.ToAbsoluteDirectoryPath() };
+        var inputs = new List<string>();
+        var plugins = new List<string>();
+        var excludes = new List<string>();
+        for (int i = 1; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--pmd": input.Options |= PlatformAnalysisOptions.RunPMD; break;
+                case "--checkstyle": input.Options |= PlatformAnalysisOptions.RunCheckStyle; break;
+                case "--findbugs": input.Options |= PlatformAnalysisOptions.RunFindBugs; break;
+                case "--plugin-report": plugins.Add(System.IO.Path.GetFullPath(args[++i])); break;
+                case "--uml": input.UMLSettings.UMLFiles.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteFilePath()); break;
+                case "--exclude": excludes.Add(args[++i]); break;
+                case "--sonar": ProjectHelper.IsSonar = true; break;
+                default: inputs.Add(args[i].StartsWith("Directory:") ? args[i] : System.IO.Path.GetFullPath(args[i])); break;
+            }
+        }
+        input.ApplicationProjectsSimpleName = inputs;
+        input.ExportedPlugins = plugins;
+        input.Excludedes = new PlatformAnalysisInput.Excludes(excludes);
+        ApplicationDataPersistence.ApplicationDataFolder = System.IO.Path.Combine(output, "ApplicationData").ToAbsoluteDirectoryPath();
+        QueryCompiler.WordConversion = new CQLWordsConversion().FromPlatformSpecific2Original;
+
+        AnalysisResult analysis = new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input);
+
+        Write(output, "dashboard.json", new SummaryProvider().GetDashboardSummary(analysis.Project, analysis.CodeBase, null, default, null));
+        Write(output, "codemetrics.json", CodeMetricsProvider.GetCodeMetricsSummary(analysis.CodeBase, null, analysis.IssuesSet, null));
+        foreach (var project in analysis.CodeBase.Application.Projects)
+            Write(output, "codemetrics-" + project.Name + ".json", CodeMetricsProvider.GetProjectMetrics(project, null, analysis.IssuesSet, null));
+        return 0;
+    }
+
+    private static void Write(string folder, string fileName, object result)
+    {
+        string path = System.IO.Path.Combine(folder, fileName);
+        File.WriteAllText(path, JsonConvert.SerializeObject(result, Formatting.Indented));
+        Console.WriteLine("Written: " + path);
     }
 }

@@ -1,6 +1,8 @@
 // Stands in for the analysis engine: the base of every node of the internal code model, with its
-// name, parent, flags, uses and used-by links, comment lines and source declarations.
+// name, parent, flags, uses and used-by links, comment lines and source declarations. Every node
+// holds code: coverage is not measured, and comment lines count where lines of code do.
 using System.Collections.Generic;
+using System.Linq;
 using NDepend.CodeModel;
 using NDepend.Helpers.SourceCode;
 
@@ -39,7 +41,7 @@ namespace NDepend.Core.CodeModelImpl
         IsFrameworkProject = 1, IsInPowerAssert = 2, IsProcessed = 4
     }
 
-    public abstract class NodeBase : ICodeElement
+    public abstract class NodeBase : ICodeContainer
     {
         public KindOfNode m_KindOfNode;
         public string m_Name;
@@ -89,15 +91,20 @@ namespace NDepend.Core.CodeModelImpl
         {
             get
             {
-                for (NodeBase node = m_Parent; node != null; node = node.m_Parent)
+                for (NodeBase node = ParentNode; node != null; node = node.ParentNode)
                     yield return node;
             }
         }
+
+        /// <summary>A type's parent is its namespace, which the engine builds after the analysis.</summary>
+        internal virtual NodeBase ParentNode { get { return m_Parent; } }
 
         /// <summary>Set by the engine when it exposes the analysed nodes as a code base.</summary>
         public ICodeBase ParentCodeBase { get; set; }
 
         public bool IsGeneratedByCompiler { get { return Has(BooleanAttributes1.IsGeneratedByCompiler); } }
+        public bool IsMethod { get { return m_KindOfNode == KindOfNode.Method; } }
+        public bool IsField { get { return m_KindOfNode == KindOfNode.Field; } }
         public bool IsStatic { get { return Has(BooleanAttributes1.IsStatic); } }
         public bool IsProtected { get { return Has(BooleanAttributes1.IsProtected); } }
 
@@ -121,6 +128,28 @@ namespace NDepend.Core.CodeModelImpl
         }
 
         public IList<PositionInSourceFile> ListOfSourceFileDecl { get { return m_ListOfSourceFileDecl; } }
+
+        /// <summary>Null where the code was not read from source.</summary>
+        internal virtual uint? LinesOfCode { get { return null; } }
+
+        uint? ICodeContainer.NbLinesOfCode { get { return LinesOfCode; } }
+        uint? ICodeContainer.NbLinesOfComment { get { return LinesOfCode.HasValue ? m_NbLinesOfComment : (uint?)null; } }
+        public uint? NbLinesOfCodeCovered { get { return null; } }
+        public uint? NbLinesOfCodeNotCovered { get { return null; } }
+        public bool CoverageDataAvailable { get { return false; } }
+        public double? PercentageCoverage { get { return null; } }
+        public bool SourceFileDeclAvailable { get { return SourceDecls.Any(); } }
+        public virtual IEnumerable<ISourceDecl> SourceDecls { get { return (IEnumerable<ISourceDecl>)m_ListOfSourceFileDecl ?? new ISourceDecl[0]; } }
+
+        /// <summary>The nodes that this node uses, and those that use it; empty without links.</summary>
+        internal IEnumerable<NodeBase> Uses { get { return m_NodesThatIUse ?? new List<NodeBase>(); } }
+        internal IEnumerable<NodeBase> UsedBy { get { return m_NodesWhichUseMe ?? new List<NodeBase>(); } }
+
+        /// <summary>The sum of the measured values; null when none was measured.</summary>
+        internal static uint? SumOf(IEnumerable<uint?> values)
+        {
+            return values.Aggregate((uint?)null, (sum, value) => value.HasValue ? (sum ?? 0) + value : sum);
+        }
 
         public void AddSourceFileDecl(PositionInSourceFile position)
         {
@@ -177,8 +206,11 @@ namespace NDepend.Core.CodeModelImpl
         }
     }
 
-    /// <summary>A method or a field.</summary>
+    /// <summary>A method or a field: its parent is its type.</summary>
     public abstract class NodeLeaf : NodeBase
     {
+        public IType ParentType { get { return m_Parent as NodeType; } }
+        public INamespace ParentNamespace { get { return ParentType.ParentNamespace; } }
+        public ICppProject ParentProject { get { return ParentType.ParentProject; } }
     }
 }

@@ -1,10 +1,14 @@
 // Stands in for the analysis engine: method and field nodes with the metrics and links that the
-// platform sets on them.
+// platform sets on them. A method's lines of code and comments are known where its source was
+// read; its complexity is that of the source then, else that of the bytecode, and is not measured
+// in third-party code, whose bodies are not read.
 using System.Collections.Generic;
+using System.Linq;
+using NDepend.CodeModel;
 
 namespace NDepend.Core.CodeModelImpl
 {
-    public abstract class NodeMethod : NodeLeaf
+    public abstract class NodeMethod : NodeLeaf, IMethod
     {
         private uint m_NbILInst;
         private ushort m_ILCC;
@@ -27,6 +31,11 @@ namespace NDepend.Core.CodeModelImpl
         public ushort CC { get { return m_CC; } }
         public bool IsConstructor { get { return Has(BooleanAttributes1.IsConstructor); } }
 
+        public uint? CyclomaticComplexity { get { return IsInFrameworkProject ? null : (uint?)(ListOfSourceFileDecl != null ? m_CC : m_ILCC); } }
+        public uint NbMethodsCalled { get { return (uint)Uses.Count(node => node is NodeMethod); } }
+        public uint NbMethodsCallingMe { get { return (uint)UsedBy.Count(node => node is NodeMethod); } }
+        internal override uint? LinesOfCode { get { return ListOfSourceFileDecl != null ? m_NbLinesOfCode : (uint?)null; } }
+
         public void SetNbILInst(uint nb) { m_NbILInst = nb; }
         public void SetILCC(ushort cc) { m_ILCC = cc; }
         public void SetNbVariables(ushort nb) { m_NbVariables = nb; }
@@ -36,10 +45,13 @@ namespace NDepend.Core.CodeModelImpl
         public void SetCC(ushort cc) { m_CC = cc; }
     }
 
-    public abstract class NodeField : NodeLeaf
+    public abstract class NodeField : NodeLeaf, IField
     {
         public NodeType IsOfType;
         public readonly List<NodeMethod> ListOfMethodsThatWriteMe = new List<NodeMethod>();
+
+        /// <summary>An enum constant: a field of an enumeration, of that enumeration's type.</summary>
+        public bool IsEnumValue { get { return ParentType.IsEnumeration && IsOfType == m_Parent; } }
 
         public void AddMethodThatWriteMe(NodeMethod method)
         {

@@ -36,9 +36,9 @@ namespace NDepend.Core.CodeModelImpl.PlatformAnalysis
         public AnalysisLogger AnalysisLogger = new AnalysisLogger();
         public IProjectDesignValidation UMLSettings = new ProjectDesignValidation();
 
-        private sealed class Excludes : List<string>, NDepend.Helpers.IReadOnlyList<string>
+        public sealed class Excludes : List<string>, NDepend.Helpers.IReadOnlyList<string>
         {
-            internal Excludes(IEnumerable<string> entries) : base(entries) { }
+            public Excludes(IEnumerable<string> entries) : base(entries) { }
         }
     }
 

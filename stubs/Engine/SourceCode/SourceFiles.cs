@@ -1,11 +1,12 @@
 // Stands in for the analysis engine: source files and positions in them, as the platform declares
 // them for its code elements during an analysis.
 using Mono.Cecil.Cil;
+using NDepend.CodeModel;
 using NDepend.Path;
 
 namespace NDepend.Helpers.SourceCode
 {
-    public class SourceFile
+    public class SourceFile : ISourceFile
     {
         public uint Id;
         public readonly IAbsoluteFilePath FullPath;
@@ -14,6 +15,8 @@ namespace NDepend.Helpers.SourceCode
         {
             FullPath = fullPath;
         }
+
+        public string FilePathString { get { return FullPath.ToString(); } }
     }
 
     public interface IPositionInSourceFile
@@ -21,8 +24,8 @@ namespace NDepend.Helpers.SourceCode
         SourceFile SourceFile { get; }
     }
 
-    /// <summary>A code element's lines in a source file.</summary>
-    public class PositionInSourceFile : IPositionInSourceFile
+    /// <summary>A code element's lines in a source file; it is declared at its first line.</summary>
+    public class PositionInSourceFile : IPositionInSourceFile, ISourceDecl
     {
         public readonly uint BeginLine;
         public readonly uint EndLine;
@@ -36,6 +39,8 @@ namespace NDepend.Helpers.SourceCode
 
         public SourceFile SourceFileImpl { get; }
         public SourceFile SourceFile { get { return SourceFileImpl; } }
+        ISourceFile ISourceDecl.SourceFile { get { return SourceFileImpl; } }
+        public uint Line { get { return BeginLine; } }
     }
 }
 

@@ -55,9 +55,8 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
             foreach (var directChildElement in project.DirectChildren) {
                 if (directChildElement is INamespace) {
                     INamespace oldChildNamespace = null;
-                    // This lookup is not guarded by a null check, so a project must always be
-                    // given a baseline project, unlike the namespace and type levels below.
-                    var ChildsNamespaces = oldproject.ChildNamespaces.WithFullName(directChildElement.FullName);
+                    // Without a baseline project no namespace is matched.
+                    var ChildsNamespaces = oldproject?.ChildNamespaces.WithFullName(directChildElement.FullName) ?? Enumerable.Empty<INamespace>();
                     if (ChildsNamespaces.Count() > 0) {
                         oldChildNamespace = ChildsNamespaces.First();
                     }
@@ -94,7 +93,7 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
                 }
                 else if (directChildElement is IType) {
                     IType oldChildType = null;
-                    var ChildsTypes = oldproject.ChildTypes.WithFullName(directChildElement.FullName);
+                    var ChildsTypes = oldproject?.ChildTypes.WithFullName(directChildElement.FullName) ?? Enumerable.Empty<IType>();
                     if (ChildsTypes.Count() > 0) {
                         oldChildType = ChildsTypes.First();
                     }

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Linq;
+using NDepend.DataProviders;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Analysis")]
+    public class StartTests
+    {
+        [Fact]
+        public void TheStartWritesTheDashboardAndTheCodeMetricsTreeOfAJar()
+        {
+            string output = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid());
+            try
+            {
+                Assert.Equal(0, Program.Main(new[] { output, Path.Combine(AppContext.BaseDirectory, "data", "java", "sample.jar") }));
+
+                JToken counts = JObject.Parse(File.ReadAllText(Path.Combine(output, "dashboard.json")))["TypesSummary"];
+                Assert.Equal(new[] { 1, 3, 6, 16, 4 }, new[] { "NbProjects", "NbNamespaces", "NbTypes", "NbMethods", "NbFields" }.Select(name => (int)counts[name]));
+                JObject tree = JObject.Parse(File.ReadAllText(Path.Combine(output, "codemetrics-sample.json")));
+                Assert.Equal(new[] { "sample", "jarchitect.cqlinq", "__Violations" }, tree["Namespaces"].Values<string>());
+                JToken sample = tree["ChildsMetrics"]["sample"];
+                Assert.Equal(new[] { "sample.Circle", "sample.Shape", "sample.Circle$Label", "sample.Drawable" }, sample["Types"].Values<string>());
+                Assert.Equal(new[] { "sample.Shape.Shape()", "sample.Shape.area()", "sample.Shape.getName()" }, sample["ChildsMetrics"]["sample.Shape"]["Methods"].Values<string>());
+            }
+            finally
+            {
+                Directory.Delete(output, true);
+            }
+        }
+    }
+}
