@@ -1,5 +1,6 @@
 // Stands in for the programs that the analysis starts by path: the bundled java.exe running the jar
-// extractor (testjar.test), PMD, FindBugs, CheckStyle and dex2jar. The launcher passes "java" first.
+// extractor (testjar.test), PMD, FindBugs, CheckStyle and dex2jar, and JavaParser.exe. Each launcher
+// passes its tool's name first ("java", "JavaParser").
 //
 // - testjar.test <folder> <jar>: extracts every .class entry of the jar into the folder, flat, named by
 //   its entry path with '/' turned into '.' (p/A$B.class -> p.A$B.class), so that the caller, which
@@ -11,6 +12,7 @@
 //   that defines equals(Object) but not hashCode() (HE_EQUALS_NO_HASHCODE), on a jar, a class folder or
 //   a .class file. No -sourcepath is given, so SrcDir names the root the classes were read from.
 // - CheckStyle and dex2jar: handed on to Debian's checkstyle and enjarify.
+// - JavaParser.exe and java.exe's com.github.javaparser.scanyp.JarchitectParser: see JavaParser.cs.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -27,6 +29,8 @@ static class Program
     {
         string[] a = args.Skip(1).ToArray();
         int i;
+        if (args.Length > 0 && args[0] == "JavaParser")
+            return JavaParser.Workspace(Option(a, "-data"), Option(a, "-output"));
         if (args.Length > 0 && args[0] == "java")
         {
             string jar = Option(a, "-jar") ?? "";
@@ -48,6 +52,8 @@ static class Program
             }
             if ((i = Array.IndexOf(a, "com.googlecode.dex2jar.tools.Dex2jarCmd")) >= 0)
                 return Run("enjarify", "-o", Option(a, "-o"), "-f", a[i + 1]);
+            if ((i = Array.IndexOf(a, "com.github.javaparser.scanyp.JarchitectParser")) >= 0)
+                return JavaParser.ControlFile(a[i + 1]);
         }
         Console.Error.WriteLine("Tools stand-in: unknown command line: " + string.Join(" ", args));
         return 1;

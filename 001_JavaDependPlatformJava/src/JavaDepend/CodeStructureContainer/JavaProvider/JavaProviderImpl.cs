@@ -3039,7 +3039,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
 
             string[] namespaces = type.FullName.Split('.');
-            string class1 = type.FullName.Replace('.', '\\') + ".java";
+            string class1 = type.FullName.Replace('.', Path.DirectorySeparatorChar) + ".java";
             bool sourcesFound = false;
             try
             {
@@ -3057,7 +3057,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         // the class name and becomes the file name in class1.
                         for (int i = 0; i < namespaces.Length - 1; i++)
                         {
-                            resolvedNamespace = resolvedNamespace + "\\" + namespaces[i];
+                            resolvedNamespace = resolvedNamespace + Path.DirectorySeparatorChar + namespaces[i];
                             if (sourceMap.ContainsKey(resolvedNamespace))
                             {
                                 if (sourceMap[resolvedNamespace] == false)
@@ -3085,7 +3085,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                     if (found)
                     {
-                        var pathjavafile = directory + "\\" + class1;
+                        var pathjavafile = directory + Path.DirectorySeparatorChar + class1;
                         FileInfo file = new FileInfo(pathjavafile);
                         if (file.Exists)
                         {

@@ -1,17 +1,5 @@
-// The XML that the JavaParser program writes for one source file, holding its top-level type:
-//
-//   <type name="Shape" package="com.example" kind="class" modifiers="public abstract"
-//         super="com.example.Base" beginline="3" endline="40" commentlines="5">
-//     <interface name="com.example.Drawable"/>
-//     <method name="area" signature="area(double,int)" modifiers="public" beginline="10" endline="14"/>
-//     <field name="x" type="int[]" modifiers="private static final" line="5"/>
-//   </type>
-//
-// kind is class, interface, enum or annotation. modifiers lists the Java modifiers among public,
-// protected, private, static, final and abstract; none of the first three means package access.
-// super, interface/@name and field/@type are dotted full names, arrays with "[]"; package is empty
-// for the default package; a method's signature gives its parameter types as the source writes
-// them. Missing lines mean 0.
+// Reads the XML that the JavaParser program writes for one source file; its format is written down
+// at the top of the program's stand-in, stubs/Tools/JavaParser.cs.
 using System;
 using System.Linq;
 using System.Xml;
@@ -81,7 +69,6 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             if (root.GetAttribute("super") != "")
                 type.supername = root.GetAttribute("super");
             type.handleSourceFile(javaFile, project, Line(root, "beginline"), Line(root, "endline"));
-            type.SetNbLinesOfComment(Line(root, "commentlines"));
             NDepend.Helpers.SourceCode.SourceFile sourceFile = project.DicoSourceFiles[javaFile];
 
             foreach (XmlElement element in root.ChildNodes.OfType<XmlElement>())
@@ -108,12 +95,20 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                     method.SetNbParameters((ushort)(signature.EndsWith("()") ? 0 : signature.Split(',').Length));
                     method.Declfile = javaFile;
                     method.DeclLine = Line(element, "beginline");
-                    method.AddSourceFileDecl(new NDepend.Helpers.SourceCode.PositionInSourceFile(sourceFile, method.DeclLine, Line(element, "endline")));
                 }
             }
 
             if (m_ProviderImpl != null)
+            {
+                // javancss gives the comment lines of the type, and the lines of code, comment
+                // lines, complexity and position in the file of its methods. SourceInfos adds the
+                // type's comment lines to its project, which AnalyzeSources does again on return.
+                type.SetAssemblyParent(project);
+                uint projectComments = project.NbLinesOfComment;
+                m_ProviderImpl.SourceInfos(type, javaFile);
+                project.SetNbLinesOfComment(projectComments);
                 m_ProviderImpl.CheckFalsePositives(project, javaFile);
+            }
             return type;
         }
 

@@ -1,0 +1,4 @@
+package shop.app;
+
+class Generated {
+}

@@ -1,0 +1,4 @@
+package shop.legacy;
+
+public class Old {
+}
