@@ -4,11 +4,13 @@ using NDepend.Core.Analysis;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.CodeQueryImpl;
 using NDepend.Core.ProjectImpl;
+using NDepend.DataProviders.Providers.Metrics;
 using NDepend.DataProviders.Providers.Metrics.Model;
 using NDepend.DataProviders.Providers.Summary;
 using NDepend.Path;
 using NDepend.Product.Persistence;
 using Newtonsoft.Json;
+using System.Xml.Serialization;
 
 namespace NDepend.DataProviders;
 
@@ -56,6 +58,8 @@ internal static class Program
         Write(output, "codemetrics.json", CodeMetricsProvider.GetCodeMetricsSummary(analysis.CodeBase, null, analysis.IssuesSet, null));
         foreach (var project in analysis.CodeBase.Application.Projects)
             Write(output, "codemetrics-" + project.Name + ".json", CodeMetricsProvider.GetProjectMetrics(project, null, analysis.IssuesSet, null));
+        Write(output, "metrics.json", new MetricsProvider().GetMetricsData(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, null, null));
+        WriteXml(output, "trendmetrics.xml", new MetricsProvider().GetAllMetrics(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, null, null));
         return 0;
     }
 
@@ -63,6 +67,14 @@ internal static class Program
     {
         string path = System.IO.Path.Combine(folder, fileName);
         File.WriteAllText(path, JsonConvert.SerializeObject(result, Formatting.Indented));
+        Console.WriteLine("Written: " + path);
+    }
+
+    private static void WriteXml(string folder, string fileName, object result)
+    {
+        string path = System.IO.Path.Combine(folder, fileName);
+        using (var writer = File.CreateText(path))
+            new XmlSerializer(result.GetType()).Serialize(writer, result);
         Console.WriteLine("Written: " + path);
     }
 }
