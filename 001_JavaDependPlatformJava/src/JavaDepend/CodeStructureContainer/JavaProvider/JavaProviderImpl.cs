@@ -231,7 +231,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             
            
             builder.Append("</Projects>");
-            using (StreamWriter sw = new StreamWriter(outfolder+"\\dependencies.xml", false))//overwrite
+            using (StreamWriter sw = new StreamWriter(outfolder+"/dependencies.xml", false))//overwrite
             {
                 sw.Write(builder.ToString());
             }
@@ -1094,7 +1094,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     foreach(var result in runElement["results"])
                     {
                         rule_path = result["locations"][0]["resultFile"]["uri"].ToString();
-                        if (rule_path.StartsWith("file:///")) rule_path = rule_path.Replace("file:///", "");
+                        if (rule_path.StartsWith("file:///")) rule_path = new Uri(rule_path).LocalPath;
                         if (filesByProject.ContainsKey(formatFile(rule_path)))
                         {
 
