@@ -26,6 +26,8 @@ namespace NDepend.Core.CodeModelImpl
         public uint NbLinesOfCode { get { return m_NbLinesOfCode; } }
         public ushort CC { get { return m_CC; } }
         public bool IsConstructor { get { return Has(BooleanAttributes1.IsConstructor); } }
+        public bool IsPropertyGetter { get { return Has(BooleanAttributes1.IsPropertyGetter); } }
+        public bool IsPropertySetter { get { return Has(BooleanAttributes1.IsPropertySetter); } }
 
         public void SetNbILInst(uint nb) { m_NbILInst = nb; }
         public void SetILCC(ushort cc) { m_ILCC = cc; }

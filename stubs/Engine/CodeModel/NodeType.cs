@@ -21,6 +21,7 @@ namespace NDepend.Core.CodeModelImpl
 
         public NodeType BaseClass { get { return m_BaseClass; } }
         public bool IsNested { get { return Has(BooleanAttributes1.IsNested); } }
+        public bool IsNestedType { get { return Has(BooleanAttributes1.IsNestedType); } }
         public bool IsInterface { get { return Has(BooleanAttributes1.IsInterface); } }
         public bool IsAnnotationClass { get { return Has(BooleanAttributes1.IsAttributeClass); } }
         public ushort DepthOfInheritance { get { return m_DepthOfInheritance; } }

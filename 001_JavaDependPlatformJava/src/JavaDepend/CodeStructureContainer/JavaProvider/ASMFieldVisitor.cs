@@ -25,9 +25,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             string sizet = org.objectweb.asm.Type.getType(desc).getClassName();
             fieldVisited.annotaions.Add(SignatureBuilder.typeWithoutDimension(sizet));
 
-            // The raw descriptor, not the class name, is passed here, so a match on the dotted
-            // constraint name does not happen.
-            return new CQLConstraintVisitor(desc, fieldVisited);
+            return new CQLConstraintVisitor(sizet, fieldVisited);
         }
 	}
 }

@@ -93,5 +93,11 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 			}else
 				return null;
 		}
+
+		// The container's entries come as one array of nested annotations.
+		public override AnnotationVisitor visitArray(string name)
+		{
+			return this;
+		}
 	}
 }

@@ -196,9 +196,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 visitSignature(signature);
 
                 int size = 0;
-                // The field name, not its type, is looked up in the primitive type table; a miss
-                // gives a size of 4.
-                int index = Repository.primitiveDataTypes.IndexOf(name);
+                // The field's type is looked up in the primitive type table; any other type gives
+                // a size of 4.
+                int index = Repository.primitiveDataTypes.IndexOf(org.objectweb.asm.Type.getType(desc).getClassName());
                 if (index == -1)
                     size = 4;
                 else
@@ -270,7 +270,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                         if (innerName == null)
                         {
                             if (!typeVisited.IsInterface)
-                                typeVisited.SetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsNestedType);
+                                ret.SetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsNestedType);
                         }
                     }
                 }

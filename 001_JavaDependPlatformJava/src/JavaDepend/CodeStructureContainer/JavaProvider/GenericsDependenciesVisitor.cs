@@ -23,21 +23,21 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 			classType = ct;
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitArrayType()
+		public override org.objectweb.asm.signature.SignatureVisitor visitArrayType()
         {
 			return this;
 		}
 		
-		public void  visitBaseType(char arg0)
+		public override void  visitBaseType(char arg0)
         {
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitClassBound()
+		public override org.objectweb.asm.signature.SignatureVisitor visitClassBound()
         {
 			return this;
 		}
 
-        public void visitClassType(string type)
+        public override void visitClassType(string type)
         {
 			// The flag is cleared after one use, so nested arguments each need their own
 			// visitTypeArgument call to be recorded.
@@ -51,45 +51,45 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 			}
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitExceptionType()
+		public override org.objectweb.asm.signature.SignatureVisitor visitExceptionType()
         {
 			return this;
 		}
 		
-		public void  visitFormalTypeParameter(string arg0)
+		public override void  visitFormalTypeParameter(string arg0)
 		{
 		}
 		
-		public void  visitInnerClassType(string arg0)
+		public override void  visitInnerClassType(string arg0)
 		{
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitInterface()
+		public override org.objectweb.asm.signature.SignatureVisitor visitInterface()
         {
 			return this;
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitInterfaceBound()
+		public override org.objectweb.asm.signature.SignatureVisitor visitInterfaceBound()
         {
 			return this;
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitParameterType()
+		public override org.objectweb.asm.signature.SignatureVisitor visitParameterType()
         {
 			return this;
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitReturnType()
+		public override org.objectweb.asm.signature.SignatureVisitor visitReturnType()
         {
 			return this;
 		}
 		
-		public org.objectweb.asm.signature.SignatureVisitor visitSuperclass()
+		public override org.objectweb.asm.signature.SignatureVisitor visitSuperclass()
         {
 			return this;
 		}
 		
-		public void  visitTypeArgument()
+		public override void  visitTypeArgument()
 		{
 		}
 		
@@ -97,13 +97,13 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 		/// Arms the flag so that the next visitClassType call is recorded; a primitive or type
 		/// variable argument leaves it armed for a later class.
 		/// </summary>
-		public org.objectweb.asm.signature.SignatureVisitor visitTypeArgument(char arg0)
+		public override org.objectweb.asm.signature.SignatureVisitor visitTypeArgument(char arg0)
         {
 			nextClassTypeIsInteresting = true;
 			return this;
 		}
 		
-		public void  visitTypeVariable(string arg0)
+		public override void  visitTypeVariable(string arg0)
 		{
 		}
 		

@@ -2152,28 +2152,28 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         }
 
         /// <summary>
-        /// The get-form is compared in lower case, so a field "Name" matches only a method named
-        /// "getname". The is-form keeps the field's case.
+        /// The names are compared in lower case, without the parameter list, so a field "name"
+        /// matches "getName()" and "isName()".
         /// </summary>
         private void isGetter(string obj1, NodeMethodAnalyzed memberVisited)
         {
             String getter = !obj1.StartsWith("is") ? "is" + obj1 : obj1;
             String getter2 = "get" + obj1;
-            String memberName = memberVisited.m_Name;
+            String memberName = memberVisited.SimpleName.ToLower();
 
-            if ((getter2.ToLower() == (memberName) || getter == (memberName)) && memberVisited.NbParameters == 0)
+            if ((getter2.ToLower() == (memberName) || getter.ToLower() == (memberName)) && memberVisited.NbParameters == 0)
                 memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertyGetter);
 
         }
 
         /// <summary>
-        /// Marks a method as a setter when its name equals "set"+field in lower case and it takes
-        /// exactly one parameter. Example: field "count" matches "setcount".
+        /// Marks a method as a setter when its name, in lower case, equals "set"+field in lower case
+        /// and it takes exactly one parameter. Example: field "count" matches "setCount(int)".
         /// </summary>
         private void isSetter(string obj1, NodeMethodAnalyzed memberVisited)
         {
             String setter = "set" + obj1;
-            String memberName = memberVisited.m_Name;
+            String memberName = memberVisited.SimpleName.ToLower();
             if (setter.ToLower() == (memberName) && memberVisited.NbParameters == 1)
                 memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertySetter);
 

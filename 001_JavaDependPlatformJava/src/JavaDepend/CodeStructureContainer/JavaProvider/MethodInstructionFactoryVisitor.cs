@@ -26,8 +26,6 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         public MethodInstructionFactoryVisitor(NodeMethodAnalyzed visitedMethod)
                 : base(Opcodes.ASM5)
         {
-            // bcHash is never updated after this, so visitEnd always sets ILHash to 1 % 65521 = 1,
-            // replacing the per-instruction values.
             bcHash = 1;
             instructionOffsetForHash = 0;
             currentNestingDepth = 0;
@@ -38,14 +36,12 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
         private void updateBcHash(int opcode, String param)
         {
-            // Opcode 0 (used by visitLdcInsn) neither advances the offset nor updates ILHash.
+            // Opcode 0 (used by visitLdcInsn) neither advances the offset nor updates the hash.
             if (opcode != 0)
             {
                 instructionOffsetForHash++;
 
-                // Cast to ushort keeps the low 16 bits, e.g. offset 2 * opcode 182 * hash 10 =
-                // 3640.
-                memberVisited.ILHash = (ushort)(instructionOffsetForHash * opcode * param.GetHashCode());
+                bcHash += instructionOffsetForHash * opcode * NDepend.Core.CodeModelComparison.StringHashing.Get4BytesHashCodeFast(param);
 
             }
         }
@@ -150,7 +146,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             {
                 nestingLabels.Add(label);
                 currentNestingDepth++;
-                memberVisited.SetBCNestingDepth((ushort)currentNestingDepth);
+                memberVisited.SetBCNestingDepth((ushort)System.Math.Max(currentNestingDepth, memberVisited.BCNestingDepth));
             }
             updateBcHash(opcode, "");
             if (Opcodes.GOTO == opcode)
@@ -240,7 +236,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                     SignatureBuilder.typeWithoutDimension(org.objectweb.asm.Type.getType(desc).getClassName())
             );
 
-            return new CQLConstraintVisitor(desc, memberVisited);
+            return new CQLConstraintVisitor(org.objectweb.asm.Type.getType(desc).getClassName(), memberVisited);
         }
         public override AnnotationVisitor visitAnnotationDefault()
         {
@@ -259,8 +255,6 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             if (visitedMethod.NbVariables > 0 &&
                     visitedMethod.NbVariables >= visitedMethod.NbParameters)
                 visitedMethod.SetNbVariables((ushort)(visitedMethod.NbVariables - visitedMethod.NbParameters));
-            // Overwrites the recorded depth with the depth at the end, which is usually 0.
-            visitedMethod.SetBCNestingDepth((ushort)currentNestingDepth);
 
             memberVisited.endOfVisit();
         }

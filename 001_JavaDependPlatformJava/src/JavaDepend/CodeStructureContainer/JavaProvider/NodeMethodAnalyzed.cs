@@ -107,10 +107,8 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                     // The span ends at firstLine + ncss, e.g. first line 10 with 5 statements
                     // gives 10 to 15.
                     AddSourceFileDecl(new PositionInSourceFile(sf, (uint)(metrics.firstLine), (uint)(metrics.firstLine + metrics.ncss)));
-                    // The ushort cast wraps ncss 0 (giving -1) to 65535, so the following check
-                    // never fires for that case.
                     SetNbLinesOfCode((ushort)(metrics.ncss - 1));
-                    if (this.NbLinesOfCode < 0)
+                    if (metrics.ncss < 1)
                         this.SetNbLinesOfCode(0);
                     SetNbLinesOfComment((ushort)(metrics.multiLn + metrics.singleLn + metrics.javadocsLn));
                     SetCC((ushort)metrics.ccn);
