@@ -30,6 +30,8 @@ namespace NDepend.Core.CodeModelImpl
         public uint NbLinesOfCode { get { return m_NbLinesOfCode; } }
         public ushort CC { get { return m_CC; } }
         public bool IsConstructor { get { return Has(BooleanAttributes1.IsConstructor); } }
+        public bool IsPropertyGetter { get { return Has(BooleanAttributes1.IsPropertyGetter); } }
+        public bool IsPropertySetter { get { return Has(BooleanAttributes1.IsPropertySetter); } }
 
         public uint? CyclomaticComplexity { get { return IsInFrameworkProject ? null : (uint?)(ListOfSourceFileDecl != null ? m_CC : m_ILCC); } }
         public uint NbMethodsCalled { get { return (uint)Uses.Count(node => node is NodeMethod); } }
