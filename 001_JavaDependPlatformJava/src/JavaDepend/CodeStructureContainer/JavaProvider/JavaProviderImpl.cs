@@ -341,9 +341,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     try
                     {
                         Dictionary<string, string> variables = new Dictionary<string, string>();
-                        // This call receives fullPath rather than pFile, so every .project found
-                        // here gets the libraries described for the top folder.
-                        var pd = EclipseInfo.GetProjectDescription(fullPath, variables);
+                        // Each .project found here gives the libraries of its own .classpath.
+                        var pd = EclipseInfo.GetProjectDescription(pFile, variables);
                         foreach (var lib in pd.Libs)
                         {
                             libraries.Add(lib);

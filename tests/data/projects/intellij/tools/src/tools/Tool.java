@@ -1,0 +1,5 @@
+package tools;
+
+public class Tool {
+    sample.Shape shape;
+}

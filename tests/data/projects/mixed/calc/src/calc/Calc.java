@@ -1,0 +1,5 @@
+package calc;
+
+public class Calc {
+    sample.Shape shape;
+}

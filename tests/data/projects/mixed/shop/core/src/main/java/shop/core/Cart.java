@@ -1,0 +1,5 @@
+package shop.core;
+
+public class Cart {
+    sample.Shape shape;
+}

@@ -1,0 +1,5 @@
+package shop.web;
+
+public class Page {
+    sample.Shape shape;
+}

@@ -1,0 +1,5 @@
+package report;
+
+public class Report {
+    sample.Shape shape;
+}
