@@ -67,7 +67,12 @@ namespace Tests
             PlatformAnalysisOutput output = Analyse("Directory:" + Path.Combine(Projects, "mixed"));
 
             foreach (string[] project in new[] { "calc=calc.Calc", "core=shop.core.Cart", "web=shop.web.Page" }.Select(p => p.Split('=')))
-                Assert.Contains(output.Projects.Single(p => p.m_Name == project[0]).ListOfChildrenType, t => t.FullName == project[1]);
+            {
+                NodeType type = output.Projects.Single(p => p.m_Name == project[0]).ListOfChildrenType.Single(t => t.FullName == project[1]);
+                // The projects' libraries are found: sample.Shape is in a jar, not in Externals.
+                var shape = type.ListOfChildren.OfType<NodeField>().Single().IsOfType;
+                Assert.Contains(output.Projects, p => p.m_Name?.StartsWith("sample") == true && p.ListOfChildrenType.Contains(shape));
+            }
             // The Eclipse project's libraries come from its own .classpath.
             Assert.Equal(new[] { Path.Combine(AppContext.BaseDirectory, "data", "java") },
                 JavaProviderImpl.GetProjectDescriptions(Path.Combine(Projects, "mixed")).Single(d => d.FullPath.EndsWith("calc")).Libs);

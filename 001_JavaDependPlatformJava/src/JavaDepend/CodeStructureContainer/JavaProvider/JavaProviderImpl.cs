@@ -514,6 +514,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     {
                         fileProjects.Add(projectDescription.FullPath);
                         this.projectDescriptions[projectDescription.FullPath] = projectDescription;
+                        directories.AddRange(projectDescription.Libs ?? new List<string>());
    
                     }
 
