@@ -4,11 +4,16 @@ using NDepend.Core.Analysis;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.CodeQueryImpl;
 using NDepend.Core.ProjectImpl;
+using NDepend.DataProviders.Providers.BuildSummary;
+using NDepend.DataProviders.Providers.Issues;
 using NDepend.DataProviders.Providers.Metrics.Model;
+using NDepend.DataProviders.Providers.QualityGates;
+using NDepend.DataProviders.Providers.Rules;
 using NDepend.DataProviders.Providers.Summary;
 using NDepend.Path;
 using NDepend.Product.Persistence;
 using Newtonsoft.Json;
+using System.Xml.Serialization;
 
 namespace NDepend.DataProviders;
 
@@ -22,7 +27,7 @@ internal static class Program
     {
         if (args.Length < 2)
         {
-            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--sonar]");
+            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--sonar] [--hub <link>]");
             return 1;
         }
         string output = System.IO.Path.GetFullPath(args[0]);
@@ -30,6 +35,7 @@ internal static class Program
         var inputs = new List<string>();
         var plugins = new List<string>();
         var excludes = new List<string>();
+        string hub = "";
         for (int i = 1; i < args.Length; i++)
         {
             switch (args[i])
@@ -41,6 +47,7 @@ internal static class Program
                 case "--uml": input.UMLSettings.UMLFiles.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteFilePath()); break;
                 case "--exclude": excludes.Add(args[++i]); break;
                 case "--sonar": ProjectHelper.IsSonar = true; break;
+                case "--hub": hub = args[++i]; break;
                 default: inputs.Add(args[i].StartsWith("Directory:") ? args[i] : System.IO.Path.GetFullPath(args[i])); break;
             }
         }
@@ -52,10 +59,18 @@ internal static class Program
 
         AnalysisResult analysis = new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input);
 
-        Write(output, "dashboard.json", new SummaryProvider().GetDashboardSummary(analysis.Project, analysis.CodeBase, null, default, null));
+        var dashboard = new SummaryProvider().GetDashboardSummary(analysis.Project, analysis.CodeBase, null, default, null);
+        dashboard.RulesSummary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, analysis.IssuesSet, null);
+        Write(output, "dashboard.json", dashboard);
         Write(output, "codemetrics.json", CodeMetricsProvider.GetCodeMetricsSummary(analysis.CodeBase, null, analysis.IssuesSet, null));
         foreach (var project in analysis.CodeBase.Application.Projects)
             Write(output, "codemetrics-" + project.Name + ".json", CodeMetricsProvider.GetProjectMetrics(project, null, analysis.IssuesSet, null));
+        Write(output, "issues.json", new IssuesProvider().GetIssuesData(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, null, null));
+        foreach (var issues in new IssuesProvider().GetIssues(analysis.IssuesSet))
+            WriteXml(output, "issues-" + issues.Key + ".xml", issues.Value);
+        Write(output, "rules.json", new RulesProvider().GetRulesData(analysis.Project, analysis.IssuesSet, null, null));
+        Write(output, "qualitygates.json", new QualityGatesProvider().GetQualityGatesData(analysis.Project, analysis.IssuesSet, null, null));
+        WriteText(output, "buildsummary.html", BuildSummaryProvider.GetBuildSummary(dashboard, hub));
         return 0;
     }
 
@@ -63,6 +78,21 @@ internal static class Program
     {
         string path = System.IO.Path.Combine(folder, fileName);
         File.WriteAllText(path, JsonConvert.SerializeObject(result, Formatting.Indented));
+        Console.WriteLine("Written: " + path);
+    }
+
+    private static void WriteXml(string folder, string fileName, object result)
+    {
+        string path = System.IO.Path.Combine(folder, fileName);
+        using (var stream = File.Create(path))
+            new XmlSerializer(result.GetType()).Serialize(stream, result);
+        Console.WriteLine("Written: " + path);
+    }
+
+    private static void WriteText(string folder, string fileName, string text)
+    {
+        string path = System.IO.Path.Combine(folder, fileName);
+        File.WriteAllText(path, text);
         Console.WriteLine("Written: " + path);
     }
 }

@@ -1,6 +1,7 @@
 // Stands in for the analysis engine: the analysis step. It hands the input to the platform, builds
 // the namespaces from the type full names and makes a code base of the projects, with the project
-// whose rules are the code rules that the platform found in the analysed code.
+// whose rules are the code rules that the platform found in the analysed code, and the issues set
+// of those rules.
 using System.Collections.Generic;
 using System.Linq;
 using NDepend.Attributes;
@@ -10,7 +11,6 @@ using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.CodeQueryImpl.InternalAPI;
 using NDepend.Core.IssueImpl;
-using NDepend.Issue;
 using NDepend.Platform;
 using NDepend.Project;
 
@@ -35,7 +35,7 @@ namespace NDepend.Core.Analysis
         public IPlatformCodeModelHelpers PlatformCodeModelHelpers { get; }
 
         /// <summary>
-        /// The project's rules are not run yet: the issues set holds no issue.
+        /// The project's rules run on the code base into the issues set.
         /// </summary>
         public AnalysisResult Go(PlatformAnalysisInput input)
         {
@@ -46,7 +46,7 @@ namespace NDepend.Core.Analysis
             var codeBase = new CodeBase(output.Projects);
             var analysedProject = new AnalysedProject(output.CodeRules.Keys);
             DefaultQueriesHelper.ProjectQueries = analysedProject.RootParent.AllQueriesRecursive.ToList();
-            return new AnalysisResult(output, codeBase, analysedProject, new IssuesSet(codeBase, new IIssue[0], new IRule[0], new IQualityGate[0]));
+            return new AnalysisResult(output, codeBase, analysedProject, RulesEvaluation.Evaluate(codeBase, output.CodeRules.Keys, AnalysedProject.CODE_RULES));
         }
     }
 
@@ -73,9 +73,11 @@ namespace NDepend.Core.Analysis
     /// </summary>
     public sealed class AnalysedProject : IProject, IProjectCodeQueries, ICodeQueriesSet
     {
+        internal const string CODE_RULES = "Code Rules";
+
         internal AnalysedProject(IEnumerable<CodeRuleAttribute> codeRules)
         {
-            var codeRulesGroup = new QueryGroup("Code Rules", codeRules.Select(rule => (IQuery)new Query(rule.QueryString)).ToList(), new IGroup[0]);
+            var codeRulesGroup = new QueryGroup(CODE_RULES, codeRules.Select(rule => (IQuery)new Query(rule.QueryString)).ToList(), new IGroup[0]);
             RootParent = new QueryGroup("", new IQuery[0], new IGroup[] { codeRulesGroup });
         }
 

@@ -1,7 +1,8 @@
 // Stands in for the analysis engine: the issues of one code base with their debt totals, and the
 // debt formatter. Fixed: a man-day is 8 hours; the breaking point is the debt over the annual
-// interest, in years of 365 days, and zero without interest. The effort to develop the code is not
-// estimated, so there is no debt rating, debt ratio or cost to reach a better rating.
+// interest, in years of 365 days, and zero without interest; developing one line of code takes 15
+// minutes; the debt ratio is the debt in percent of that effort, and the debt rating is A up to 5%,
+// B up to 10%, C up to 20%, D up to 50% and E above.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,14 +46,20 @@ namespace NDepend.Core.IssueImpl
         public AnnualInterest AllAnnualInterestIn(string ruleCategory) { return AnnualInterestOf(InCategory(ruleCategory)); }
         public TimeSpan AllBreakingPointIn(ICodeElement codeElement) { return BreakingPointOf(AllIssuesIn(codeElement)); }
         public TimeSpan AllBreakingPointIn(string ruleCategory) { return BreakingPointOf(InCategory(ruleCategory)); }
-        public DebtRating? DebtRating(ICodeElement codeElement) { return null; }
-        public double? DebtRatio(ICodeElement codeElement) { return null; }
+        public DebtRating? DebtRating(ICodeElement codeElement) { return IssueImpl.DebtFormatter.RatingOf(DebtRatio(codeElement)); }
+
+        /// <summary>Null where the element's lines of code are not known, or none.</summary>
+        public double? DebtRatio(ICodeElement codeElement)
+        {
+            Debt? effort = IssueImpl.DebtFormatter.EffortOf(codeElement);
+            return effort == null || effort.Value.Value == TimeSpan.Zero ? null : 100 * (AllDebtIn(codeElement).Value / effort.Value.Value);
+        }
 
         private IEnumerable<IIssue> InCategory(string ruleCategory) { return AllIssues.Where(issue => issue.Rule.Category == ruleCategory); }
         private static Debt DebtOf(IEnumerable<IIssue> issues) { return new Debt(TimeSpan.FromTicks(issues.Sum(issue => issue.Debt.Value.Ticks))); }
         private static AnnualInterest AnnualInterestOf(IEnumerable<IIssue> issues) { return new AnnualInterest(TimeSpan.FromTicks(issues.Sum(issue => issue.AnnualInterest.Value.Ticks))); }
 
-        private static TimeSpan BreakingPointOf(IEnumerable<IIssue> issues)
+        internal static TimeSpan BreakingPointOf(IEnumerable<IIssue> issues)
         {
             TimeSpan annualInterest = AnnualInterestOf(issues).Value;
             return annualInterest == TimeSpan.Zero ? TimeSpan.Zero : TimeSpan.FromDays(365 * (DebtOf(issues).Value / annualInterest));
@@ -62,13 +69,34 @@ namespace NDepend.Core.IssueImpl
     /// <summary>Spans of time in man-days, shown as "2.5 man-days".</summary>
     public sealed class DebtFormatter : IDebtFormatter
     {
+        const double MINUTES_PER_LINE_OF_CODE = 15;
+        static readonly double[] RATING_UPPER_BOUNDS = { 5, 10, 20, 50 };
+
         public string ToString(Debt debt) { return ToString(debt.Value); }
         public string ToString(AnnualInterest annualInterest) { return ToString(annualInterest.Value); }
         public string ToString(TimeSpan timeSpan) { return ToManDay(timeSpan).ToString("0.##", CultureInfo.InvariantCulture) + " man-days"; }
         public double ToManDay(Debt debt) { return ToManDay(debt.Value); }
         public double ToManDay(AnnualInterest annualInterest) { return ToManDay(annualInterest.Value); }
         public double ToManDay(TimeSpan timeSpan) { return timeSpan.TotalHours / 8; }
-        public Debt? EffortToDevelop(ICodeBase codeBase) { return null; }
-        public Debt? CostToReachBetterRating(Debt debt, ICodeBase codeBase) { return null; }
+        public Debt? EffortToDevelop(ICodeBase codeBase) { return EffortOf(codeBase); }
+
+        /// <summary>The debt to take off to reach the upper bound of the next better rating; null at A.</summary>
+        public Debt? CostToReachBetterRating(Debt debt, ICodeBase codeBase)
+        {
+            Debt? effort = EffortOf(codeBase);
+            DebtRating? rating = effort == null || effort.Value.Value == TimeSpan.Zero ? null : RatingOf(100 * (debt.Value / effort.Value.Value));
+            return rating == null || rating == DebtRating.A ? null : new Debt(debt.Value - effort.Value.Value * (RATING_UPPER_BOUNDS[(int)rating - 1] / 100));
+        }
+
+        internal static Debt? EffortOf(ICodeElement codeElement)
+        {
+            uint? linesOfCode = (codeElement as ICodeContainer)?.NbLinesOfCode;
+            return linesOfCode == null ? null : new Debt(TimeSpan.FromMinutes(linesOfCode.Value * MINUTES_PER_LINE_OF_CODE));
+        }
+
+        internal static DebtRating? RatingOf(double? debtRatio)
+        {
+            return debtRatio == null ? null : (DebtRating)RATING_UPPER_BOUNDS.Count(bound => debtRatio > bound);
+        }
     }
 }

@@ -279,7 +279,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
             else if (recordCellValue.m_RecordCellType == RecordCellType.RULE)
                 kind = "rule";
             else if (recordCellValue.m_RecordCellType == RecordCellType.ASSEMBLY)
-                kind = "assemly";
+                kind = "assembly";
             else
                 kind = "nottreated";
             return kind;

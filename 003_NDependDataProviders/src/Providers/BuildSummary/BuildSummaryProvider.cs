@@ -17,10 +17,14 @@ public static class BuildSummaryProvider
 
         string result = System.IO.File.ReadAllText(exeDir + "/summarytemplate.html");
 
-        // When the percent is zero, $(debtpercent) is left untouched in the output.
+        // When the percent is zero, $(debtpercent) is cleared.
         if (summary.RulesSummary.DebtPercent != 0)
         {
             result = result.Replace("$(debtpercent)", "Debt Percent:<b>" + summary.RulesSummary.DebtPercent + "%</b>");
+        }
+        else
+        {
+            result = result.Replace("$(debtpercent)", "");
         }
 
         result = result.Replace("$(debtrating)", summary.RulesSummary.DebtRank);

@@ -278,19 +278,18 @@ namespace NDepend.DataProviders.Providers.Issues
 			issuesSummary.NbFailGatesAdded = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => qg.Fail && issueSetDiff.IsPresentInBothIssuesSet(qg) && !issueSetDiff.OlderVersion(qg).Fail);
 			issuesSummary.NbFailGatesFixed = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => !qg.Fail && issueSetDiff.IsPresentInBothIssuesSet(qg) && issueSetDiff.OlderVersion(qg).Fail);
 			issuesSummary.NbWarnGatesAdded = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => qg.Warn && issueSetDiff.IsPresentInBothIssuesSet(qg) && issueSetDiff.OlderVersion(qg).Pass);
-			issuesSummary.NbWarnGatesFixed = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => qg.Warn && issueSetDiff.IsPresentInBothIssuesSet(qg) && issueSetDiff.OlderVersion(qg).Warn);
-			issuesSummary.NbPassGatesAdded = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => !qg.Pass && issueSetDiff.IsPresentInBothIssuesSet(qg) && issueSetDiff.OlderVersion(qg).Pass);
-			issuesSummary.NbPassGatesFixed = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => qg.Warn && issueSetDiff.IsPresentInBothIssuesSet(qg) && !issueSetDiff.OlderVersion(qg).Pass);
+			issuesSummary.NbWarnGatesFixed = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => !qg.Warn && issueSetDiff.IsPresentInBothIssuesSet(qg) && issueSetDiff.OlderVersion(qg).Warn);
+			issuesSummary.NbPassGatesAdded = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => qg.Pass && issueSetDiff.IsPresentInBothIssuesSet(qg) && !issueSetDiff.OlderVersion(qg).Pass);
+			issuesSummary.NbPassGatesFixed = issueSetDiff.NewerIssuesSet.AllQualityGates.Count(qg => !qg.Pass && issueSetDiff.IsPresentInBothIssuesSet(qg) && issueSetDiff.OlderVersion(qg).Pass);
 		}
 
 		private void PopulateSummaryModifiedRules(IIssuesSetDiff issueSetDiff, ref IssuesSummary issuesSummary)
 		{
-			// Rule changes count only rules present in both sets, and the non-critical totals
-			// below include critical rules as well.
+			// Rule changes count only rules present in both sets.
 			issuesSummary.NbExecutedCriticalViolationsAdded = issueSetDiff.NewerIssuesSet.AllRules.Count(r => r.IsCritical && issueSetDiff.IsPresentInBothIssuesSet(r) && issueSetDiff.WasNotViolatedAndIsViolated(r));
 			issuesSummary.NbExecutedCriticalViolationsFixed = issueSetDiff.NewerIssuesSet.AllRules.Count(r => r.IsCritical && issueSetDiff.IsPresentInBothIssuesSet(r) && issueSetDiff.IsNotViolatedAnymore(r));
-			issuesSummary.NbExecutedViolationsAdded = issueSetDiff.NewerIssuesSet.AllRules.Count(r => issueSetDiff.IsPresentInBothIssuesSet(r) && issueSetDiff.WasNotViolatedAndIsViolated(r));
-			issuesSummary.NbExecutedViolationsFixed = issueSetDiff.NewerIssuesSet.AllRules.Count(r => issueSetDiff.IsPresentInBothIssuesSet(r) && issueSetDiff.IsNotViolatedAnymore(r));
+			issuesSummary.NbExecutedViolationsAdded = issueSetDiff.NewerIssuesSet.AllRules.Count(r => !r.IsCritical && issueSetDiff.IsPresentInBothIssuesSet(r) && issueSetDiff.WasNotViolatedAndIsViolated(r));
+			issuesSummary.NbExecutedViolationsFixed = issueSetDiff.NewerIssuesSet.AllRules.Count(r => !r.IsCritical && issueSetDiff.IsPresentInBothIssuesSet(r) && issueSetDiff.IsNotViolatedAnymore(r));
 		}
 
 		private void PopulateSummaryModifiedIssues(IIssuesSetDiff issueSetDiff, ref IssuesSummary issuesSummary)

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JavaDepend.CodeStructureContainer.JavaProvider;
+using JavaDepend.Platform.Java;
+using NDepend.Attributes;
+using NDepend.CodeModel;
+using NDepend.Core.Analysis;
+using NDepend.Core.CodeModelImpl;
+using NDepend.Core.CodeModelImpl.PlatformAnalysis;
+using NDepend.Core.IssueImpl;
+using NDepend.DataProviders;
+using NDepend.DataProviders.CQlinq.GridAdapter;
+using NDepend.DataProviders.Providers.Issues;
+using NDepend.Helpers.SourceCode;
+using NDepend.Issue;
+using NDepend.Path;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    // data/rules/rules.jar: `javac --release 8 -g -d out data/rules/shop/*.java
+    // data/java/jarchitect/cqlinq/CQLinqConstraint.java` then `jar cf data/rules/rules.jar -C out .`,
+    // in tests/. Its critical rule "Avoid complex methods" matches Pricing.discount, "Avoid huge types"
+    // matches nothing, and its gate "Methods in the application" fails at 14 methods.
+    [Collection("Analysis")]
+    public class RulesTests
+    {
+        private static string Data(params string[] path)
+        {
+            return Path.Combine(new[] { AppContext.BaseDirectory, "data" }.Concat(path).ToArray());
+        }
+
+        /// <summary>The text of each file that the start writes.</summary>
+        private static Dictionary<string, string> Start(params string[] args)
+        {
+            string output = Path.Combine(Path.GetTempPath(), "RulesTests-" + Guid.NewGuid());
+            try
+            {
+                Assert.Equal(0, Program.Main(new[] { output }.Concat(args).ToArray()));
+                return Directory.GetFiles(output).ToDictionary(Path.GetFileName, File.ReadAllText);
+            }
+            finally
+            {
+                Directory.Delete(output, true);
+            }
+        }
+
+        private static AnalysisResult Analyse()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "RulesTests-" + Guid.NewGuid());
+            var input = new PlatformAnalysisInput
+            {
+                ApplicationProjectsSimpleName = new[] { Data("rules", "rules.jar") },
+                OutputFolder = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName.ToAbsoluteDirectoryPath()
+            };
+            try
+            {
+                return new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheStartWritesTheIssuesRulesGatesAndBuildSummaryOfAJarWithRules()
+        {
+            var files = Start(Data("rules", "rules.jar"), "--hub", "<a href=\"http://hub.example/7\">hub</a>");
+
+            JToken critical = JObject.Parse(files["issues.json"])["IssuesReults"]["Results"].Single(r => (string)r["Name"] == "Critical issues");
+            Assert.Equal(new[] { "rules", "shop", "Pricing", "discount(int,boolean,boolean)", "Avoid complex methods" }, critical["Rows"].Select(r => (string)r["Values"][0]));
+
+            JToken rules = JObject.Parse(files["rules.json"])["RulesResults"];
+            Assert.Equal(new[] { "Code Rules critical", "Avoid huge types rule", "Avoid complex methods critical" }, rules["QueriesDef"].Select(q => q["Name"] + " " + q["Type"]));
+            Assert.Equal(new[] { "discount(int,boolean,boolean)", "4", "fts:20min_ts:1200", "Critical" }, rules["Results"].Single(r => (string)r["Name"] == "Avoid complex methods")["Rows"].Last()["Values"].Values<string>());
+            Assert.Empty(rules["Results"].Single(r => (string)r["Name"] == "Avoid huge types")["Rows"]);
+
+            JToken gate = JObject.Parse(files["qualitygates.json"])["QualityGatesResults"]["Results"].Single()["Rows"].Single();
+            Assert.Equal(new[] { "Methods in the application", "Fail", "NoTrend", "", "", "14 methods" }, gate["Values"].Values<string>());
+
+            string html = files["buildsummary.html"];
+            foreach (string figures in new[] { "1 failed, 0 warned, 0 passed", "1 critical violated, 1 violated, 1 ok", "0 blocker, 1 critical, 0 major, 0 minor, 0 info", "<a href=\"http://hub.example/7\">hub</a>" })
+                Assert.Contains(figures, html);
+        }
+
+        // sample.jar's one rule annotation has no "<Name>" header, so it gives no rule.
+        [Fact]
+        public void WithNoRuleTheBuildSummaryRendersWithZeros()
+        {
+            string html = Start(Data("java", "sample.jar"))["buildsummary.html"];
+
+            Assert.DoesNotContain("$(", html);
+            Assert.Contains("0 failed, 0 warned, 0 passed", html);
+            Assert.Contains("0 critical violated, 0 violated, 0 ok", html);
+        }
+
+        // The plug-in finds a jar's sources only in search folders, which the start does not take:
+        // the matched method gets here the position and lines that it gets from Pricing.java.
+        [Fact]
+        public void WithTheSourcesTheProjectListsItsIssuesAndTheDebtIsRated()
+        {
+            AnalysisResult analysis = Analyse();
+            var discount = (NodeMethod)analysis.CodeBase.Application.Methods.Single(m => m.Name.StartsWith("discount"));
+            discount.AddSourceFileDecl(new PositionInSourceFile(new SourceFile(Data("rules", "shop", "Pricing.java").ToAbsoluteFilePath()), 8, 20));
+            discount.SetNbLinesOfCode(10);
+
+            var issue = new IssuesProvider().GetIssues(analysis.IssuesSet)["rules"].Issues.Single();
+            Assert.Equal(("Avoid complex methods", Data("rules", "shop", "Pricing.java"), 8u, "Critical", 20), (issue.Name, issue.Path, issue.Line, issue.Severity, issue.DebtInMinutes));
+
+            // 10 lines take 150 minutes to develop: 20 minutes of debt are 13.33% (C), 5 minutes over B.
+            var summary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, analysis.IssuesSet, null);
+            Assert.Equal((13.33, "C", "0.01 man-days"), (summary.DebtPercent, summary.DebtRank, summary.CostToReachBetterRatting));
+        }
+
+        /// <summary>A baseline by hand: the older set's gate or rule of the same name.</summary>
+        private sealed class Diff : IIssuesSetDiff
+        {
+            internal Diff(IIssuesSet newer, IIssuesSet older)
+            {
+                NewerIssuesSet = newer;
+                OlderIssuesSet = older;
+            }
+
+            public IIssuesSet NewerIssuesSet { get; }
+            public IIssuesSet OlderIssuesSet { get; }
+            public IEnumerable<IIssue> AllIssuesAdded { get { return new IIssue[0]; } }
+            public IEnumerable<IIssue> AllIssuesFixed { get { return new IIssue[0]; } }
+            public IEnumerable<IIssue> IssuesAdded(ICodeElement codeElement) { throw new NotSupportedException(); }
+            public IEnumerable<IIssue> IssuesFixed(ICodeElement codeElement) { throw new NotSupportedException(); }
+            public bool WasAdded(IIssue issue) { throw new NotSupportedException(); }
+            public bool WasFixed(IIssue issue) { throw new NotSupportedException(); }
+            public bool IsPresentInBothIssuesSet(IRule rule) { return true; }
+            public bool IsPresentInBothIssuesSet(IQualityGate qualityGate) { return true; }
+            public bool WasNotViolatedAndIsViolated(IRule rule) { return NewerIssuesSet.IsViolated(rule) && !WasViolated(rule); }
+            public bool IsNotViolatedAnymore(IRule rule) { return !NewerIssuesSet.IsViolated(rule) && WasViolated(rule); }
+            public IQualityGate OlderVersion(IQualityGate qualityGate) { return OlderIssuesSet.AllQualityGates.Single(gate => gate.Name == qualityGate.Name); }
+            private bool WasViolated(IRule rule) { return OlderIssuesSet.AllRules.Where(older => older.Name == rule.Name).Any(OlderIssuesSet.IsViolated); }
+        }
+
+        /// <summary>
+        /// Gates over the value 1 that warn, pass or fail (W, P, F); rules over the projects,
+        /// violated or not (v, o), critical in capitals.
+        /// </summary>
+        private static IssuesSet Evaluate(ICodeBase codeBase, string gates, string rules)
+        {
+            var thresholds = new Dictionary<char, string> { { 'W', "warnif value > 0" }, { 'P', "failif value > 5" }, { 'F', "failif value > 0" } };
+            var gateQueries = gates.Select((status, i) => new CodeRuleAttribute("// <Name>G" + i + "</Name>\n// <QualityGate></QualityGate>\n" + thresholds[status] + "\n1") { Active = true });
+            var ruleQueries = rules.Select((rule, i) => new CodeRuleAttribute("// <Name>R" + i + "</Name>\nwarnif count " + (char.ToLower(rule) == 'v' ? "> 0" : "< 0") + "\nApplication.Projects")
+            {
+                Active = true,
+                IsCriticalRule = char.IsUpper(rule)
+            });
+            return RulesEvaluation.Evaluate(codeBase, gateQueries.Concat(ruleQueries), "Code Rules");
+        }
+
+        [Fact]
+        public void SinceABaselineGatesAndNonCriticalRulesCountWhatTheirNamesSay()
+        {
+            AnalysisResult analysis = Analyse();
+            // Gates warn then pass, pass then fail, pass then warn; rules become violated, then stop.
+            IssuesSet newer = Evaluate(analysis.CodeBase, "PFW", "vVoO");
+            IssuesSet older = Evaluate(analysis.CodeBase, "WPP", "oOvV");
+
+            var summary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, newer, new Diff(newer, older));
+
+            Assert.Equal((1, 1, 2), (summary.NbWarnGatesFixed, summary.NbPassGatesAdded, summary.NbPassGatesFixed));
+            Assert.Equal((1, 1, 1, 1), (summary.NbExecutedViolationsAdded, summary.NbExecutedViolationsFixed, summary.NbExecutedCriticalViolationsAdded, summary.NbExecutedCriticalViolationsFixed));
+            // An issue on a project is an assembly row.
+            Assert.Equal("assembly", RecordHelper.GetRowFromRecord(newer.AllIssues.First().Record, newer.DebtFormatter, null, null).Kind);
+        }
+    }
+}
