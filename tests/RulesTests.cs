@@ -7,13 +7,11 @@ using JavaDepend.Platform.Java;
 using NDepend.Attributes;
 using NDepend.CodeModel;
 using NDepend.Core.Analysis;
-using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.IssueImpl;
 using NDepend.DataProviders;
 using NDepend.DataProviders.CQlinq.GridAdapter;
 using NDepend.DataProviders.Providers.Issues;
-using NDepend.Helpers.SourceCode;
 using NDepend.Issue;
 using NDepend.Path;
 using Newtonsoft.Json.Linq;
@@ -98,22 +96,19 @@ namespace Tests
             Assert.Contains("0 critical violated, 0 violated, 0 ok", html);
         }
 
-        // The plug-in finds a jar's sources only in search folders, which the start does not take:
-        // the matched method gets here the position and lines that it gets from Pricing.java.
+        // With the sources' folder to search, the matched method has its position in Pricing.java.
         [Fact]
         public void WithTheSourcesTheProjectListsItsIssuesAndTheDebtIsRated()
         {
-            AnalysisResult analysis = Analyse();
-            var discount = (NodeMethod)analysis.CodeBase.Application.Methods.Single(m => m.Name.StartsWith("discount"));
-            discount.AddSourceFileDecl(new PositionInSourceFile(new SourceFile(Data("rules", "shop", "Pricing.java").ToAbsoluteFilePath()), 8, 20));
-            discount.SetNbLinesOfCode(10);
+            var files = Start(Data("rules", "rules.jar"), "--dir", Data("rules"));
 
-            var issue = new IssuesProvider().GetIssues(analysis.IssuesSet)["rules"].Issues.Single();
-            Assert.Equal(("Avoid complex methods", Data("rules", "shop", "Pricing.java"), 8u, "Critical", 20), (issue.Name, issue.Path, issue.Line, issue.Severity, issue.DebtInMinutes));
+            var issue = System.Xml.Linq.XElement.Parse(files["issues-rules.xml"]).Descendants("Issue").Single();
+            Assert.Equal(new[] { "Avoid complex methods", Data("rules", "shop", "Pricing.java"), "8", "Critical", "20" },
+                new[] { "Name", "Path", "Line", "Severity", "Debt" }.Select(name => (string)issue.Attribute(name)));
 
-            // 10 lines take 150 minutes to develop: 20 minutes of debt are 13.33% (C), 5 minutes over B.
-            var summary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, analysis.IssuesSet, null);
-            Assert.Equal((13.33, "C", "0.01 man-days"), (summary.DebtPercent, summary.DebtRank, summary.CostToReachBetterRatting));
+            // 12 lines take 180 minutes to develop: 20 minutes of debt are 11.11% (C).
+            JToken summary = JObject.Parse(files["dashboard.json"])["RulesSummary"];
+            Assert.Equal((11.11, "C"), ((double)summary["DebtPercent"], (string)summary["DebtRank"]));
         }
 
         /// <summary>A baseline by hand: the older set's gate or rule of the same name.</summary>

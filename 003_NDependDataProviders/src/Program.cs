@@ -28,7 +28,7 @@ internal static class Program
     {
         if (args.Length < 2)
         {
-            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--sonar] [--hub <link>]");
+            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--dir <folder>] [--sonar] [--hub <link>]");
             return 1;
         }
         string output = System.IO.Path.GetFullPath(args[0]);
@@ -47,6 +47,7 @@ internal static class Program
                 case "--plugin-report": plugins.Add(System.IO.Path.GetFullPath(args[++i])); break;
                 case "--uml": input.UMLSettings.UMLFiles.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteFilePath()); break;
                 case "--exclude": excludes.Add(args[++i]); break;
+                case "--dir": input.DirsWhereToFindProjects.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteDirectoryPath()); break;
                 case "--sonar": ProjectHelper.IsSonar = true; break;
                 case "--hub": hub = args[++i]; break;
                 default: inputs.Add(args[i].StartsWith("Directory:") ? args[i] : System.IO.Path.GetFullPath(args[i])); break;
