@@ -12,7 +12,6 @@ using NDepend.Core.IssueImpl;
 using NDepend.DataProviders;
 using NDepend.DataProviders.CQlinq.GridAdapter;
 using NDepend.DataProviders.Providers.Issues;
-using NDepend.Issue;
 using NDepend.Path;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -111,31 +110,6 @@ namespace Tests
             Assert.Equal((11.11, "C"), ((double)summary["DebtPercent"], (string)summary["DebtRank"]));
         }
 
-        /// <summary>A baseline by hand: the older set's gate or rule of the same name.</summary>
-        private sealed class Diff : IIssuesSetDiff
-        {
-            internal Diff(IIssuesSet newer, IIssuesSet older)
-            {
-                NewerIssuesSet = newer;
-                OlderIssuesSet = older;
-            }
-
-            public IIssuesSet NewerIssuesSet { get; }
-            public IIssuesSet OlderIssuesSet { get; }
-            public IEnumerable<IIssue> AllIssuesAdded { get { return new IIssue[0]; } }
-            public IEnumerable<IIssue> AllIssuesFixed { get { return new IIssue[0]; } }
-            public IEnumerable<IIssue> IssuesAdded(ICodeElement codeElement) { throw new NotSupportedException(); }
-            public IEnumerable<IIssue> IssuesFixed(ICodeElement codeElement) { throw new NotSupportedException(); }
-            public bool WasAdded(IIssue issue) { throw new NotSupportedException(); }
-            public bool WasFixed(IIssue issue) { throw new NotSupportedException(); }
-            public bool IsPresentInBothIssuesSet(IRule rule) { return true; }
-            public bool IsPresentInBothIssuesSet(IQualityGate qualityGate) { return true; }
-            public bool WasNotViolatedAndIsViolated(IRule rule) { return NewerIssuesSet.IsViolated(rule) && !WasViolated(rule); }
-            public bool IsNotViolatedAnymore(IRule rule) { return !NewerIssuesSet.IsViolated(rule) && WasViolated(rule); }
-            public IQualityGate OlderVersion(IQualityGate qualityGate) { return OlderIssuesSet.AllQualityGates.Single(gate => gate.Name == qualityGate.Name); }
-            private bool WasViolated(IRule rule) { return OlderIssuesSet.AllRules.Where(older => older.Name == rule.Name).Any(OlderIssuesSet.IsViolated); }
-        }
-
         /// <summary>
         /// Gates over the value 1 that warn, pass or fail (W, P, F); rules over the projects,
         /// violated or not (v, o), critical in capitals.
@@ -160,7 +134,7 @@ namespace Tests
             IssuesSet newer = Evaluate(analysis.CodeBase, "PFW", "vVoO");
             IssuesSet older = Evaluate(analysis.CodeBase, "WPP", "oOvV");
 
-            var summary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, newer, new Diff(newer, older));
+            var summary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, newer, new IssuesSetDiff(newer, older, new CompareContext(analysis.CodeBase, analysis.CodeBase, new DotNetPlatformCodeModelHelpers())));
 
             Assert.Equal((1, 1, 2), (summary.NbWarnGatesFixed, summary.NbPassGatesAdded, summary.NbPassGatesFixed));
             Assert.Equal((1, 1, 1, 1), (summary.NbExecutedViolationsAdded, summary.NbExecutedViolationsFixed, summary.NbExecutedCriticalViolationsAdded, summary.NbExecutedCriticalViolationsFixed));

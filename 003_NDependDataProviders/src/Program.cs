@@ -1,8 +1,10 @@
 using JavaDepend.Platform.Java;
 using JavaDepend.CodeStructureContainer.JavaProvider;
+using NDepend.CodeModel;
 using NDepend.Core.Analysis;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.CodeQueryImpl;
+using NDepend.Core.IssueImpl;
 using NDepend.Core.ProjectImpl;
 using NDepend.DataProviders.Providers.Metrics;
 using NDepend.DataProviders.Providers.BuildSummary;
@@ -21,6 +23,8 @@ namespace NDepend.DataProviders;
 /// <summary>
 /// Analyses the inputs with the Java platform through the engine, runs the providers and writes
 /// one file per result into the output folder; the analysis works in its "analysis" subfolder.
+/// With --baseline, the older version is analysed first, in "baseline-analysis", with the same
+/// checker flags and exclusions, and the results compare the inputs with it.
 /// </summary>
 internal static class Program
 {
@@ -28,12 +32,13 @@ internal static class Program
     {
         if (args.Length < 2)
         {
-            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--dir <folder>] [--sonar] [--hub <link>]");
+            Console.WriteLine("usage: NDependDataProviders <output folder> <input>... [--pmd] [--checkstyle] [--findbugs] [--plugin-report <file>] [--uml <file>] [--exclude <entry>] [--dir <folder>] [--sonar] [--hub <link>] [--baseline <input>]");
             return 1;
         }
         string output = System.IO.Path.GetFullPath(args[0]);
         var input = new PlatformAnalysisInput { OutputFolder = Directory.CreateDirectory(System.IO.Path.Combine(output, "analysis")).FullName.ToAbsoluteDirectoryPath() };
         var inputs = new List<string>();
+        var baselineInputs = new List<string>();
         var plugins = new List<string>();
         var excludes = new List<string>();
         string hub = "";
@@ -50,7 +55,8 @@ internal static class Program
                 case "--dir": input.DirsWhereToFindProjects.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteDirectoryPath()); break;
                 case "--sonar": ProjectHelper.IsSonar = true; break;
                 case "--hub": hub = args[++i]; break;
-                default: inputs.Add(args[i].StartsWith("Directory:") ? args[i] : System.IO.Path.GetFullPath(args[i])); break;
+                case "--baseline": baselineInputs.Add(FullInput(args[++i])); break;
+                default: inputs.Add(FullInput(args[i])); break;
             }
         }
         input.ApplicationProjectsSimpleName = inputs;
@@ -59,23 +65,50 @@ internal static class Program
         ApplicationDataPersistence.ApplicationDataFolder = System.IO.Path.Combine(output, "ApplicationData").ToAbsoluteDirectoryPath();
         QueryCompiler.WordConversion = new CQLWordsConversion().FromPlatformSpecific2Original;
 
-        AnalysisResult analysis = new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input);
+        AnalysisResult baseline = null;
+        DateTime baselineDate = default;
+        if (baselineInputs.Count > 0)
+        {
+            baselineDate = DateTime.UtcNow;
+            baseline = NewAnalysis().Go(new PlatformAnalysisInput
+            {
+                ApplicationProjectsSimpleName = baselineInputs,
+                OutputFolder = Directory.CreateDirectory(System.IO.Path.Combine(output, "baseline-analysis")).FullName.ToAbsoluteDirectoryPath(),
+                Options = input.Options,
+                Excludedes = new PlatformAnalysisInput.Excludes(excludes)
+            });
+        }
+        CodeBaseAnalysis analyser = NewAnalysis();
+        AnalysisResult analysis = analyser.Go(input);
+        CompareContext compareContext = baseline == null ? null : new CompareContext(analysis.CodeBase, baseline.CodeBase, analyser.PlatformCodeModelHelpers);
+        IssuesSetDiff diff = baseline == null ? null : new IssuesSetDiff(analysis.IssuesSet, baseline.IssuesSet, compareContext);
 
-        var dashboard = new SummaryProvider().GetDashboardSummary(analysis.Project, analysis.CodeBase, null, default, null);
-        dashboard.RulesSummary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, analysis.IssuesSet, null);
+        var dashboard = new SummaryProvider().GetDashboardSummary(analysis.Project, analysis.CodeBase, baseline?.CodeBase, baselineDate, null);
+        dashboard.RulesSummary = new IssuesProvider().GetIssuesSummary(analysis.Project, analysis.CodeBase, analysis.IssuesSet, diff);
         Write(output, "dashboard.json", dashboard);
-        Write(output, "codemetrics.json", CodeMetricsProvider.GetCodeMetricsSummary(analysis.CodeBase, null, analysis.IssuesSet, null));
+        Write(output, "codemetrics.json", CodeMetricsProvider.GetCodeMetricsSummary(analysis.CodeBase, baseline?.CodeBase, analysis.IssuesSet, diff));
         foreach (var project in analysis.CodeBase.Application.Projects)
-            Write(output, "codemetrics-" + project.Name + ".json", CodeMetricsProvider.GetProjectMetrics(project, null, analysis.IssuesSet, null));
-        Write(output, "metrics.json", new MetricsProvider().GetMetricsData(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, null, null));
-        WriteXml(output, "trendmetrics.xml", new MetricsProvider().GetAllMetrics(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, null, null));
-        Write(output, "issues.json", new IssuesProvider().GetIssuesData(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, null, null));
+            Write(output, "codemetrics-" + project.Name + ".json", CodeMetricsProvider.GetProjectMetrics(project, baseline?.CodeBase.Application.Projects.WithFullName(project.FullName).FirstOrDefault(), analysis.IssuesSet, diff));
+        Write(output, "metrics.json", new MetricsProvider().GetMetricsData(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, diff, compareContext));
+        WriteXml(output, "trendmetrics.xml", new MetricsProvider().GetAllMetrics(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, diff, compareContext));
+        Write(output, "issues.json", new IssuesProvider().GetIssuesData(analysis.Project, analysis.CodeBase, analysis.IssuesSet.DebtFormatter, analysis.IssuesSet, diff, compareContext));
         foreach (var issues in new IssuesProvider().GetIssues(analysis.IssuesSet))
             WriteXml(output, "issues-" + issues.Key + ".xml", issues.Value);
-        Write(output, "rules.json", new RulesProvider().GetRulesData(analysis.Project, analysis.IssuesSet, null, null));
-        Write(output, "qualitygates.json", new QualityGatesProvider().GetQualityGatesData(analysis.Project, analysis.IssuesSet, null, null));
+        Write(output, "rules.json", new RulesProvider().GetRulesData(analysis.Project, analysis.IssuesSet, diff, compareContext));
+        Write(output, "qualitygates.json", new QualityGatesProvider().GetQualityGatesData(analysis.Project, analysis.IssuesSet, diff, compareContext));
         WriteText(output, "buildsummary.html", BuildSummaryProvider.GetBuildSummary(dashboard, hub));
         return 0;
+    }
+
+    /// <summary>The platform keeps what it met in an analysis: each analysis has its own.</summary>
+    private static CodeBaseAnalysis NewAnalysis()
+    {
+        return new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers());
+    }
+
+    private static string FullInput(string arg)
+    {
+        return arg.StartsWith("Directory:") ? arg : System.IO.Path.GetFullPath(arg);
     }
 
     private static void Write(string folder, string fileName, object result)

@@ -1,5 +1,7 @@
 // Stands in for the analysis engine: the services a platform offers to the engine (query words,
-// links, code model helpers). The engine calls none of their members yet.
+// links, code model helpers). The engine calls only the code model helpers, to compare analyses.
+using NDepend.CodeModel;
+
 namespace NDepend.Platform
 {
     public interface ICodeQueryWordsConversion
@@ -12,6 +14,7 @@ namespace NDepend.Platform
 
     public interface IPlatformCodeModelHelpers
     {
+        bool ArePotentiallyEquivalentCodeElements(ICodeElement codeElementA, ICodeElement codeElementB);
     }
 }
 

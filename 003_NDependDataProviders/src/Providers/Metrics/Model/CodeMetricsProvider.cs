@@ -292,15 +292,15 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
 
         private static void PopulateDebtData(ICodeElement codeElement, ICodeElement oldCodeElement, IIssuesSet issuesSet, IIssuesSetDiff issueSetDiff, ref IssuesSummary issuesSummary) {
             issuesSummary.AnnualInterest = issuesSet.DebtFormatter.ToManDay(issuesSet.AllAnnualInterestIn(codeElement));
-            if (issueSetDiff != null) {
+            if (issueSetDiff != null && oldCodeElement != null) {
                 // The baseline interest, debt and breaking point come from the older issues set,
-                // queried with the baseline element. The current formatter converts them so both
-                // sides share units.
+                // queried with the baseline element when there is one. The current formatter
+                // converts them so both sides share units.
                 issuesSummary.OldAnnualInterest = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllAnnualInterestIn(oldCodeElement));
             }
             issuesSummary.FormattedAnnualInterest = issuesSet.DebtFormatter.ToString((TimeSpan)issuesSet.AllAnnualInterestIn(codeElement));
             issuesSummary.Debt = issuesSet.DebtFormatter.ToManDay(issuesSet.AllDebtIn(codeElement));
-            if (issueSetDiff != null) {
+            if (issueSetDiff != null && oldCodeElement != null) {
                 issuesSummary.OldDebt = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllDebtIn(oldCodeElement));
                 issuesSummary.OldBreakingPoint = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllBreakingPointIn(oldCodeElement));
             }
@@ -360,23 +360,25 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
 
         private static CyclomaticComplexitySummary BuildComplexitySummary(ICodeElement codeElement, ICodeElement oldCodeElement) {
             var cyclomaticComplexitySummary = new CyclomaticComplexitySummary();
-            // Complexity is filled only when the current and baseline elements are both methods,
-            // or both types. An element with no baseline counterpart gets no CC and no OldCC.
-            if (codeElement is IMethod && oldCodeElement is IMethod) {
+            // Complexity is filled for methods and types; OldCC only when the baseline element of
+            // the same kind has a complexity.
+            if (codeElement is IMethod) {
                 if (((IMethod)codeElement).CyclomaticComplexity != null) {
                     if (((IMethod)codeElement).CyclomaticComplexity.HasValue) {
                         cyclomaticComplexitySummary.CC = ((IMethod)codeElement).CyclomaticComplexity.Value;
-                        // The baseline value is read without a HasValue check, so it requires the
-                        // baseline complexity to be present whenever the current one is.
-                        cyclomaticComplexitySummary.OldCC = ((IMethod)oldCodeElement).CyclomaticComplexity.Value;
+                        if ((oldCodeElement as IMethod)?.CyclomaticComplexity != null) {
+                            cyclomaticComplexitySummary.OldCC = ((IMethod)oldCodeElement).CyclomaticComplexity.Value;
+                        }
                     }
                 }
             }
-            if (codeElement is IType && oldCodeElement is IType) {
+            if (codeElement is IType) {
                 if (((IType)codeElement).CyclomaticComplexity != null) {
                     if (((IType)codeElement).CyclomaticComplexity.HasValue) {
                         cyclomaticComplexitySummary.CC = ((IType)codeElement).CyclomaticComplexity.Value;
-                        cyclomaticComplexitySummary.OldCC = ((IType)oldCodeElement).CyclomaticComplexity.Value;
+                        if ((oldCodeElement as IType)?.CyclomaticComplexity != null) {
+                            cyclomaticComplexitySummary.OldCC = ((IType)oldCodeElement).CyclomaticComplexity.Value;
+                        }
                     }
                 }
             }
