@@ -47,7 +47,7 @@ static class Program
                 string config = Option(a, "-c");
                 if (!File.Exists(config))
                     config = config.Replace('\\', '/');
-                string file = a[Array.IndexOf(a, "com.puppycrawl.tools.checkstyle.gui.Main") + 1];
+                string file = a[Array.IndexOf(a, "-jar") + 2];
                 return Run("checkstyle", "-c", config, "-f", Option(a, "-f"), "-o", Option(a, "-o"), file);
             }
             if ((i = Array.IndexOf(a, "com.googlecode.dex2jar.tools.Dex2jarCmd")) >= 0)

@@ -797,6 +797,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
             s_pIn.AnalysisLogger.LogInfo.Info("Parsing source files using PMD.");
             HashSet<string> treated = new HashSet<string>();
+            if (isPMDEnabled)
             foreach (var name in fileProjects)
             {
 
@@ -808,8 +809,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     {
                         var pd = projectDescriptions[name];
                         // A source-type project is checked once as a whole folder. Otherwise each
-                        // source directory is checked, but only the first one, because treated is
-                        // set right after it.
+                        // of its source directories is checked once.
                         if (pd.IsSource && projectMap.ContainsKey(name) && !treated.Contains(name))
                         {
                             var error = RunPMDForDirectory(pd.FullPath);
@@ -820,13 +820,13 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         {
                             foreach (var source in pd.Sources)
                             {
-                                if (!treated.Contains(name))
+                                if (!treated.Contains(source))
                                 {
 
 
                                     var error = RunPMDForDirectory(source);
                                     ParsePmdDirectory(projectMap[name], error);
-                                    treated.Add(name);
+                                    treated.Add(source);
                                 }
                             }
                         }
@@ -839,11 +839,11 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         {
                             foreach (var item in dirsByProject[projectMap[name]])
                             {
-                                if (!treated.Contains(name))
+                                if (!treated.Contains(item))
                                 {
                                     var error = RunPMDForDirectory(item);
                                     ParsePmdDirectory(projectMap[name], error);
-                                    treated.Add(name);
+                                    treated.Add(item);
                                 }
                             }
                         }
@@ -890,7 +890,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             if(isFindBugsEnabled)
             {
                 RunFindBugs();
-                string errorfolder = s_pIn.OutputFolder.ToString() + "/Plugins/FindBugs";
+                string errorfolder = s_pIn.OutputFolder.ToString() + "/Plugins/Findbugs";
                 //add FindBug Issues
                 foreach (var file in allbytecodes)
                 {
@@ -1417,7 +1417,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             if (BugInstance.Attributes["priority"] != null)
                                 int.TryParse(BugInstance.Attributes["priority"].Value, out rule_priority);
                             
-                            XmlNode shortmessage = BugInstance.SelectSingleNode("shortmessage");
+                            XmlNode shortmessage = BugInstance.SelectSingleNode("ShortMessage");
                             if (shortmessage != null)
                             {
                                 rule_shortmessage = shortmessage.InnerText;
@@ -1737,8 +1737,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
         /// <summary>
         /// Despite its name, this returns the upper-case hex SHA-1 of the UTF-8 text (40
-        /// characters). RunCheckStyle and RunFindBugs name their report files with it, while the
-        /// import loops in Go look reports up with Tools.HashWithMD5.
+        /// characters). GetGeneratedJar names the jar made from an apk with it.
         /// </summary>
         private string HashWithMD5(string stringToHash)
         {
@@ -2039,12 +2038,12 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             {
                 foreach (var filepath in filesToAnalyze)
                 {
-                    string hash = HashWithMD5(filepath.ToLower());
+                    string hash = Tools.HashWithMD5(filepath.ToLower());
                     hash = toolpath + "\\" + hash + ".xml";
                     try { File.Delete(hash); }catch(Exception ex)
                     {
                      }
-                    string paramString = "-jar \"" + productExecutefolder + "//Plugins//checkstyle-6.10.1//checkstyle-6.10.1-all.jar\" com.puppycrawl.tools.checkstyle.gui.Main \"" + filepath + "\"  -c " + toolpath1 + " -f xml -o \"" + hash + "\"";
+                    string paramString = "-jar \"" + productExecutefolder + "//Plugins//checkstyle-6.10.1//checkstyle-6.10.1-all.jar\" \"" + filepath + "\"  -c " + toolpath1 + " -f xml -o \"" + hash + "\"";
 
 
                     ProcessStartInfo startInfo = new ProcessStartInfo();
@@ -2095,8 +2094,6 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             s_pIn.AnalysisLogger.LogAnalysisProgress.ParseFindBugs();
             string productExecutefolder = GetExecutingDirectory();
             string jrebin = productExecutefolder + "/SourceAnalyzer/jre/bin";
-            // The folder is spelled "Findbugs" here, while Go reads reports from "FindBugs". The
-            // two only match on a file system that ignores case.
             string toolpath = s_pIn.OutputFolder.ToString() + "/Plugins/Findbugs";
             try
             {
@@ -2122,7 +2119,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             }
             foreach (var filepath in allbytecodes)
             {
-                string hash = HashWithMD5(filepath.ToLower());
+                string hash = Tools.HashWithMD5(filepath.ToLower());
                 hash = toolpath + "\\" + hash + ".xml";
                 try { File.Delete(hash); }catch(Exception ex)
                 {
