@@ -49,9 +49,9 @@ namespace Tests
                 {
                     ("app: CheckStyle|imports|imports.UnusedImportsCheck|0|Unused import - java.util.List.|||", Tidy, 3u),
                     ("app: Pmd|Error Prone|EmptyCatchBlock|3|Avoid empty catch blocks|checkers|Catcher|parse", Catcher, 8u),
-                    // The report's relative source path is joined to its SrcDir with '\' (Windows).
+                    // The report's relative source path is joined to its SrcDir.
                     ("pair: FindBugs|BAD_PRACTICE|HE_EQUALS_NO_HASHCODE|2|Class defines equals() but not hashCode()|checkers|Pair|equals",
-                        Checkers + "\\checkers\\Pair.java", 15u)
+                        Path.Combine(Checkers, "checkers", "Pair.java"), 15u)
                 };
                 Assert.Equal(expected, Issues(output, all));
 

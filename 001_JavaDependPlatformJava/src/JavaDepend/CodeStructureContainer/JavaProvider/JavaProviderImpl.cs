@@ -1488,7 +1488,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                 // there.
                                 foreach (var directory in directories)
                                 {
-                                    var resolvedPath = directory + "\\" + rule_path.Replace("/", "\\");
+                                    var resolvedPath = System.IO.Path.Combine(directory, rule_path);
                                     if (System.IO.Path.IsPathRooted(resolvedPath))
                                         rule_path = resolvedPath;
                                 }
