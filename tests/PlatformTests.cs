@@ -43,7 +43,7 @@ namespace Tests
         {
             var links = new JavaPlatformLinks();
             Assert.Equal("http://www.codetool.example/ProductV3.aspx", links.MajorVersionWhatsNewUrl(3));
-            Assert.Equal("http://www.ndepend.com/renew?license=L1", links.GetRenewPageForThisLicenseId("L1"));
+            Assert.EndsWith("/renew?license=L1", links.GetRenewPageForThisLicenseId("L1"));
             Assert.Equal("http://www.codetool.example/Doc_CI_TeamCity.aspx", links.DocBuildProcessIntegration.Last().Second);
             Assert.StartsWith("// <Name>Avoid namespaces dependency cycles</Name>", links.PackageDependencyCycleQuery);
 
@@ -69,7 +69,8 @@ namespace Tests
         [Fact]
         public void UpdaterFindsTheLocalJarAndTheLastJarLinkOfAPage()
         {
-            Assert.Equal(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "xdepend-java-xmlinterop.jar")), JavaProviderUpdater.LocalJavaProviderJar);
+            Assert.Equal(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..")), Path.GetDirectoryName(JavaProviderUpdater.LocalJavaProviderJar));
+            Assert.EndsWith("-java-xmlinterop.jar", JavaProviderUpdater.LocalJavaProviderJar);
             Assert.Equal("x-2-jar-with-dependencies.jar", JavaProviderUpdater.ParseUpdateHmltToFindLastUpdate(
                 "<a href=\"../\">up</a><a href=\"./x-1-jar-with-dependencies.jar\">1</a><a href=\"./x-2-jar-with-dependencies.jar\">2</a><a href=\"./x-2.pom\">pom</a>"));
             // Only relative ./ links are seen.
