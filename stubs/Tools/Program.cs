@@ -19,7 +19,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 
@@ -145,7 +144,7 @@ static class Program
         else if (input.EndsWith(".class"))
         {
             classes.Add(File.ReadAllBytes(input));
-            string name = ReadClass(classes[0]).Name + ".class";
+            string name = new ClassSummary(classes[0]).Name + ".class";
             if (input.EndsWith("/" + name))
                 root = input.Substring(0, input.Length - name.Length - 1);
         }
@@ -171,9 +170,9 @@ static class Program
         writer.WriteEndElement();
         foreach (byte[] bytes in classes)
         {
-            var c = ReadClass(bytes);
+            var c = new ClassSummary(bytes);
             var equals = c.Methods.FirstOrDefault(m => m.Name == "equals" && m.Desc == "(Ljava/lang/Object;)Z");
-            if (c.Interface || equals.Name == null || c.Methods.Any(m => m.Name == "hashCode" && m.Desc == "()I"))
+            if (c.Interface || equals == null || c.Methods.Any(m => m.Name == "hashCode" && m.Desc == "()I"))
                 continue;
             string classname = c.Name.Replace('/', '.');
             int slash = c.Name.LastIndexOf('/');
@@ -215,88 +214,58 @@ static class Program
         writer.WriteEndElement();
     }
 
-    // Reads a class file: its internal name, whether it is an interface, its SourceFile attribute and,
-    // for each method, its name, descriptor and first and last line (last is 0 without line numbers).
-    static (string Name, bool Interface, string Source, List<(string Name, string Desc, int First, int Last)> Methods) ReadClass(byte[] b)
+    // A class file as ASM reads it: its internal name, whether it is an interface, its source file
+    // and, for each method, its name, descriptor and first and last line (last is 0 without line
+    // numbers).
+    sealed class ClassSummary : org.objectweb.asm.ClassVisitor
     {
-        int p = 8;
-        int U2() { p += 2; return b[p - 2] << 8 | b[p - 1]; }
-        int U4() { p += 4; return b[p - 4] << 24 | b[p - 3] << 16 | b[p - 2] << 8 | b[p - 1]; }
-        void Skip(int n) { p += n; }
-        int count = U2();
-        string[] utf = new string[count];
-        int[] classNames = new int[count];
-        for (int i = 1; i < count; i++)
+        internal string Name, Source;
+        internal bool Interface;
+        internal readonly List<MethodSummary> Methods = new List<MethodSummary>();
+
+        internal ClassSummary(byte[] bytes) : base(org.objectweb.asm.Opcodes.ASM5)
         {
-            int tag = b[p++];
-            if (tag == 1)
-            {
-                int n = U2();
-                utf[i] = Encoding.UTF8.GetString(b, p, n);
-                p += n;
-            }
-            else if (tag == 7)
-                classNames[i] = U2();
-            else if (tag == 5 || tag == 6)
-            {
-                p += 8;
-                i++;
-            }
-            else
-                p += tag == 8 || tag == 16 || tag == 19 || tag == 20 ? 2 : tag == 15 ? 3 : 4;
+            new org.objectweb.asm.ClassReader(new ByteInput(bytes)).accept(this, 0);
         }
-        bool isInterface = (U2() & 0x0200) != 0;
-        string name = utf[classNames[U2()]];
-        U2();
-        Skip(2 * U2());
-        for (int n = U2(); n > 0; n--)
+
+        public override void visit(int version, int access, string name, string signature, string superName, string[] interfaces)
         {
-            p += 6;
-            for (int k = U2(); k > 0; k--) { U2(); Skip(U4()); }
+            Name = name;
+            Interface = (access & 0x0200) != 0;
         }
-        var methods = new List<(string Name, string Desc, int First, int Last)>();
-        for (int n = U2(); n > 0; n--)
+
+        public override void visitSource(string source, string debug) => Source = source;
+
+        public override org.objectweb.asm.MethodVisitor visitMethod(int access, string name, string desc, string signature, string[] exceptions)
         {
-            U2();
-            string method = utf[U2()], desc = utf[U2()];
-            int first = int.MaxValue, last = 0;
-            for (int k = U2(); k > 0; k--)
-            {
-                string attribute = utf[U2()];
-                int end = U4() + p;
-                if (attribute == "Code")
-                {
-                    p += 4;
-                    Skip(U4());
-                    Skip(8 * U2());
-                    for (int c = U2(); c > 0; c--)
-                    {
-                        string inner = utf[U2()];
-                        int innerEnd = U4() + p;
-                        if (inner == "LineNumberTable")
-                            for (int l = U2(); l > 0; l--)
-                            {
-                                U2();
-                                int line = U2();
-                                first = Math.Min(first, line);
-                                last = Math.Max(last, line);
-                            }
-                        p = innerEnd;
-                    }
-                }
-                p = end;
-            }
-            methods.Add((method, desc, first, last));
+            MethodSummary method = new MethodSummary(name, desc);
+            Methods.Add(method);
+            return method;
         }
-        string source = null;
-        for (int k = U2(); k > 0; k--)
+    }
+
+    sealed class MethodSummary : org.objectweb.asm.MethodVisitor
+    {
+        internal readonly string Name, Desc;
+        internal int First = int.MaxValue, Last;
+
+        internal MethodSummary(string name, string desc) : base(org.objectweb.asm.Opcodes.ASM5)
         {
-            string attribute = utf[U2()];
-            int end = U4() + p;
-            if (attribute == "SourceFile")
-                source = utf[U2()];
-            p = end;
+            Name = name;
+            Desc = desc;
         }
-        return (name, isInterface, source, methods);
+
+        public override void visitLineNumber(int line, org.objectweb.asm.Label start)
+        {
+            First = Math.Min(First, line);
+            Last = Math.Max(Last, line);
+        }
+    }
+
+    sealed class ByteInput : java.io.InputStream
+    {
+        internal ByteInput(byte[] bytes) : base(new MemoryStream(bytes))
+        {
+        }
     }
 }
