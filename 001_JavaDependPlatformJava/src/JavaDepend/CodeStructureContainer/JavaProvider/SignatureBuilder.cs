@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider
 {
@@ -68,41 +67,16 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             return readType(desc, ref position);
         }
 
+        /// <summary>
+        /// The Java name of the one type descriptor at position, which moves past it.
+        /// </summary>
         private static String readType(String desc, ref int position)
         {
-            StringBuilder dimensions = new StringBuilder();
+            int start = position;
             while (desc[position] == '[')
-            {
-                dimensions.Append("[]");
                 position++;
-            }
-            String type;
-            char code = desc[position++];
-            if (code == 'L')
-            {
-                int end = desc.IndexOf(';', position);
-                type = desc.Substring(position, end - position).Replace('/', '.');
-                position = end + 1;
-            }
-            else
-                type = primitiveName(code);
-            return type + dimensions;
-        }
-
-        private static String primitiveName(char code)
-        {
-            switch (code)
-            {
-                case 'Z': return "boolean";
-                case 'B': return "byte";
-                case 'C': return "char";
-                case 'S': return "short";
-                case 'I': return "int";
-                case 'J': return "long";
-                case 'F': return "float";
-                case 'D': return "double";
-                default: return "void";
-            }
+            position = desc[position] == 'L' ? desc.IndexOf(';', position) + 1 : position + 1;
+            return org.objectweb.asm.Type.getType(desc.Substring(start, position - start)).getClassName();
         }
     }
 }
