@@ -22,7 +22,7 @@ namespace NDepend.Core.CodeQueryImpl.InternalAPI
         {
             foreach (IQuery candidate in queries)
             {
-                if (candidate.QueryString != null && candidate.QueryString.Contains("<Name>" + name + "</Name>"))
+                if (candidate.QueryString != null && candidate.QueryString.TryGetQueryName(out string candidateName) && candidateName == name)
                 {
                     query = candidate;
                     return true;
