@@ -46,21 +46,18 @@ namespace NDepend.Core.Analysis
             var codeBase = new CodeBase(output.Projects);
             var analysedProject = new AnalysedProject(output.CodeRules.Keys);
             DefaultQueriesHelper.ProjectQueries = analysedProject.RootParent.AllQueriesRecursive.ToList();
-            return new AnalysisResult(output, codeBase, analysedProject, RulesEvaluation.Evaluate(codeBase, output.CodeRules.Keys, AnalysedProject.CODE_RULES));
+            return new AnalysisResult(codeBase, analysedProject, RulesEvaluation.Evaluate(codeBase, output.CodeRules.Keys, AnalysedProject.CODE_RULES));
         }
     }
 
     public sealed class AnalysisResult
     {
-        /// <summary>The platform's projects and the code rules found in the code.</summary>
-        public readonly PlatformAnalysisOutput Output;
         public readonly CodeBase CodeBase;
         public readonly AnalysedProject Project;
         public readonly IssuesSet IssuesSet;
 
-        internal AnalysisResult(PlatformAnalysisOutput output, CodeBase codeBase, AnalysedProject project, IssuesSet issuesSet)
+        internal AnalysisResult(CodeBase codeBase, AnalysedProject project, IssuesSet issuesSet)
         {
-            Output = output;
             CodeBase = codeBase;
             Project = project;
             IssuesSet = issuesSet;
