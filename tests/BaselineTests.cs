@@ -68,6 +68,9 @@ namespace Tests
                 Assert.Equal((0.0, 20 / 480.0, 1), ((double)pricing["Metrics"]["RulesSummary"]["Debt"], (double)pricing["Metrics"]["RulesSummary"]["OldDebt"], (int)pricing["Metrics"]["RulesSummary"]["AllIssuesfixed"]));
                 JToken ship = file("codemetrics-store.json")["ChildsMetrics"]["store"]["ChildsMetrics"]["store.Cart"]["ChildsMetrics"]["store.Cart.ship(int,boolean,boolean)"]["Metrics"];
                 Assert.Equal((4, 0, 1), ((int)ship["CyclomaticComplexitySummary"]["CC"], (int)ship["CyclomaticComplexitySummary"]["OldCC"], (int)ship["RulesSummary"]["AllIssuesadded"]));
+                // 20 minutes of debt at 2 minutes a year break even in 10 years.
+                Assert.Equal("10y", (string)ship["RulesSummary"]["FormattedBreakingPoint"]);
+                Assert.Equal(("ship(int,boolean,boolean)", "A"), Row(file("rules.json")["RulesResults"]["Results"].Single(r => (string)r["Name"] == "Avoid complex methods")["Rows"].Last()));
             }
             finally
             {

@@ -77,11 +77,16 @@ namespace Tests
                     "// <Name>Broken</Name>\nfrom t in Application.Types where select t",
                     "// <Name>Final types</Name>\nfrom t in Application.Types where t.IsFinal select new { t, Level = t.ParentProject.JarLevel }",
                     "// <Name>Complex methods</Name>\nfrom m in JustMyCode.Methods where m.CyclomaticComplexity > 1 select new { m, m.CyclomaticComplexity }",
+                    "// <Name>Deprecated</Name>\nfrom f in Application.Fields where f.IsDeprecated select f",
+                    "// <Name>Annotations</Name>\nfrom t in Application.Types.Concat(ThirdParty.Types) where t.IsAnnotationClass select new { t, t.IsInTierJar, t.ParentProject.IsTierJar }",
                 }, null, analysis.IssuesSet, null, null);
 
-                Assert.Equal(new[] { "Final types", "Complex methods" }, results.Select(r => r.Name));
+                Assert.Equal(new[] { "Final types", "Complex methods", "Deprecated", "Annotations" }, results.Select(r => r.Name));
                 Assert.Equal(new[] { "Counter", "1" }, results[0].Rows.Single(r => !r.IsParent).Values);
                 Assert.Equal(new[] { "add(int)", "3" }, results[1].Rows.Single(r => !r.IsParent).Values);
+                Assert.Equal(new[] { "width" }, results[2].Rows.Single(r => !r.IsParent).Values);
+                // The annotation types, java.lang.Deprecated and the rule annotation's, are not in the jar: third-party types.
+                Assert.Equal(new[] { "Deprecated,True,True", "CQLinqConstraint,True,True" }, results[3].Rows.Where(r => !r.IsParent).Select(r => string.Join(",", r.Values)));
             }
             finally
             {

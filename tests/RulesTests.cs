@@ -75,6 +75,8 @@ namespace Tests
             Assert.Equal(new[] { "Code Rules critical", "Avoid huge types rule", "Avoid complex methods critical" }, rules["QueriesDef"].Select(q => q["Name"] + " " + q["Type"]));
             Assert.Equal(new[] { "discount(int,boolean,boolean)", "4", "fts:20min_ts:1200", "Critical" }, rules["Results"].Single(r => (string)r["Name"] == "Avoid complex methods")["Rows"].Last()["Values"].Values<string>());
             Assert.Empty(rules["Results"].Single(r => (string)r["Name"] == "Avoid huge types")["Rows"]);
+            JToken discount = JObject.Parse(files["codemetrics-rules.json"])["ChildsMetrics"]["shop"]["ChildsMetrics"]["shop.Pricing"]["ChildsMetrics"]["shop.Pricing.discount(int,boolean,boolean)"];
+            Assert.Equal("10y", (string)discount["Metrics"]["RulesSummary"]["FormattedBreakingPoint"]);
 
             JToken gate = JObject.Parse(files["qualitygates.json"])["QualityGatesResults"]["Results"].Single()["Rows"].Single();
             Assert.Equal(new[] { "Methods in the application", "Fail", "NoTrend", "", "", "14 methods" }, gate["Values"].Values<string>());

@@ -90,6 +90,7 @@ namespace NDepend.CodeModel
         uint NbFields { get; }
         uint NbTypesUsingMe { get; }
         uint NbTypesUsed { get; }
+        bool IsFrameworkProject { get; }
         /// <summary>The level in the dependency graph of projects; null in a dependency cycle.</summary>
         uint? ProjectLevel { get; }
     }
@@ -116,6 +117,8 @@ namespace NDepend.CodeModel
         bool IsMethod { get; }
         bool IsField { get; }
         bool IsGeneratedByCompiler { get; }
+        bool IsObsolete { get; }
+        bool IsInFrameworkProject { get; }
         IType ParentType { get; }
         INamespace ParentNamespace { get; }
         ICppProject ParentProject { get; }
@@ -128,6 +131,7 @@ namespace NDepend.CodeModel
         IEnumerable<ICodeElement> DirectChildren { get; }
         IEnumerable<IMethod> ChildMethods { get; }
         bool IsSealed { get; }
+        bool IsAnnotationClass { get; }
         uint NbMethods { get; }
         uint NbFields { get; }
         uint NbTypesUsingMe { get; }

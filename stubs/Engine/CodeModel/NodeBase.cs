@@ -103,6 +103,7 @@ namespace NDepend.Core.CodeModelImpl
         public ICodeBase ParentCodeBase { get; set; }
 
         public bool IsGeneratedByCompiler { get { return Has(BooleanAttributes1.IsGeneratedByCompiler); } }
+        public bool IsObsolete { get { return Has(BooleanAttributes1.IsObsolete); } }
         public bool IsMethod { get { return m_KindOfNode == KindOfNode.Method; } }
         public bool IsField { get { return m_KindOfNode == KindOfNode.Field; } }
         public bool IsStatic { get { return Has(BooleanAttributes1.IsStatic); } }

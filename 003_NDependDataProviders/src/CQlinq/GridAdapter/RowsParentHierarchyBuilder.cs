@@ -100,6 +100,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
                 if (issue.ReferenceRecord == IssueReferenceRecord.Issue)
                 {
                     QueryResultRow row = RecordHelper.GetRowFromRecord((RecordBase)issue.Record, debtFormatter, null, issueSetDiff);
+                    row.Status = RecordHelper.GetRowStatus(issue, issueSetDiff);
                     PopulateRowParentsForCodeElement(issue.CodeElement, comparecontext, ref row);
                 }
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IxlaVel.Helpers;
 using NDepend.CodeModel;
 using NDepend.Issue;
 using NDepend.TechnicalDebt;
@@ -304,6 +305,8 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
                 issuesSummary.OldDebt = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllDebtIn(oldCodeElement));
                 issuesSummary.OldBreakingPoint = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllBreakingPointIn(oldCodeElement));
             }
+            issuesSummary.BreakingPoint = issuesSet.DebtFormatter.ToManDay(issuesSet.AllBreakingPointIn(codeElement));
+            issuesSummary.FormattedBreakingPoint = DateHelper.GetRoughTimeSpanDescriptionShortUnit(issuesSet.AllBreakingPointIn(codeElement));
             issuesSummary.FormattedDebt = issuesSet.DebtFormatter.ToString((TimeSpan)issuesSet.AllDebtIn(codeElement));
             // "A" is the rating reported when the issues set gives none for this element.
             issuesSummary.DebtRank = "A";
