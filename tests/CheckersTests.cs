@@ -2,69 +2,76 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using JavaDepend.CodeStructureContainer.JavaProvider;
 using JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
-using NDepend.Path;
+using NDepend.DataProviders;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
 {
     // data/checkers: the Eclipse project app has two source folders: src/checkers/Tidy.java has an
     // unused import on line 3 (CheckStyle) and more/checkers/Catcher.java an empty catch block on
-    // line 8 (PMD). pair.jar holds checkers.Pair, made from checkers/Pair.java, whose equals on
-    // line 15 comes without hashCode (FindBugs).
+    // line 8 (PMD) and the complex grade(int) under a false-positive marker. pair.jar holds
+    // checkers.Pair, made from pair/checkers/Pair.java (`javac --release 8 -g -d out` then `jar cf`),
+    // whose equals comes without hashCode (FindBugs) and whose parse has an empty catch block on line 21.
     [Collection("Analysis")]
     public class CheckersTests
     {
         private static readonly string Checkers = Path.Combine(AppContext.BaseDirectory, "data", "checkers");
         private static readonly string Tidy = Path.Combine(Checkers, "app", "src", "checkers", "Tidy.java");
         private static readonly string Catcher = Path.Combine(Checkers, "app", "more", "checkers", "Catcher.java");
-
-        private static List<(string Issue, string File, uint Line)> Issues(string output, PlatformAnalysisOptions options)
-        {
-            var input = new PlatformAnalysisInput
-            {
-                ApplicationProjectsSimpleName = new[] { Path.Combine(Checkers, "app", ".project"), Path.Combine(Checkers, "pair.jar") },
-                Options = options,
-                OutputFolder = output.ToAbsoluteDirectoryPath()
-            };
-            return new JavaProviderImpl().Go(input).Projects
-                .SelectMany(p => p.ListOfChildrenType.Where(t => t.m_Name == "__ExternalIssues").SelectMany(t => t.ListOfChildren)
-                    .Select(i => (p.m_Name + ": " + i.m_Name, i.ListOfSourceFileDecl[0].SourceFile.FullPath.ToString(), i.ListOfSourceFileDecl[0].BeginLine)))
-                .OrderBy(i => i.Item1, StringComparer.Ordinal).ToList();
-        }
+        private static readonly string Pair = Path.Combine(Checkers, "pair", "checkers", "Pair.java");
 
         [Fact]
-        public void EachOptionImportsItsCheckersIssuesAndASecondRunReusesTheCheckStyleReports()
+        public void EachOptionsFindingsAreIssuesOfTheOutputsAndASecondRunReusesTheCheckStyleReports()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "CheckersTests-" + Guid.NewGuid()), output = Path.Combine(folder, "out");
-            Directory.CreateDirectory(output);
+            string output = Path.Combine(Path.GetTempPath(), "CheckersTests-" + Guid.NewGuid());
+            var args = new List<string> { output, Path.Combine(Checkers, "app", ".project"), Path.Combine(Checkers, "pair.jar"),
+                Path.Combine(AppContext.BaseDirectory, "data", "rules", "rules.jar"), "--dir", Path.Combine(Checkers, "pair"), "--checkstyle" };
+            Func<string, JObject> file = name => JObject.Parse(File.ReadAllText(Path.Combine(output, name)));
             try
             {
-                Assert.Empty(Issues(output, PlatformAnalysisOptions.None));
+                Assert.Equal(0, Program.Main(args.Concat(new[] { "--pmd", "--findbugs" }).ToArray()));
 
-                var all = PlatformAnalysisOptions.RunPMD | PlatformAnalysisOptions.RunCheckStyle | PlatformAnalysisOptions.RunFindBugs;
-                var expected = new[]
-                {
-                    ("app: CheckStyle|imports|imports.UnusedImportsCheck|0|Unused import - java.util.List.|||", Tidy, 3u),
-                    ("app: Pmd|Error Prone|EmptyCatchBlock|3|Avoid empty catch blocks|checkers|Catcher|parse", Catcher, 8u),
-                    // The report's relative source path is joined to its SrcDir.
-                    ("pair: FindBugs|BAD_PRACTICE|HE_EQUALS_NO_HASHCODE|2|Class defines equals() but not hashCode()|checkers|Pair|equals",
-                        Path.Combine(Checkers, "checkers", "Pair.java"), 15u)
-                };
-                Assert.Equal(expected, Issues(output, all));
+                // Each tool is a group of the rules met, beside the code rules; a row is named after
+                // the issue's method, else its project.
+                JToken rules = file("rules.json")["RulesResults"];
+                Assert.Equal(new[] { "Code Rules", "Avoid huge types", "Avoid complex methods", "Pmd", "EmptyCatchBlock", "CheckStyle", "imports.UnusedImportsCheck", "FindBugs", "HE_EQUALS_NO_HASHCODE" },
+                    rules["QueriesDef"].Select(q => (string)q["Name"]));
+                Func<string, string> rows = rule => string.Join(", ", rules["Results"].Single(r => (string)r["Name"] == rule)["Rows"].Where(r => !(bool)r["p"]).Select(r => (string)r["Values"][0]));
+                Assert.Equal("parse(String), parse(String,String)", rows("EmptyCatchBlock"));
+                Assert.Equal("app", rows("imports.UnusedImportsCheck"));
+                Assert.Equal("equals(Object)", rows("HE_EQUALS_NO_HASHCODE"));
+                // The marker above grade(int) drops its issue of the rule it names.
+                Assert.Equal("discount(int,boolean,boolean)", rows("Avoid complex methods"));
+
+                JToken medium = file("issues.json")["IssuesReults"]["Results"].Single(r => (string)r["Name"] == "Medium issues");
+                Assert.Equal(4, medium["Rows"].Count(r => (string)r["k"] == "issue"));
+                Assert.Equal(5, (int)file("dashboard.json")["RulesSummary"]["AllIssues"]);
+                Assert.Contains("1 critical violated, 4 violated, 1 ok", File.ReadAllText(Path.Combine(output, "buildsummary.html")));
+
+                // At the finding's file and line; FindBugs' file, relative to the jar's folder, is not
+                // there, so the issue is at its method, whose source the jar's --dir finds.
+                Func<string, IEnumerable<(string, string, string)>> issues = project => XElement.Load(Path.Combine(output, "issues-" + project + ".xml")).Descendants("Issue")
+                    .Select(i => ((string)i.Attribute("Name"), (string)i.Attribute("Path"), (string)i.Attribute("Line")));
+                Assert.Equal(new[] { ("EmptyCatchBlock", Catcher, "8"), ("imports.UnusedImportsCheck", Tidy, "3") }, issues("app"));
+                Assert.Equal(new[] { ("EmptyCatchBlock", Pair, "21"), ("HE_EQUALS_NO_HASHCODE", Pair, "14") }, issues("pair"));
 
                 // The CheckStyle report of an unchanged file is not written again (named with '\' on
-                // Windows: on Linux, a file of Plugins).
-                string report = Path.Combine(output, "Plugins", "CheckStyle\\" + Tools.HashWithMD5(Tidy.ToLower()) + ".xml");
+                // Windows: on Linux, a file of Plugins); without their options PMD and FindBugs find nothing.
+                string report = Path.Combine(output, "analysis", "Plugins", "CheckStyle\\" + Tools.HashWithMD5(Tidy.ToLower()) + ".xml");
                 DateTime written = File.GetLastWriteTimeUtc(report);
-                Assert.Equal(expected, Issues(output, all));
+                Assert.Equal(0, Program.Main(args.ToArray()));
                 Assert.Equal(written, File.GetLastWriteTimeUtc(report));
+                Assert.Equal(new[] { "Code Rules", "Avoid huge types", "Avoid complex methods", "CheckStyle", "imports.UnusedImportsCheck" },
+                    file("rules.json")["RulesResults"]["QueriesDef"].Select(q => (string)q["Name"]));
             }
             finally
             {
-                Directory.Delete(folder, true);
+                Directory.Delete(output, true);
             }
         }
 

@@ -7,6 +7,7 @@ using JavaDepend.Platform.Java;
 using NDepend.Attributes;
 using NDepend.CodeModel;
 using NDepend.Core.Analysis;
+using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.IssueImpl;
 using NDepend.DataProviders;
@@ -116,7 +117,7 @@ namespace Tests
         /// Gates over the value 1 that warn, pass or fail (W, P, F); rules over the projects,
         /// violated or not (v, o), critical in capitals.
         /// </summary>
-        private static IssuesSet Evaluate(ICodeBase codeBase, string gates, string rules)
+        private static IssuesSet Evaluate(CodeBase codeBase, string gates, string rules)
         {
             var thresholds = new Dictionary<char, string> { { 'W', "warnif value > 0" }, { 'P', "failif value > 5" }, { 'F', "failif value > 0" } };
             var gateQueries = gates.Select((status, i) => new CodeRuleAttribute("// <Name>G" + i + "</Name>\n// <QualityGate></QualityGate>\n" + thresholds[status] + "\n1") { Active = true });
@@ -125,7 +126,7 @@ namespace Tests
                 Active = true,
                 IsCriticalRule = char.IsUpper(rule)
             });
-            return RulesEvaluation.Evaluate(codeBase, gateQueries.Concat(ruleQueries), "Code Rules");
+            return RulesEvaluation.Evaluate(codeBase, new[] { ("Code Rules", gateQueries.Concat(ruleQueries)) });
         }
 
         [Fact]

@@ -1,10 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using JavaDepend.CodeStructureContainer.JavaProvider;
 using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
+using NDepend.DataProviders;
 using NDepend.Path;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -14,7 +17,7 @@ namespace Tests
     [Collection("Analysis")]
     public class UmlAndApkTests
     {
-        private static PlatformAnalysisOutput Analyse(string input, string umlFile = null)
+        private static PlatformAnalysisOutput Analyse(string input)
         {
             string folder = Path.Combine(Path.GetTempPath(), "UmlAndApkTests-" + Guid.NewGuid());
             Directory.CreateDirectory(Path.Combine(folder, "out"));
@@ -23,8 +26,6 @@ namespace Tests
                 ApplicationProjectsSimpleName = new[] { Path.Combine(AppContext.BaseDirectory, "data", input) },
                 OutputFolder = Path.Combine(folder, "out").ToAbsoluteDirectoryPath()
             };
-            if (umlFile != null)
-                pIn.UMLSettings.UMLFiles.Add(Path.Combine(AppContext.BaseDirectory, "data", umlFile).ToAbsoluteFilePath());
             try
             {
                 return new JavaProviderImpl().Go(pIn);
@@ -35,19 +36,29 @@ namespace Tests
             }
         }
 
+        // The UML check's issues are on the Externals project, in a file that is not there.
         [Fact]
         public void TheUmlModelsDifferencesFromTheCodeAreIssues()
         {
-            PlatformAnalysisOutput output = Analyse("java/sample.jar", "uml/design.xmi");
-
-            var issues = output.Projects.SelectMany(p => p.ListOfChildrenType).Where(t => t.FullName == "__Violations.__ExternalIssues")
-                .SelectMany(t => t.ListOfChildren).Select(f => f.m_Name).Where(n => n.StartsWith("UML Validation|"));
-            Assert.Equal(new[]
+            string output = Path.Combine(Path.GetTempPath(), "UmlAndApkTests-" + Guid.NewGuid());
+            try
             {
-                "UML Validation|UML Structure|MissingTypesInCode|1|sample.Figure Type from UML, not found in code.|||",
-                "UML Validation|UML Structure|MissingMethodsInCode|1|sample.Circle:resize method from UML, not found in code.|||",
-                "UML Validation|UML Structure|MissingInheritencesInCode|1|sample.Circle does not derive from sample.Figure as specified in UML|||",
-            }, issues);
+                Assert.Equal(0, Program.Main(new[] { output, Path.Combine(AppContext.BaseDirectory, "data", "java", "sample.jar"), "--uml", Path.Combine(AppContext.BaseDirectory, "data", "uml", "design.xmi") }));
+
+                JToken rules = JObject.Parse(File.ReadAllText(Path.Combine(output, "rules.json")))["RulesResults"];
+                Assert.Equal(new[] { "UML Validation", "MissingTypesInCode", "MissingMethodsInCode", "MissingInheritencesInCode" }, rules["QueriesDef"].Select(q => (string)q["Name"]));
+                Assert.Equal(new[]
+                {
+                    "Externals: sample.Figure Type from UML, not found in code.",
+                    "Externals: sample.Circle:resize method from UML, not found in code.",
+                    "Externals: sample.Circle does not derive from sample.Figure as specified in UML",
+                }, rules["Results"].SelectMany(r => r["Rows"]).Select(r => r["Values"][0] + ": " + r["Values"][1]));
+                Assert.Equal(3, XElement.Load(Path.Combine(output, "issues-Externals.xml")).Descendants("Issue").Count());
+            }
+            finally
+            {
+                Directory.Delete(output, true);
+            }
         }
 
         [Fact]

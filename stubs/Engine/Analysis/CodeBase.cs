@@ -1,9 +1,11 @@
 // Stands in for the analysis engine: the namespaces that it builds from the type names, and the
 // code base that it makes of the analysed projects: the application, and the third-party code of
-// the framework projects. Java packages are flat: a namespace holds types, never namespaces.
+// the framework projects, with the issues that the projects import. Java packages are flat: a
+// namespace holds types, never namespaces.
 using System.Collections.Generic;
 using System.Linq;
 using NDepend.CodeModel;
+using NDepend.Core.IssueImpl;
 
 namespace NDepend.Core.CodeModelImpl
 {
@@ -52,7 +54,14 @@ namespace NDepend.Core.CodeModelImpl
             ThirdParty = new CodeBaseView(Projects.Where(project => ((NodeProject)project).IsFrameworkProject));
             foreach (NodeBase node in Application.CodeElements.Concat(ThirdParty.CodeElements))
                 node.ParentCodeBase = this;
+            var imported = ImportedIssue.Of(Projects.Cast<NodeProject>()).ToLookup(issue => issue.Tool == ImportedIssue.FALSE_POSITIVES);
+            ImportedIssues = imported[false].ToList();
+            FalsePositives = imported[true].ToList();
         }
+
+        /// <summary>The issues that the projects import from external checkers, and their false-positive entries.</summary>
+        public IEnumerable<ImportedIssue> ImportedIssues { get; }
+        internal IEnumerable<ImportedIssue> FalsePositives { get; }
 
         public ICodeBaseView Application { get; }
         public ICodeBaseView ThirdParty { get; }

@@ -44,9 +44,11 @@ namespace NDepend.Core.Analysis
                 foreach (var types in project.ListOfChildrenType.GroupBy(type => type.FullName.Substring(0, System.Math.Max(type.FullName.LastIndexOf('.'), 0))))
                     project.m_Namespaces.Add(new NodeNamespace(types.Key, project, types));
             var codeBase = new CodeBase(output.Projects);
-            var analysedProject = new AnalysedProject(output.CodeRules.Keys);
+            var ruleGroups = new[] { (AnalysedProject.CODE_RULES, (IEnumerable<CodeRuleAttribute>)output.CodeRules.Keys) }.Concat(codeBase.ImportedIssues.GroupBy(issue => issue.Tool)
+                .Select(tool => (tool.Key, tool.Select(issue => issue.Rule).Distinct().Select(rule => new CodeRuleAttribute(ImportedIssue.RuleQuery(tool.Key, rule)) { Active = true })))).ToList();
+            var analysedProject = new AnalysedProject(ruleGroups);
             DefaultQueriesHelper.ProjectQueries = analysedProject.RootParent.AllQueriesRecursive.ToList();
-            return new AnalysisResult(codeBase, analysedProject, RulesEvaluation.Evaluate(codeBase, output.CodeRules.Keys, AnalysedProject.CODE_RULES));
+            return new AnalysisResult(codeBase, analysedProject, RulesEvaluation.Evaluate(codeBase, ruleGroups));
         }
     }
 
@@ -66,16 +68,17 @@ namespace NDepend.Core.Analysis
 
     /// <summary>
     /// The project of an analysis: its rules are the code rules found in the code, in one group
-    /// named like the exporter's CODE_RULES_TITLE, and just my code is the application.
+    /// named like the exporter's CODE_RULES_TITLE, and beside it a group per imported tool with a
+    /// rule per rule name met; just my code is the application.
     /// </summary>
     public sealed class AnalysedProject : IProject, IProjectCodeQueries, ICodeQueriesSet
     {
         internal const string CODE_RULES = "Code Rules";
 
-        internal AnalysedProject(IEnumerable<CodeRuleAttribute> codeRules)
+        internal AnalysedProject(IEnumerable<(string Category, IEnumerable<CodeRuleAttribute> Rules)> ruleGroups)
         {
-            var codeRulesGroup = new QueryGroup(CODE_RULES, codeRules.Select(rule => (IQuery)new Query(rule.QueryString)).ToList(), new IGroup[0]);
-            RootParent = new QueryGroup("", new IQuery[0], new IGroup[] { codeRulesGroup });
+            RootParent = new QueryGroup("", new IQuery[0], ruleGroups.Select(group =>
+                (IGroup)new QueryGroup(group.Category, group.Rules.Select(rule => (IQuery)new Query(rule.QueryString)).ToList(), new IGroup[0])).ToList());
         }
 
         public IProjectCodeQueries CodeQueries { get { return this; } }

@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using NDepend.Attributes;
 using NDepend.CodeModel;
 using NDepend.CodeQuery;
+using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeQueryImpl;
 using NDepend.Issue;
 using NDepend.TechnicalDebt;
@@ -25,21 +26,23 @@ namespace NDepend.Core.IssueImpl
         /// Compiles the active rules' texts once and runs each over the application. A query with a
         /// "// &lt;QualityGate&gt;unit&lt;/QualityGate&gt;" header is a gate over its scalar (or
         /// its count of records), checked against its failif/warnif thresholds ("value &gt; 10");
-        /// another query with a warnif condition ("count &gt; 0") is a rule, and when the
-        /// condition holds each record is an issue on its first cell's element. Queries without a
-        /// "// &lt;Name&gt;" header, that do not compile or that throw are left out.
+        /// another query with a warnif condition ("count &gt; 0") is a rule of its group's category,
+        /// and when the condition holds each record is an issue on its first cell's element, or on
+        /// the element of its imported issue, at that issue's position. Queries without a
+        /// "// &lt;Name&gt;" header, that do not compile or that throw are left out, and so are the
+        /// issues that a false-positive entry of the code base marks.
         /// </summary>
-        public static IssuesSet Evaluate(ICodeBase codeBase, IEnumerable<CodeRuleAttribute> codeRules, string category)
+        public static IssuesSet Evaluate(CodeBase codeBase, IEnumerable<(string Category, IEnumerable<CodeRuleAttribute> Rules)> groups)
         {
-            var activeRules = codeRules.Where(rule => rule.Active).ToList();
-            var compiledQueries = activeRules.Select(rule => rule.QueryString).CompileMany(codeBase).ToList();
+            var activeRules = groups.SelectMany(group => group.Rules.Where(rule => rule.Active).Select(rule => (group.Category, Rule: rule))).ToList();
+            var compiledQueries = activeRules.Select(rule => rule.Rule.QueryString).CompileMany(codeBase).ToList();
             var issues = new List<IIssue>();
             var rules = new List<IRule>();
             var qualityGates = new List<IQualityGate>();
             for (int i = 0; i < activeRules.Count; i++)
             {
                 var query = (CompiledQuery)compiledQueries[i].QueryCompiledSuccess;
-                string queryString = activeRules[i].QueryString;
+                string queryString = activeRules[i].Rule.QueryString;
                 if (query == null || !queryString.TryGetQueryName(out string name))
                     continue;
                 var result = query.Execute(new QueryExecutionContext(codeBase) { JustMyCode = codeBase.Application });
@@ -54,14 +57,17 @@ namespace NDepend.Core.IssueImpl
                 }
                 else if (query.WarnIf != null)
                 {
-                    var rule = new Rule(name, category, activeRules[i].IsCriticalRule);
+                    var rule = new Rule(name, activeRules[i].Category, activeRules[i].Rule.IsCriticalRule);
                     rules.Add(rule);
                     if (Holds(query.WarnIf, value))
                         foreach (var record in records)
                             if (record[0].m_UntypedValue is ICodeElement codeElement)
-                                issues.Add(new Issue(rule, codeElement, record, result.SuccessResult.ColumnsNames));
+                                issues.Add(new Issue(rule, codeElement, (codeElement as ICodeContainer)?.SourceDecls.FirstOrDefault(), record, result.SuccessResult.ColumnsNames));
+                            else if (record[0].m_UntypedValue is ImportedIssue imported)
+                                issues.Add(new Issue(rule, imported.CodeElement, imported.SourceDecl, record, result.SuccessResult.ColumnsNames));
                 }
             }
+            issues.RemoveAll(issue => codeBase.FalsePositives.Any(falsePositive => falsePositive.Drops(issue)));
             return new IssuesSet(codeBase, issues, rules, qualityGates);
         }
 
@@ -107,14 +113,15 @@ namespace NDepend.Core.IssueImpl
 
         /// <summary>
         /// Severity, Debt and AnnualInterest come from the record's columns of those names when it
-        /// has them; the source declaration is the element's first.
+        /// has them.
         /// </summary>
         sealed class Issue : IIssue
         {
-            internal Issue(IRule rule, ICodeElement codeElement, RecordBase record, IEnumerable<string> columnsNames)
+            internal Issue(IRule rule, ICodeElement codeElement, ISourceDecl sourceDecl, RecordBase record, IEnumerable<string> columnsNames)
             {
                 Rule = rule;
                 CodeElement = codeElement;
+                SourceDecl = sourceDecl;
                 Record = record;
                 ColumnsNames = columnsNames;
                 var columns = columnsNames.ToList();
@@ -137,7 +144,7 @@ namespace NDepend.Core.IssueImpl
 
             public IRule Rule { get; }
             public ICodeElement CodeElement { get; }
-            public ISourceDecl SourceDecl { get { return (CodeElement as ICodeContainer)?.SourceDecls.FirstOrDefault(); } }
+            public ISourceDecl SourceDecl { get; }
             public Severity Severity { get; }
             public Debt Debt { get; }
             public AnnualInterest AnnualInterest { get; }

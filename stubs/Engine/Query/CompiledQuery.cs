@@ -105,6 +105,7 @@ namespace NDepend.Core.CodeQueryImpl
             {
                 case IIssue _: return new RecordCellValue(RecordCellType.ISSUE, value);
                 case IRule _: return new RecordCellValue(RecordCellType.RULE, value);
+                case IImportedIssue _: return new RecordCellValue(RecordCellType.IMPORTEDISSUE, value);
                 case IType _: return new RecordCellValue(RecordCellType.TYPE, value);
                 case IMethod _: return new RecordCellValue(first ? RecordCellType.MEMBER : RecordCellType.METHOD, value);
                 case IField _: return new RecordCellValue(first ? RecordCellType.MEMBER : RecordCellType.FIELD, value);

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using NDepend.CodeModel;
 using NDepend.CodeQuery;
+using NDepend.Core.CodeModelImpl;
+using NDepend.Core.IssueImpl;
 using NDepend.Issue;
 using DebtValue = NDepend.TechnicalDebt.Debt;
 using AnnualInterestValue = NDepend.TechnicalDebt.AnnualInterest;
@@ -35,6 +37,7 @@ namespace NDepend.Core.CodeQueryImpl
         public IEnumerable<IIssue> Issues => Current.IssuesSet.AllIssues;
         public IEnumerable<IIssue> IssuesInBaseline => Current.IssuesSetDiff?.OlderIssuesSet.AllIssues ?? Enumerable.Empty<IIssue>();
         public IEnumerable<IRule> Rules => Current.IssuesSet.AllRules;
+        public IEnumerable<ImportedIssue> ImportedIssues => ((CodeBase)Current.CodeBase).ImportedIssues;
 
         internal static IIssuesSet IssuesSet => Current.IssuesSet;
         internal static IIssuesSetDiff IssuesSetDiff => Current.IssuesSetDiff;

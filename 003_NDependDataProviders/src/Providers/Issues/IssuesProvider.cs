@@ -39,12 +39,12 @@ namespace NDepend.DataProviders.Providers.Issues
 		}
 
 		/// <summary>
-		/// Returns the name of the first parent flagged as a project, or an empty string when none
-		/// is, which callers treat as "no project".
+		/// Returns the name of the element when it is a project, else of the first parent flagged as
+		/// a project, or an empty string when none is, which callers treat as "no project".
 		/// </summary>
 		private string GetElementProject(ICodeElement codeElement)
 		{
-			foreach (var parent in codeElement.Parents)
+			foreach (var parent in codeElement.Parents.Prepend(codeElement))
 			{
 				if (parent.IsProject)
 				{

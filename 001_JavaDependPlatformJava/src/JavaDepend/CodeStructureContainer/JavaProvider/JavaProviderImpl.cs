@@ -835,7 +835,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     else if (projectMap.ContainsKey(name)) 
                     {
 
-                        if(GetKind(projectMap[name].ProjectFilePath.ToString()) == AssemblyKind.IsNone && dirsByProject.ContainsKey(projectMap[name]))
+                        if(GetKind(projectMap[name].ProjectFilePath.ToString()) != AssemblyKind.IsNone && dirsByProject.ContainsKey(projectMap[name]))
                         {
                             foreach (var item in dirsByProject[projectMap[name]])
                             {

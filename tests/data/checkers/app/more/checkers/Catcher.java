@@ -9,4 +9,18 @@ public class Catcher {
         }
         return 0;
     }
+
+    // jarchitect-falsepositive:Avoid complex methods
+    public int grade(int score) {
+        if (score > 90) {
+            return 1;
+        }
+        if (score > 75) {
+            return 2;
+        }
+        if (score > 50) {
+            return 3;
+        }
+        return 4;
+    }
 }

@@ -14,4 +14,12 @@ public class Pair {
     public boolean equals(Object other) {
         return other instanceof Pair && ((Pair) other).left == left && ((Pair) other).right == right;
     }
+
+    public static Pair parse(String left, String right) {
+        try {
+            return new Pair(Integer.parseInt(left), Integer.parseInt(right));
+        } catch (NumberFormatException e) {
+        }
+        return null;
+    }
 }
