@@ -1,5 +1,7 @@
 // Stand-in for ASM's ClassReader: decodes a class file into ClassVisitor calls. Frames, type
-// annotations and attributes it does not know are not visited.
+// annotations, attributes it does not know and those that no visitor reads (source debug
+// extension, enclosing method, annotation defaults, parameter annotations, local variable
+// signatures) are not visited.
 using System.Collections.Generic;
 using System.Text;
 
@@ -51,14 +53,8 @@ namespace org.objectweb.asm
 
             visitor.visit(U2(4) << 16 | U2(6), U2(header), ClassName(header + 2), Attr(attrs, "Signature"),
                 ClassName(header + 4), interfaces);
-            string debug = attrs.TryGetValue("SourceDebugExtension", out int sde) ? Decode(sde, sde + S4(sde - 4)) : null;
-            if (attrs.ContainsKey("SourceFile") || debug != null)
-                visitor.visitSource(Attr(attrs, "SourceFile"), debug);
-            if (attrs.TryGetValue("EnclosingMethod", out int em))
-            {
-                int nat = U2(em + 2);
-                visitor.visitOuterClass(ClassName(em), nat == 0 ? null : Utf(cpOffsets[nat]), nat == 0 ? null : Utf(cpOffsets[nat] + 2));
-            }
+            if (attrs.ContainsKey("SourceFile"))
+                visitor.visitSource(Attr(attrs, "SourceFile"), null);
             Annotations(attrs, visitor.visitAnnotation);
             if (attrs.TryGetValue("InnerClasses", out int ic))
                 for (int i = 0, o = ic + 2; i < U2(ic); i++, o += 8)
@@ -92,29 +88,7 @@ namespace org.objectweb.asm
                 MethodVisitor mv = visitor.visitMethod(U2(member), Utf(member + 2), Utf(member + 4), Attr(attrs, "Signature"), exceptions);
                 if (mv == null)
                     continue;
-                if (attrs.TryGetValue("AnnotationDefault", out int ad))
-                {
-                    AnnotationVisitor av = mv.visitAnnotationDefault();
-                    if (av != null)
-                    {
-                        ElementValue(ad, null, av);
-                        av.visitEnd();
-                    }
-                }
                 Annotations(attrs, mv.visitAnnotation);
-                foreach (bool visible in new[] { true, false })
-                {
-                    if (!attrs.TryGetValue(visible ? "RuntimeVisibleParameterAnnotations" : "RuntimeInvisibleParameterAnnotations", out int o))
-                        continue;
-                    int parameters = b[o++];
-                    for (int j = 0; j < parameters; j++)
-                    {
-                        int n = U2(o);
-                        o += 2;
-                        for (int k = 0; k < n; k++)
-                            o = Pairs(o + 2, mv.visitParameterAnnotation(j, Utf(o), visible));
-                    }
-                }
                 if (attrs.TryGetValue("Code", out int code))
                     ReadCode(mv, code);
                 mv.visitEnd();
@@ -159,15 +133,7 @@ namespace org.objectweb.asm
                 mv.visitLabel(labels[length]);
             if (lvt != 0)
                 for (int i = 0, e = lvt + 2; i < U2(lvt); i++, e += 10)
-                {
-                    // The generic signature, if any, is the LocalVariableTypeTable entry with the same start and slot.
-                    string signature = null;
-                    if (attrs.TryGetValue("LocalVariableTypeTable", out int lvtt))
-                        for (int j = 0, t = lvtt + 2; j < U2(lvtt); j++, t += 10)
-                            if (U2(t) == U2(e) && U2(t + 8) == U2(e + 8))
-                                signature = Utf(t + 6);
-                    mv.visitLocalVariable(Utf(e + 4), Utf(e + 6), signature, labels[U2(e)], labels[U2(e) + U2(e + 2)], U2(e + 8));
-                }
+                    mv.visitLocalVariable(Utf(e + 4), Utf(e + 6), null, labels[U2(e)], labels[U2(e) + U2(e + 2)], U2(e + 8));
             mv.visitMaxs(U2(o), U2(o + 2));
         }
 

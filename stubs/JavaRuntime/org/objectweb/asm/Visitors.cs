@@ -82,7 +82,6 @@ namespace org.objectweb.asm
 
         public virtual void visit(int version, int access, string name, string signature, string superName, string[] interfaces) { }
         public virtual void visitSource(string source, string debug) { }
-        public virtual void visitOuterClass(string owner, string name, string desc) { }
         public virtual AnnotationVisitor visitAnnotation(string desc, bool visible) { return null; }
         public virtual void visitAttribute(Attribute attr) { }
         public virtual void visitInnerClass(string name, string outerName, string innerName, int access) { }
