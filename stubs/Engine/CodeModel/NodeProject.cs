@@ -1,5 +1,5 @@
 // Stands in for the analysis engine: project nodes, which hold the types, and the project as a
-// platform analysis delivers it (project file, hash, version, language, source files). A project's
+// platform analysis delivers it (project file, version, source files). A project's
 // level is 0 when it uses no other project, else one more than the highest level it uses, and null
 // in or above a dependency cycle.
 using System;
@@ -55,24 +55,19 @@ namespace NDepend.Core.CodeModelImpl.PlatformAnalysis
     public abstract class NodeProjectForAnalysis : NodeProject
     {
         private IAbsoluteFilePath m_ProjectFilePath;
-        private uint m_MainModuleFileHash;
         private Version m_Version;
-        private DocumentLanguage m_LanguageType;
-        private bool m_SourceFound;
 
         public IList<SourceFile> SourceFiles;
 
         public IAbsoluteFilePath ProjectFilePath { get { return m_ProjectFilePath; } }
-        public uint MainModuleFileHash { get { return m_MainModuleFileHash; } }
         public Version Version { get { return m_Version; } }
-        public DocumentLanguage LanguageType { get { return m_LanguageType; } }
-        public bool SourceFound { get { return m_SourceFound; } }
         public bool IsFramework { get { return IsFrameworkProject; } }
 
         public void SetProjectFilePath(IAbsoluteFilePath path) { m_ProjectFilePath = path; }
-        public void SetMainModuleFileHash(uint hash) { m_MainModuleFileHash = hash; }
+        // The hash, language and source flag that the platform sets are read by nothing here.
+        public void SetMainModuleFileHash(uint hash) { }
         public void SetVersion(Version version) { m_Version = version; }
-        public void SetLanguageType(DocumentLanguage language) { m_LanguageType = language; }
-        public void SetSourceFound(bool found) { m_SourceFound = found; }
+        public void SetLanguageType(DocumentLanguage language) { }
+        public void SetSourceFound(bool found) { }
     }
 }

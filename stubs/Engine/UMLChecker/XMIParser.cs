@@ -3,6 +3,7 @@
 // elements), with their ownedAttribute and ownedOperation names, generalization/@general and
 // interfaceRealization/@contract, and uml:Dependency or uml:Usage elements (@client -> @supplier).
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 namespace UMLChecker
@@ -50,7 +51,7 @@ namespace UMLChecker.Parser
                     var umlClass = new UmlClass { FullName = PackageOf(element) + element.GetAttribute("name") };
                     classesById[XmiAttribute(element, "id")] = umlClass;
                     Model.Classes.Add(umlClass);
-                    foreach (XmlElement child in element.ChildNodes.OfElements())
+                    foreach (XmlElement child in element.ChildNodes.OfType<XmlElement>())
                     {
                         if (child.LocalName == "ownedAttribute" && child.GetAttribute("association") == "")
                             umlClass.Attributes.Add(child.GetAttribute("name"));
@@ -89,16 +90,6 @@ namespace UMLChecker.Parser
                 if (XmiAttribute(parent, "type") == "uml:Package")
                     package = parent.GetAttribute("name") + "." + package;
             return package;
-        }
-    }
-
-    internal static class XmlNodeListExtensions
-    {
-        internal static IEnumerable<XmlElement> OfElements(this XmlNodeList nodes)
-        {
-            foreach (XmlNode node in nodes)
-                if (node is XmlElement element)
-                    yield return element;
         }
     }
 }

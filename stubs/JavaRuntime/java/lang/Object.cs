@@ -9,7 +9,6 @@ namespace java.lang
     {
         public Throwable() { }
         public Throwable(string message) : base(message) { }
-        public Throwable(string message, System.Exception cause) : base(message, cause) { }
     }
 
     public class Exception : Throwable

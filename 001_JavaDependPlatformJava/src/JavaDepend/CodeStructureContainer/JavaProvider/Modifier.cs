@@ -11,9 +11,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         PRIVATE,
         PROTECTED,
         PACKAGE,
-        STATIC,
-        FINAL,
-        ABSTRACT
+        FINAL
     }
 
     public static class ModifierUtils
@@ -24,9 +22,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         private const int ACC_PUBLIC = 0x0001;
         private const int ACC_PRIVATE = 0x0002;
         private const int ACC_PROTECTED = 0x0004;
-        private const int ACC_STATIC = 0x0008;
         private const int ACC_FINAL = 0x0010;
-        private const int ACC_ABSTRACT = 0x0400;
 
         /// <summary>
         /// With none of public, private or protected set, the element is visible in its package.
@@ -43,18 +39,14 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
 
         /// <summary>
-        /// The visibility first, then static, final and abstract when set.
+        /// The visibility first, then final when set.
         /// </summary>
         public static List<Modifier> toModifierList(int access)
         {
             List<Modifier> modifiers = new List<Modifier>();
             modifiers.Add(visibilityFromAsm(access));
-            if ((access & ACC_STATIC) != 0)
-                modifiers.Add(Modifier.STATIC);
             if ((access & ACC_FINAL) != 0)
                 modifiers.Add(Modifier.FINAL);
-            if ((access & ACC_ABSTRACT) != 0)
-                modifiers.Add(Modifier.ABSTRACT);
             return modifiers;
         }
     }

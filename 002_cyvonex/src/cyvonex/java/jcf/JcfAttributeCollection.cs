@@ -16,11 +16,6 @@ namespace cyvonex.java.jcf{
 			attributes.Add(a);
 		}
 
-		public virtual int size()
-		{
-			return attributes.Count;
-		}
-
 		public virtual JcfAttribute get(int i)
 		{
 			return attributes[i];
