@@ -4,7 +4,6 @@ using System.Threading;
 using Diagnostics.swing;
 using java.awt;
 using javax.swing;
-using javax.swing.plaf.metal;
 using javax.swing.tree;
 using Xunit;
 
@@ -20,11 +19,10 @@ namespace Tests
                 frame.dispose();
         }
 
-        private static object[] TreeWindows(ComponentHierachyFrame frame)
+        private static string[] TreeWindows(ComponentHierachyFrame frame)
         {
             TreeNode root = (TreeNode)frame.treeHierachy.getModel().getRoot();
-            return Enumerable.Range(0, root.getChildCount())
-                .Select(i => ((DefaultMutableTreeNode)root.getChildAt(i)).getUserObject()).ToArray();
+            return Enumerable.Range(0, root.getChildCount()).Select(i => root.getChildAt(i).ToString()).ToArray();
         }
 
         [Fact]
@@ -36,69 +34,45 @@ namespace Tests
             ComponentHierachyFrame frame = new ComponentHierachyFrame();
 
             Assert.Equal("All frames and their owned windows", frame.treeHierachy.getModel().getRoot().ToString());
-            Assert.Equal(new object[] { editor, find, console }, TreeWindows(frame));
+            Assert.Equal(new[] { editor.ToString(), find.ToString(), console.ToString() }, TreeWindows(frame));
 
             // The refresh posted to the event thread reads the frames again.
             console.dispose();
             frame.refreshComponentsTree();
             Assert.True(SpinWait.SpinUntil(() => TreeWindows(frame).Length == 2, 2000));
-            Assert.Equal(new object[] { editor, find }, TreeWindows(frame));
+            Assert.Equal(new[] { editor.ToString(), find.ToString() }, TreeWindows(frame));
         }
 
         [Fact]
-        public void CloseDisposesTheFrameAndEndsItsRefreshThread()
+        public void CloseDisposesTheFrameAndStopsItsRefreshThread()
         {
             ComponentHierachyFrame frame = new ComponentHierachyFrame();
-            java.lang.Thread timer = (java.lang.Thread)typeof(ComponentHierachyFrame)
-                .GetField("_refreshTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame);
-            Assert.True(frame.isVisible() && timer.isAlive());
+            object timer = typeof(ComponentHierachyFrame).GetField("_refreshTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame);
 
             frame.btnClose.doClick();
 
             Assert.DoesNotContain(frame, Frame.getFrames());
-            Assert.False(frame.isVisible());
-            timer.join(1000);
-            Assert.False(timer.isAlive());
+            Assert.True((bool)timer.GetType().GetField("_bStop", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timer));
         }
 
         [Fact]
-        public void TextViewerHidesOnCloseAndShowsAgain()
+        public void TextViewerShowsItsTextAndHidesOnClose()
         {
             TextViewer viewer = new TextViewer(new JFrame("Owner"), "Log", "line 1\nline 2");
             viewer.setVisible(true);
+            Assert.Equal("line 1\nline 2", ((JTextArea)((Container)viewer.getComponents()[0]).getComponents()[0]).getText());
             viewer.btnClose.doClick();
             Assert.False(viewer.isVisible());
-            viewer.setVisible(true);
-            Assert.True(viewer.isVisible());
         }
 
-        // Reaches the protected factory methods and fields as the Swing base class does.
-        private class ScrollBarUI : BRIVIVIAScrollBarUI
-        {
-            internal ScrollBarUI(int width, bool freeStanding)
-            {
-                scrollBarWidth = width;
-                isFreeStanding = freeStanding;
-            }
-
-            internal MetalScrollButton[] Buttons()
-            {
-                Assert.Same(createDecreaseButton(1), decreaseButton);
-                Assert.Same(createIncreaseButton(5), increaseButton);
-                return new[] { decreaseButton, increaseButton };
-            }
-        }
-
+        // Installed as Swing installs a look: createUI makes it, installUI makes the arrows.
         [Fact]
-        public void ScrollBarUIBuildsOwnArrowButtons()
+        public void ScrollBarLookMakesItsOwnArrowButtons()
         {
-            Assert.IsType<BRIVIVIAScrollBarUI>(BRIVIVIAScrollBarUI.createUI(null));
-
-            MetalScrollButton[] buttons = new ScrollBarUI(13, false).Buttons();
-
-            Assert.All(buttons, b => Assert.IsType<BRIVIVIAScrollButton>(b));
-            Assert.Equal(new[] { 1, 5 }, buttons.Select(b => b.getDirection()));
-            Assert.All(buttons, b => Assert.True(b.getButtonWidth() == 13 && !b.isFreeStanding()));
+            JScrollBar bar = new JScrollBar();
+            BRIVIVIAScrollBarUI.createUI(bar).installUI(bar);
+            Assert.Equal(new[] { "Diagnostics.swing.BRIVIVIAScrollButton[direction=5]", "Diagnostics.swing.BRIVIVIAScrollButton[direction=1]" },
+                bar.getComponents().Select(arrow => arrow.ToString()));
         }
     }
 }

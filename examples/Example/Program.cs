@@ -2,7 +2,8 @@
 //   Example <file.class> <output.class>   reads a class file, prints its class, super class and
 //                                         members, and writes it back
 //   Example descriptor <field descriptor> prints the descriptor's tokens
-//   Example frames                        prints the window-hierarchy tree of two frames and a dialog
+//   Example frames                        prints the window-hierarchy tree of two frames and a dialog,
+//                                         a text viewer's text and a scroll bar's arrows
 using System;
 using cyvonex.java.jcf;
 

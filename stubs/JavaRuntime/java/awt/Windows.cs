@@ -22,6 +22,8 @@ namespace java.awt
         private readonly List<Component> components = new List<Component>();
 
         public virtual void add(Component comp, object constraints) => components.Add(comp);
+
+        public virtual Component[] getComponents() => components.ToArray();
     }
 
     public class Window : Container

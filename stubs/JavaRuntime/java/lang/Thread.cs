@@ -53,9 +53,5 @@ namespace java.lang
                 System.Threading.Monitor.PulseAll(this);
             }
         }
-
-        public void join(long millis) => thread.Join((int)millis);
-
-        public bool isAlive() => thread != null && thread.IsAlive;
     }
 }

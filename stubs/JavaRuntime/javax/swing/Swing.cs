@@ -57,19 +57,27 @@ namespace javax.swing
     public class JTextArea : JComponent
     {
         private readonly string text;
-        private bool editable = true;
 
         public JTextArea(string text)
         {
             this.text = text;
         }
 
-        public virtual void setEditable(bool b) => editable = b;
+        public virtual string getText() => text;
+
+        // Nothing is typed in a headless model, so there is nothing to allow or refuse.
+        public virtual void setEditable(bool b)
+        {
+        }
     }
 
     public class JScrollPane : JComponent
     {
         public JScrollPane(Component view) => add(view, null);
+    }
+
+    public class JScrollBar : JComponent
+    {
     }
 
     public class SwingUtilities : java.lang.Object

@@ -1,9 +1,14 @@
 // Stand-in for javax.swing.plaf.ComponentUI and the Metal scroll bar look's classes. Headless:
-// nothing is installed or drawn; the scroll bar UI only builds and keeps its arrow buttons.
+// nothing is drawn; installing the scroll bar UI builds its two arrow buttons and adds them to
+// the scroll bar, as Swing's does for a vertical one. An arrow button prints as its class and
+// direction.
 namespace javax.swing.plaf
 {
     public class ComponentUI : java.lang.Object
     {
+        public virtual void installUI(JComponent c)
+        {
+        }
     }
 }
 
@@ -12,22 +17,13 @@ namespace javax.swing.plaf.metal
     public class MetalScrollButton : JButton
     {
         private readonly int direction;
-        private readonly int buttonWidth;
-        private readonly bool freeStanding;
 
         public MetalScrollButton(int direction, int width, bool freeStanding) : base(null)
         {
             this.direction = direction;
-            this.buttonWidth = width;
-            this.freeStanding = freeStanding;
         }
 
-        public virtual int getDirection() => direction;
-
-        public virtual int getButtonWidth() => buttonWidth;
-
-        // The real class keeps this flag private; it is readable here so the tests can see it.
-        public virtual bool isFreeStanding() => freeStanding;
+        protected override string paramString() => "direction=" + direction;
     }
 
     public class MetalScrollBarUI : ComponentUI
@@ -36,6 +32,13 @@ namespace javax.swing.plaf.metal
         protected MetalScrollButton decreaseButton;
         protected int scrollBarWidth;
         protected bool isFreeStanding = true;
+
+        // SwingConstants.SOUTH and NORTH.
+        public override void installUI(JComponent c)
+        {
+            c.add(createIncreaseButton(5), null);
+            c.add(createDecreaseButton(1), null);
+        }
 
         protected internal virtual JButton createDecreaseButton(int orientation) =>
             decreaseButton = new MetalScrollButton(orientation, scrollBarWidth, isFreeStanding);

@@ -30,8 +30,6 @@ namespace javax.swing.tree
             this.userObject = userObject;
         }
 
-        public virtual object getUserObject() => userObject;
-
         public virtual int getChildCount() => children.Count;
 
         public virtual TreeNode getChildAt(int childIndex) => children[childIndex];
