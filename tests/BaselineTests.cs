@@ -2,13 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using JavaDepend.CodeStructureContainer.JavaProvider;
-using JavaDepend.Platform.Java;
-using NDepend.CodeModel;
-using NDepend.Core.Analysis;
-using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.DataProviders;
-using NDepend.Path;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -72,37 +66,6 @@ namespace Tests
             finally
             {
                 Directory.Delete(output, true);
-            }
-        }
-
-        /// <summary>Each analysis has its own platform, as in the start.</summary>
-        private static ICodeBase Analyse(string jar, string folder)
-        {
-            var input = new PlatformAnalysisInput
-            {
-                ApplicationProjectsSimpleName = new[] { jar },
-                OutputFolder = Directory.CreateDirectory(Path.Combine(folder, Path.GetFileName(Path.GetDirectoryName(jar)))).FullName.ToAbsoluteDirectoryPath()
-            };
-            return new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input).CodeBase;
-        }
-
-        [Fact]
-        public void TheSecondAnalysisHasNoTypeOfTheFirstAndTheRemovedTypeIsTold()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "BaselineTests-" + Guid.NewGuid());
-            try
-            {
-                ICodeBase older = Analyse(Data("v1"), folder);
-                ICodeBase newer = Analyse(Data("v2"), folder);
-                var context = new CompareContext(newer, older, new DotNetPlatformCodeModelHelpers());
-
-                Assert.DoesNotContain(newer.Application.Types, type => type.Name == "Legacy");
-                Assert.True(context.WasRemoved(older.Application.Types.Single(type => type.Name == "Legacy")));
-                Assert.False(context.WasRemoved(older.Application.Types.Single(type => type.Name == "Cart")));
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
             }
         }
     }

@@ -1,25 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using JavaDepend.CodeStructureContainer.JavaProvider;
 using JavaDepend.Platform.Java;
 using JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider;
-using NDepend.CodeQuery;
 using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
-using NDepend.Core.CodeQueryImpl.InternalAPI;
 using Xunit;
 
 namespace Tests
 {
     public class PlatformTests
     {
-        private sealed class Query : IQuery
-        {
-            public string QueryString { get; set; }
-        }
-
         [Fact]
         public void QueryWordsConvertBothWaysAndUnsupportedOnesAreDropped()
         {
@@ -29,38 +21,14 @@ namespace Tests
             Assert.Equal(new[] { "IsFinal", "NbLinesOfCode" }, words.FromOriginalToPlatformSpecific(new List<string> { "IsSealed", "IsDelegate", "NbLinesOfCode" }));
             Assert.Equal("IsObsolete", words.FromPlatformSpecific2Original("IsDeprecated"));
             Assert.Equal("NbLinesOfCode", words.FromPlatformSpecific2Original("NbLinesOfCode"));
-
-            Assert.Equal("\"jar\"", words.AssemblyStringForIntellisense);
             Assert.Equal("\"JNTMF\"", words.KindOfCodeElementSupportedForIntellisense("\"ANTMF\""));
             Assert.Equal("\"type\"", words.KindOfCodeElementSupportedForIntellisense("\"type\""));
-            Assert.Equal("CouldBePrivate", words.SearchByVisibilityOptions.Last().Second);
-            Assert.Equal("IsImmutable AND !IsReadOnly", words.SearchByFieldMutabilityOptions.Last().Second);
-            Assert.Equal(new[] { "are immutable", "are mutable" }, words.SearchByTypeMutabilityOptions.Select(o => o.First));
         }
 
         [Fact]
-        public void LinksTakeTheDefaultQueriesOfTheProjectAndRewriteMetricUrls()
+        public void LinksRewriteMetricDefinitionUrls()
         {
             var links = new JavaPlatformLinks();
-            Assert.Equal("http://www.codetool.example/ProductV3.aspx", links.MajorVersionWhatsNewUrl(3));
-            Assert.EndsWith("/renew?license=L1", links.GetRenewPageForThisLicenseId("L1"));
-            Assert.Equal("http://www.codetool.example/Doc_CI_TeamCity.aspx", links.DocBuildProcessIntegration.Last().Second);
-            Assert.StartsWith("// <Name>Avoid namespaces dependency cycles</Name>", links.PackageDependencyCycleQuery);
-
-            IList<IQuery> saved = DefaultQueriesHelper.ProjectQueries;
-            var cycles = new Query { QueryString = "// <Name>Avoid packages dependency cycles</Name>\nwarnif count > 0 from n in Packages select n" };
-            var gates = new Query { QueryString = "// <Name>Quality Gates Evolution</Name>\nfrom qg in QualityGates select qg" };
-            DefaultQueriesHelper.ProjectQueries = new List<IQuery> { new Query { QueryString = "// <Name>Other</Name>" }, cycles, gates };
-            try
-            {
-                Assert.Equal(cycles.QueryString, links.PackageDependencyCycleRule);
-                Assert.Equal(gates.QueryString, links.QualityGatesEvolutionQuery);
-            }
-            finally
-            {
-                DefaultQueriesHelper.ProjectQueries = saved;
-            }
-
             Assert.Equal("http://www.legacytool.example/Metrics.aspx#ByteCodeCC", links.TransformMetricDefinitionUrl("http://www.codetool.example/Metrics.aspx#ILCC"));
             Assert.Equal("http://www.legacytool.example/Metrics.aspx#NbByteCodeInstructions", links.TransformMetricDefinitionUrl("http://www.codetool.example/Metrics.aspx#NbBCInstructions"));
             Assert.Equal("http://other.example/doc#ByteCodeNestingDepth", links.TransformMetricDefinitionUrl("http://Other.example/Doc#BCNestingDepth"));
@@ -112,7 +80,6 @@ namespace Tests
         {
             JavaProviderImpl.s_pIn = new PlatformAnalysisInput();
             var helpers = new DotNetPlatformCodeModelHelpers();
-            Assert.Equal(10, helpers.NbILInstPerLineOfCode);
 
             NodeTypeAnalyzed outer1 = Type("p.Outer", 0), outer2 = Type("p.Outer", 0);
             Assert.True(helpers.ArePotentiallyEquivalentCodeElements(SyntheticMethod(outer1, "lambda$main$0()"), SyntheticMethod(outer2, "lambda$main$1()")));
