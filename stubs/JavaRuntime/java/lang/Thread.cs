@@ -16,7 +16,6 @@ namespace java.lang
         [System.ThreadStatic]
         private static Thread s_current;
 
-        private System.Threading.Thread thread;
         private bool interrupted;
 
         public virtual void run()
@@ -26,8 +25,7 @@ namespace java.lang
         // A new thread is not a daemon, as in Java: it keeps the process alive until run returns.
         public virtual void start()
         {
-            thread = new System.Threading.Thread(() => { s_current = this; run(); });
-            thread.Start();
+            new System.Threading.Thread(() => { s_current = this; run(); }).Start();
         }
 
         public static void sleep(long millis)
