@@ -1,11 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
-using JavaDepend.CodeStructureContainer.JavaProvider;
 using JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider;
 using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
-using NDepend.Path;
 using Xunit;
 
 namespace Tests
@@ -17,23 +15,7 @@ namespace Tests
     public class BytecodeSlipsTests
     {
         private static readonly Lazy<PlatformAnalysisOutput> s_Output = new Lazy<PlatformAnalysisOutput>(() =>
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "BytecodeSlipsTests-" + Guid.NewGuid());
-            Directory.CreateDirectory(Path.Combine(folder, "out"));
-            var input = new PlatformAnalysisInput
-            {
-                ApplicationProjectsSimpleName = new[] { "slips-anon.jar", "slips.jar" }.Select(j => Path.Combine(AppContext.BaseDirectory, "data", "slips", j)).ToArray(),
-                OutputFolder = Path.Combine(folder, "out").ToAbsoluteDirectoryPath()
-            };
-            try
-            {
-                return new JavaProviderImpl().Go(input);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        });
+            Run.Platform(new[] { "slips-anon.jar", "slips.jar" }.Select(j => Path.Combine(AppContext.BaseDirectory, "data", "slips", j)).ToArray()));
 
         private static NodeType Type(string fullName)
         {

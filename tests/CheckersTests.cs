@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using JavaDepend.CodeStructureContainer.JavaProvider;
 using JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.DataProviders;

@@ -1,44 +1,20 @@
 using System;
 using System.IO;
 using System.Linq;
-using JavaDepend.CodeStructureContainer.JavaProvider;
-using JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvider;
 using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
-using NDepend.Path;
 using Xunit;
 
 namespace Tests
 {
-    [CollectionDefinition("Analysis")]
-    public class AnalysisCollection
-    {
-    }
-
     // data/java/sample.jar: `javac --release 8 -g -d out $(find data/java -name '*.java')` then
     // `jar cf data/java/sample.jar -C out .`, in tests/.
     [Collection("Analysis")]
     public class JavaAnalysisTests
     {
-        // The output folder sits in a folder of its own, deleted afterwards with the folders that
-        // the analysis names with '\' (on Linux, entries beside the output folder).
         private static PlatformAnalysisOutput Analyse()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "JavaAnalysisTests-" + Guid.NewGuid());
-            Directory.CreateDirectory(Path.Combine(folder, "out"));
-            var input = new PlatformAnalysisInput
-            {
-                ApplicationProjectsSimpleName = new[] { Path.Combine(AppContext.BaseDirectory, "data", "java", "sample.jar") },
-                OutputFolder = Path.Combine(folder, "out").ToAbsoluteDirectoryPath()
-            };
-            try
-            {
-                return new JavaProviderImpl().Go(input);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+            return Run.Platform(Path.Combine(AppContext.BaseDirectory, "data", "java", "sample.jar"));
         }
 
         private static NodeType Type(PlatformAnalysisOutput output, string fullName)

@@ -8,10 +8,8 @@ using JavaDepend.Platform.Java;
 using NDepend.Core.Analysis;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.CodeQueryImpl;
-using NDepend.DataProviders;
 using NDepend.DataProviders.CQlinq;
 using NDepend.DataProviders.CQlinq.Model;
-using NDepend.Path;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -34,64 +32,48 @@ namespace Tests
         [Fact]
         public void TheStartWritesTheMetricsGridAndTheTrendMetricsOfAJar()
         {
-            string output = Path.Combine(Path.GetTempPath(), "MetricsTests-" + Guid.NewGuid());
-            try
-            {
-                Assert.Equal(0, Program.Main(new[] { output, s_Jar }));
+            var files = Run.Start(s_Jar);
 
-                var results = JObject.Parse(File.ReadAllText(Path.Combine(output, "metrics.json")))["Results"].ToDictionary(r => (string)r["Name"]);
-                string[][] Rows(string result) => results[result]["Rows"].Where(r => !(bool)r["p"]).Select(r => Chain(results[result]["Rows"], r)).ToArray();
-                string Cell(string result, string name, string column) => (string)results[result]["Rows"]
-                    .Single(r => !(bool)r["p"] && (string)r["Values"][0] == name)["Values"][results[result]["Columns"].Values<string>().ToList().IndexOf(column)];
+            var results = JObject.Parse(files["metrics.json"])["Results"].ToDictionary(r => (string)r["Name"]);
+            string[][] Rows(string result) => results[result]["Rows"].Where(r => !(bool)r["p"]).Select(r => Chain(results[result]["Rows"], r)).ToArray();
+            string Cell(string result, string name, string column) => (string)results[result]["Rows"]
+                .Single(r => !(bool)r["p"] && (string)r["Values"][0] == name)["Values"][results[result]["Columns"].Values<string>().ToList().IndexOf(column)];
 
-                Assert.Equal(new[] { new[] { "metrics", null, null, null } }, Rows("Projects"));
-                Assert.Equal(new[] { new[] { "metrics", null, null, "metrics" }, new[] { "__Violations", null, null, "metrics" } }, Rows("Namespaces"));
-                Assert.Equal(new[] { new[] { "Report", null, "metrics", "metrics" }, new[] { "Counter", null, "metrics", "metrics" }, new[] { "__ExternalIssues", null, "__Violations", "metrics" } }, Rows("Types"));
-                Assert.Equal(new[] { "Report()", "print(Counter)", "Counter()", "add(int)", "get()" }, Rows("Methods").Select(r => r[0]));
-                Assert.Equal(new[] { "add(int)", "Counter", "metrics", "metrics" }, Rows("Methods")[3]);
-                Assert.Equal("3", Cell("Methods", "add(int)", "CyclomaticComplexity"));
-                Assert.Equal("3", Cell("Types", "Counter", "NbMethods"));
-                Assert.Equal("5", Cell("Projects", "metrics", "NbMethods"));
+            Assert.Equal(new[] { new[] { "metrics", null, null, null } }, Rows("Projects"));
+            Assert.Equal(new[] { new[] { "metrics", null, null, "metrics" }, new[] { "__Violations", null, null, "metrics" } }, Rows("Namespaces"));
+            Assert.Equal(new[] { new[] { "Report", null, "metrics", "metrics" }, new[] { "Counter", null, "metrics", "metrics" }, new[] { "__ExternalIssues", null, "__Violations", "metrics" } }, Rows("Types"));
+            Assert.Equal(new[] { "Report()", "print(Counter)", "Counter()", "add(int)", "get()" }, Rows("Methods").Select(r => r[0]));
+            Assert.Equal(new[] { "add(int)", "Counter", "metrics", "metrics" }, Rows("Methods")[3]);
+            Assert.Equal("3", Cell("Methods", "add(int)", "CyclomaticComplexity"));
+            Assert.Equal("3", Cell("Types", "Counter", "NbMethods"));
+            Assert.Equal("5", Cell("Projects", "metrics", "NbMethods"));
 
-                XElement metric = XDocument.Load(Path.Combine(output, "trendmetrics.xml")).Descendants("Metric").Single();
-                Assert.Equal(new[] { "Total complexity", "7" }, new[] { (string)metric.Attribute("Name"), (string)metric.Attribute("Value") });
-            }
-            finally
-            {
-                Directory.Delete(output, true);
-            }
+            XElement metric = XDocument.Parse(files["trendmetrics.xml"]).Descendants("Metric").Single();
+            Assert.Equal(new[] { "Total complexity", "7" }, new[] { (string)metric.Attribute("Name"), (string)metric.Attribute("Value") });
         }
 
         [Fact]
         public void AQueryWithASyntaxErrorIsDroppedWhileJavaWordsAndPlainQueriesRun()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "MetricsTests-" + Guid.NewGuid());
-            var input = new PlatformAnalysisInput { ApplicationProjectsSimpleName = new[] { s_Jar }, OutputFolder = Directory.CreateDirectory(folder).FullName.ToAbsoluteDirectoryPath() };
             QueryCompiler.WordConversion = new CQLWordsConversion().FromPlatformSpecific2Original;
-            try
-            {
-                AnalysisResult analysis = new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input);
+            AnalysisResult analysis = Run.Platform(new PlatformAnalysisInput { ApplicationProjectsSimpleName = new[] { s_Jar } },
+                input => new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input));
 
-                List<QueryResult> results = new QueriesExecutor().ExecuteQueries(analysis.Project, new List<string>
-                {
-                    "// <Name>Broken</Name>\nfrom t in Application.Types where select t",
-                    "// <Name>Final types</Name>\nfrom t in Application.Types where t.IsFinal select new { t, Level = t.ParentProject.JarLevel }",
-                    "// <Name>Complex methods</Name>\nfrom m in JustMyCode.Methods where m.CyclomaticComplexity > 1 select new { m, m.CyclomaticComplexity }",
-                    "// <Name>Deprecated</Name>\nfrom f in Application.Fields where f.IsDeprecated select f",
-                    "// <Name>Annotations</Name>\nfrom t in Application.Types.Concat(ThirdParty.Types) where t.IsAnnotationClass select new { t, t.IsInTierJar, t.ParentProject.IsTierJar }",
-                }, null, analysis.IssuesSet, null, null);
-
-                Assert.Equal(new[] { "Final types", "Complex methods", "Deprecated", "Annotations" }, results.Select(r => r.Name));
-                Assert.Equal(new[] { "Counter", "1" }, results[0].Rows.Single(r => !r.IsParent).Values);
-                Assert.Equal(new[] { "add(int)", "3" }, results[1].Rows.Single(r => !r.IsParent).Values);
-                Assert.Equal(new[] { "width" }, results[2].Rows.Single(r => !r.IsParent).Values);
-                // The annotation types, java.lang.Deprecated and the rule annotation's, are not in the jar: third-party types.
-                Assert.Equal(new[] { "Deprecated,True,True", "CQLinqConstraint,True,True" }, results[3].Rows.Where(r => !r.IsParent).Select(r => string.Join(",", r.Values)));
-            }
-            finally
+            List<QueryResult> results = new QueriesExecutor().ExecuteQueries(analysis.Project, new List<string>
             {
-                Directory.Delete(folder, true);
-            }
+                "// <Name>Broken</Name>\nfrom t in Application.Types where select t",
+                "// <Name>Final types</Name>\nfrom t in Application.Types where t.IsFinal select new { t, Level = t.ParentProject.JarLevel }",
+                "// <Name>Complex methods</Name>\nfrom m in JustMyCode.Methods where m.CyclomaticComplexity > 1 select new { m, m.CyclomaticComplexity }",
+                "// <Name>Deprecated</Name>\nfrom f in Application.Fields where f.IsDeprecated select f",
+                "// <Name>Annotations</Name>\nfrom t in Application.Types.Concat(ThirdParty.Types) where t.IsAnnotationClass select new { t, t.IsInTierJar, t.ParentProject.IsTierJar }",
+            }, null, analysis.IssuesSet, null, null);
+
+            Assert.Equal(new[] { "Final types", "Complex methods", "Deprecated", "Annotations" }, results.Select(r => r.Name));
+            Assert.Equal(new[] { "Counter", "1" }, results[0].Rows.Single(r => !r.IsParent).Values);
+            Assert.Equal(new[] { "add(int)", "3" }, results[1].Rows.Single(r => !r.IsParent).Values);
+            Assert.Equal(new[] { "width" }, results[2].Rows.Single(r => !r.IsParent).Values);
+            // The annotation types, java.lang.Deprecated and the rule annotation's, are not in the jar: third-party types.
+            Assert.Equal(new[] { "Deprecated,True,True", "CQLinqConstraint,True,True" }, results[3].Rows.Where(r => !r.IsParent).Select(r => string.Join(",", r.Values)));
         }
     }
 }

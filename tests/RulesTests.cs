@@ -5,15 +5,12 @@ using System.Linq;
 using JavaDepend.CodeStructureContainer.JavaProvider;
 using JavaDepend.Platform.Java;
 using NDepend.Attributes;
-using NDepend.CodeModel;
 using NDepend.Core.Analysis;
 using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
 using NDepend.Core.IssueImpl;
-using NDepend.DataProviders;
 using NDepend.DataProviders.CQlinq.GridAdapter;
 using NDepend.DataProviders.Providers.Issues;
-using NDepend.Path;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -31,43 +28,10 @@ namespace Tests
             return Path.Combine(new[] { AppContext.BaseDirectory, "data" }.Concat(path).ToArray());
         }
 
-        /// <summary>The text of each file that the start writes.</summary>
-        private static Dictionary<string, string> Start(params string[] args)
-        {
-            string output = Path.Combine(Path.GetTempPath(), "RulesTests-" + Guid.NewGuid());
-            try
-            {
-                Assert.Equal(0, Program.Main(new[] { output }.Concat(args).ToArray()));
-                return Directory.GetFiles(output).ToDictionary(Path.GetFileName, File.ReadAllText);
-            }
-            finally
-            {
-                Directory.Delete(output, true);
-            }
-        }
-
-        private static AnalysisResult Analyse()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "RulesTests-" + Guid.NewGuid());
-            var input = new PlatformAnalysisInput
-            {
-                ApplicationProjectsSimpleName = new[] { Data("rules", "rules.jar") },
-                OutputFolder = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName.ToAbsoluteDirectoryPath()
-            };
-            try
-            {
-                return new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         [Fact]
         public void TheStartWritesTheIssuesRulesGatesAndBuildSummaryOfAJarWithRules()
         {
-            var files = Start(Data("rules", "rules.jar"), "--hub", "<a href=\"http://hub.example/7\">hub</a>");
+            var files = Run.Start(Data("rules", "rules.jar"), "--hub", "<a href=\"http://hub.example/7\">hub</a>");
 
             JToken critical = JObject.Parse(files["issues.json"])["IssuesReults"]["Results"].Single(r => (string)r["Name"] == "Critical issues");
             Assert.Equal(new[] { "rules", "shop", "Pricing", "discount(int,boolean,boolean)", "Avoid complex methods" }, critical["Rows"].Select(r => (string)r["Values"][0]));
@@ -91,7 +55,7 @@ namespace Tests
         [Fact]
         public void WithNoRuleTheBuildSummaryRendersWithZeros()
         {
-            string html = Start(Data("java", "sample.jar"))["buildsummary.html"];
+            string html = Run.Start(Data("java", "sample.jar"))["buildsummary.html"];
 
             Assert.DoesNotContain("$(", html);
             Assert.Contains("0 failed, 0 warned, 0 passed", html);
@@ -102,7 +66,7 @@ namespace Tests
         [Fact]
         public void WithTheSourcesTheProjectListsItsIssuesAndTheDebtIsRated()
         {
-            var files = Start(Data("rules", "rules.jar"), "--dir", Data("rules"));
+            var files = Run.Start(Data("rules", "rules.jar"), "--dir", Data("rules"));
 
             var issue = System.Xml.Linq.XElement.Parse(files["issues-rules.xml"]).Descendants("Issue").Single();
             Assert.Equal(new[] { "Avoid complex methods", Data("rules", "shop", "Pricing.java"), "8", "Critical", "20" },
@@ -132,7 +96,8 @@ namespace Tests
         [Fact]
         public void SinceABaselineGatesAndNonCriticalRulesCountWhatTheirNamesSay()
         {
-            AnalysisResult analysis = Analyse();
+            AnalysisResult analysis = Run.Platform(new PlatformAnalysisInput { ApplicationProjectsSimpleName = new[] { Data("rules", "rules.jar") } },
+                input => new CodeBaseAnalysis(new JavaProviderImpl(), new JavaPlatformLinks(), new DotNetPlatformCodeModelHelpers()).Go(input));
             // Gates warn then pass, pass then fail, pass then warn; rules become violated, then stop.
             IssuesSet newer = Evaluate(analysis.CodeBase, "PFW", "vVoO");
             IssuesSet older = Evaluate(analysis.CodeBase, "WPP", "oOvV");

@@ -20,10 +20,6 @@ namespace Tests
         private static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
         private static readonly string Sources = Path.Combine(Data, "sources");
 
-        private sealed class Excludes : List<string>, NDepend.Helpers.IReadOnlyList<string>
-        {
-        }
-
         private static NodeMethod Method(NodeType type, string name)
         {
             return type.ListOfChildren.OfType<NodeMethod>().Single(m => m.m_Name == name);
@@ -38,27 +34,15 @@ namespace Tests
         [Fact]
         public void AnalysingASourceFolderGivesItsTypesMembersMetricsAndFalsePositives()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "SourceAnalysisTests-" + Guid.NewGuid());
-            Directory.CreateDirectory(Path.Combine(folder, "out"));
             string model = Path.Combine(Sources, "shop", "model"), app = Path.Combine(Sources, "shop", "app");
             var input = new PlatformAnalysisInput
             {
                 // The jar's types have their sources looked up in data/java.
                 ApplicationProjectsSimpleName = new[] { "Directory:" + Sources, Path.Combine(Data, "java", "sample.jar") },
                 DirsWhereToFindProjects = new List<IAbsoluteDirectoryPath> { Path.Combine(Data, "java").ToAbsoluteDirectoryPath() },
-                Excludedes = new Excludes { "File:" + Path.Combine(app, "Generated.java"), @"Regex:Draft\.java$", "Folder:" + Path.Combine(Sources, "shop", "legacy") },
-                OutputFolder = Path.Combine(folder, "out").ToAbsoluteDirectoryPath()
+                Excludedes = new PlatformAnalysisInput.Excludes(new[] { "File:" + Path.Combine(app, "Generated.java"), @"Regex:Draft\.java$", "Folder:" + Path.Combine(Sources, "shop", "legacy") })
             };
-            PlatformAnalysisOutput output;
-            try
-            {
-                output = new JavaProviderImpl().Go(input);
-            }
-            finally
-            {
-                // The analysis names folders with '\': on Linux, entries beside the output folder.
-                Directory.Delete(folder, true);
-            }
+            PlatformAnalysisOutput output = Run.Platform(input, pIn => new JavaProviderImpl().Go(pIn));
 
             NodeProjectForAnalysis shop = output.Projects.Single(p => p.m_Name == "sources");
             Assert.Equal(new[] { "__Violations.__ExternalIssues", "shop.app.Main", "shop.model.Item", "shop.model.Priced" },
@@ -98,7 +82,7 @@ namespace Tests
             string item = Path.Combine(Sources, "shop", "model", "Item.java"), main = Path.Combine(Sources, "shop", "app", "Main.java");
             JavaProviderImpl.s_pIn = new PlatformAnalysisInput();
             NodeAssemblyAnalyzed project = new NodeAssemblyAnalyzed("directory:" + Sources);
-            JavaSourceAnalyzer analyzer = new JavaSourceAnalyzer(new Excludes()) { CurrentPath = folder, m_productdir = AppContext.BaseDirectory };
+            JavaSourceAnalyzer analyzer = new JavaSourceAnalyzer(new PlatformAnalysisInput.Excludes(new string[0])) { CurrentPath = folder, m_productdir = AppContext.BaseDirectory };
             try
             {
                 analyzer.ParseFiles(new List<SourceDesc> { new SourceDesc(item, project), new SourceDesc(main, project) }, 1, folder);
