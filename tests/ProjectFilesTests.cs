@@ -10,9 +10,11 @@ using Xunit;
 namespace Tests
 {
     // data/projects: mixed/ is an Eclipse workspace holding an Eclipse project (calc) and a Maven
-    // parent (shop) with two modules; intellij/ and netbeans/ hold one project each. Each source
-    // type has a field of type sample.Shape, from data/java/sample.jar, or for the modules from
-    // m2/ (a Maven repository holding a copy of that jar).
+    // parent (shop) with two modules; intellij/ and netbeans/ hold one project each, and ipr/ an
+    // .ipr without .idea that names a module whose .iml is missing and the project library that its
+    // other module uses. Each source type has a field of type sample.Shape, from
+    // data/java/sample.jar, or for the modules from m2/ (a Maven repository holding a copy of that
+    // jar).
     [Collection("Analysis")]
     public class ProjectFilesTests
     {
@@ -47,6 +49,9 @@ namespace Tests
         [InlineData("mixed/shop/pom.xml", "sample-1.0", "core=shop.core.Cart", "web=shop.web.Page")]
         [InlineData("intellij/tools.ipr", "sample", "tools=tools.Tool")]
         [InlineData("intellij/.idea/workspace.xml", "sample", "tools=tools.Tool")]
+        [InlineData("ipr/store.ipr", "sample", "shelf=shelf.Shelf")]
+        // A module given alone finds its project's libraries in the .ipr one folder up.
+        [InlineData("ipr/shelf/shelf.iml", "sample", "shelf=shelf.Shelf")]
         [InlineData("netbeans/nbproject/project.properties", "sample", "report=report.Report")]
         public void AProjectFileGivesItsProjectsWithTheirSourcesAndLibraries(string file, string jar, params string[] projects)
         {

@@ -17,8 +17,8 @@ namespace JavaDepend.Platform.Java.ComponentFile
 
         /// <summary>
         /// Sets PROJECT_DIR for a project file: the folder of an .ipr, the folder above .idea for
-        /// a file inside it, and for an .iml the nearest folder upwards that holds .idea (else
-        /// its own folder). USER_HOME and MAVEN_REPOSITORY are set as well.
+        /// a file inside it, and for an .iml the nearest folder upwards that holds .idea or an
+        /// .ipr (else its own folder). USER_HOME and MAVEN_REPOSITORY are set as well.
         /// </summary>
         public static void PopulateVariables(String file)
         {
@@ -30,7 +30,7 @@ namespace JavaDepend.Platform.Java.ComponentFile
             {
                 for (String up = dir; up != null; up = Path.GetDirectoryName(up))
                 {
-                    if (Directory.Exists(Path.Combine(up, ".idea")))
+                    if (Directory.Exists(Path.Combine(up, ".idea")) || Directory.GetFiles(up, "*.ipr").Length > 0)
                     {
                         projectDir = up;
                         break;
@@ -112,11 +112,16 @@ namespace JavaDepend.Platform.Java.ComponentFile
             return Path.GetFileNameWithoutExtension(file);
         }
 
+        // The modules whose .iml file exists; a missing one is left out.
         private static List<String> GetModules(XmlDocument doc)
         {
             List<String> modules = new List<String>();
             foreach (XmlElement module in doc.SelectNodes("/project/component[@name='ProjectModuleManager']/modules/module"))
-                modules.Add(ToPath(module.GetAttribute("fileurl")));
+            {
+                String path = ToPath(module.GetAttribute("fileurl"));
+                if (File.Exists(path))
+                    modules.Add(path);
+            }
             return modules;
         }
 

@@ -1,0 +1,5 @@
+package shelf;
+
+public class Shelf {
+    sample.Shape shape;
+}
