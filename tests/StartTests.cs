@@ -31,5 +31,27 @@ namespace Tests
                 Directory.Delete(output, true);
             }
         }
+
+        // data/projects/exclude: app/Main.java, app/Draft.java and gen/Gen.java.
+        [Fact]
+        public void TheStartTakesRelativeFileAndFolderExclusionsFromTheCurrentFolder()
+        {
+            string output = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid()), current = Directory.GetCurrentDirectory();
+            string projects = Path.Combine(AppContext.BaseDirectory, "data", "projects");
+            Directory.SetCurrentDirectory(projects);
+            try
+            {
+                Assert.Equal(0, Program.Main(new[] { output, "Directory:" + Path.Combine(projects, "exclude"), "--exclude", "File:exclude/app/Draft.java", "--exclude", "Folder:exclude/gen/" }));
+
+                JObject tree = JObject.Parse(File.ReadAllText(Path.Combine(output, "codemetrics-exclude.json")));
+                Assert.Equal(new[] { "app", "__Violations" }, tree["Namespaces"].Values<string>());
+                Assert.Equal(new[] { "app.Main" }, tree["ChildsMetrics"]["app"]["Types"].Values<string>());
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
+                Directory.Delete(output, true);
+            }
+        }
     }
 }

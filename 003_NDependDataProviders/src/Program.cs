@@ -51,7 +51,7 @@ internal static class Program
                 case "--findbugs": input.Options |= PlatformAnalysisOptions.RunFindBugs; break;
                 case "--plugin-report": plugins.Add(System.IO.Path.GetFullPath(args[++i])); break;
                 case "--uml": input.UMLSettings.UMLFiles.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteFilePath()); break;
-                case "--exclude": excludes.Add(args[++i]); break;
+                case "--exclude": excludes.Add(FullExclude(args[++i])); break;
                 case "--dir": input.DirsWhereToFindProjects.Add(System.IO.Path.GetFullPath(args[++i]).ToAbsoluteDirectoryPath()); break;
                 case "--sonar": ProjectHelper.IsSonar = true; break;
                 case "--hub": hub = args[++i]; break;
@@ -109,6 +109,13 @@ internal static class Program
     private static string FullInput(string arg)
     {
         return arg.StartsWith("Directory:") ? arg : System.IO.Path.GetFullPath(arg);
+    }
+
+    /// <summary>File: and Folder: values become absolute like the inputs, Regex: stays as given.</summary>
+    private static string FullExclude(string arg)
+    {
+        string kind = arg.StartsWith("File:") ? "File:" : arg.StartsWith("Folder:") ? "Folder:" : null;
+        return kind == null ? arg : kind + System.IO.Path.TrimEndingDirectorySeparator(System.IO.Path.GetFullPath(arg.Substring(kind.Length)));
     }
 
     private static void Write(string folder, string fileName, object result)
