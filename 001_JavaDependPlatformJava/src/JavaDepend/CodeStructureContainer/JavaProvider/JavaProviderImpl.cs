@@ -127,7 +127,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         /// <summary>
         /// Builds a per-project file-to-file dependency graph from the type and method use links,
         /// then writes it as dependencies.xml under the Sonar output folder. The file is
-        /// overwritten on every run.
+        /// overwritten on every run. Files are listed in the ordinal order of their paths, not in
+        /// the order in which the types were read (that of the file system's listing of a jar's
+        /// extracted classes), so the same input gives the same file.
         /// </summary>
         private void FutfillDependencies(System.Collections.Generic.List<NodeProjectForAnalysis> list)
         {
@@ -202,7 +204,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     builder.Append("' src='");
                     builder.Append(src);
                     builder.Append("'>");
-                    foreach(var key in (projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies.Keys)
+                    foreach(var key in new SortedSet<string>((projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies.Keys, StringComparer.Ordinal))
                     {
                         var sourceFile = key;
                         builder.Append("<Dependencies ");
@@ -210,7 +212,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         builder.Append(sourceFile);
                         builder.Append("'>");
                         var files = (projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies[key];
-                        foreach(var file in files.Keys)
+                        foreach(var file in new SortedSet<string>(files.Keys, StringComparer.Ordinal))
                         {
                             builder.Append("<file ");
                             builder.Append(" path='");
