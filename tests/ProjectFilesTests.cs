@@ -4,7 +4,6 @@ using System.Linq;
 using JavaDepend.CodeStructureContainer.JavaProvider;
 using NDepend.Core.CodeModelImpl;
 using NDepend.Core.CodeModelImpl.PlatformAnalysis;
-using NDepend.Path;
 using Xunit;
 
 namespace Tests
@@ -22,22 +21,15 @@ namespace Tests
 
         private static PlatformAnalysisOutput Analyse(string input)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "ProjectFilesTests-" + Guid.NewGuid());
-            Directory.CreateDirectory(Path.Combine(folder, "out"));
             string repository = Environment.GetEnvironmentVariable("M2_REPO");
             Environment.SetEnvironmentVariable("M2_REPO", Path.Combine(Projects, "m2"));
             try
             {
-                return new JavaProviderImpl().Go(new PlatformAnalysisInput
-                {
-                    ApplicationProjectsSimpleName = new[] { input },
-                    OutputFolder = Path.Combine(folder, "out").ToAbsoluteDirectoryPath()
-                });
+                return Run.Platform(input);
             }
             finally
             {
                 Environment.SetEnvironmentVariable("M2_REPO", repository);
-                Directory.Delete(folder, true);
             }
         }
 
