@@ -6,7 +6,7 @@ namespace IKVM.Attributes
     [Flags]
     public enum Modifiers
     {
-        Public = 0x0001, Private = 0x0002, Protected = 0x0004, Static = 0x0008, Final = 0x0010
+        Private = 0x0002, Final = 0x0010
     }
 
     [AttributeUsage(AttributeTargets.All)]

@@ -19,7 +19,6 @@ namespace java.lang
 
     public class Error : Throwable
     {
-        public Error() { }
         public Error(string message) : base(message) { }
     }
 

@@ -17,12 +17,6 @@ namespace org.objectweb.asm
     /// <summary>An attribute that the reader does not decode.</summary>
     public class Attribute : java.lang.Object
     {
-        public readonly string type;
-
-        public Attribute(string type)
-        {
-            this.type = type;
-        }
     }
 
     public abstract class AnnotationVisitor : java.lang.Object
@@ -83,7 +77,6 @@ namespace org.objectweb.asm
         public virtual void visit(int version, int access, string name, string signature, string superName, string[] interfaces) { }
         public virtual void visitSource(string source, string debug) { }
         public virtual AnnotationVisitor visitAnnotation(string desc, bool visible) { return null; }
-        public virtual void visitAttribute(Attribute attr) { }
         public virtual void visitInnerClass(string name, string outerName, string innerName, int access) { }
         public virtual FieldVisitor visitField(int access, string name, string desc, string signature, object value) { return null; }
         public virtual MethodVisitor visitMethod(int access, string name, string desc, string signature, string[] exceptions) { return null; }
