@@ -21,6 +21,4 @@ public class Token : Object
 	public int endColumn;
 
 	public string image;
-
-	public Token next;
 }

@@ -8,16 +8,11 @@ namespace cyvonex.java.jcf{
 	/// </summary>
 	public abstract class CptGeneric : global::java.lang.Object, RuntimeConstants
 	{
-		protected internal JcfConstantPool constPool;
-		protected internal int index;
-
 		[Throws(new System.String[]{"java.io.IOException"})]
 		public CptGeneric(JcfClassInput ist, JcfConstantPool p, int i)
 		{
 			// Nothing is read here: the tag was consumed by the pool and the body is read by
 			// the subclass.
-			constPool = p;
-			index = i;
 		}
 
 		[Throws(new String[] { "java.io.IOException" })]
