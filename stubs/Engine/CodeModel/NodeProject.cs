@@ -55,18 +55,16 @@ namespace NDepend.Core.CodeModelImpl.PlatformAnalysis
     public abstract class NodeProjectForAnalysis : NodeProject
     {
         private IAbsoluteFilePath m_ProjectFilePath;
-        private Version m_Version;
 
         public IList<SourceFile> SourceFiles;
 
         public IAbsoluteFilePath ProjectFilePath { get { return m_ProjectFilePath; } }
-        public Version Version { get { return m_Version; } }
         public bool IsFramework { get { return IsFrameworkProject; } }
 
         public void SetProjectFilePath(IAbsoluteFilePath path) { m_ProjectFilePath = path; }
-        // The hash, language and source flag that the platform sets are read by nothing here.
+        // The hash, version, language and source flag that the platform sets are read by nothing here.
         public void SetMainModuleFileHash(uint hash) { }
-        public void SetVersion(Version version) { m_Version = version; }
+        public void SetVersion(Version version) { }
         public void SetLanguageType(DocumentLanguage language) { }
         public void SetSourceFound(bool found) { }
     }

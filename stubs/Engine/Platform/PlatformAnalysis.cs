@@ -17,7 +17,7 @@ namespace NDepend.Core.CodeModelImpl.PlatformAnalysis
     [System.Flags]
     public enum PlatformAnalysisOptions
     {
-        None = 0, RunPMD = 1, RunCheckStyle = 2, RunFindBugs = 4, FromVisualNDepend = 8, RunAsync = 16
+        RunPMD = 1, RunCheckStyle = 2, RunFindBugs = 4, FromVisualNDepend = 8, RunAsync = 16
     }
 
     /// <summary>What the engine hands to the platform: the inputs to analyse and the services.</summary>
@@ -47,15 +47,11 @@ namespace NDepend.Core.CodeModelImpl.PlatformAnalysis
     {
         public readonly IList<NodeProjectForAnalysis> Projects;
         public readonly IDictionary<CodeRuleAttribute, NodeBase> CodeRules;
-        public readonly int NbWarnings;
-        public readonly bool Aborted;
 
         public PlatformAnalysisOutput(IList<NodeProjectForAnalysis> projects, IDictionary<CodeRuleAttribute, NodeBase> codeRules, int nbWarnings, bool aborted)
         {
             Projects = projects;
             CodeRules = codeRules;
-            NbWarnings = nbWarnings;
-            Aborted = aborted;
         }
     }
 

@@ -22,13 +22,8 @@ namespace NDepend.Base
 {
     public class Pair<TFirst, TSecond>
     {
-        public readonly TFirst First;
-        public readonly TSecond Second;
-
         public Pair(TFirst first, TSecond second)
         {
-            First = first;
-            Second = second;
         }
     }
 }

@@ -28,13 +28,11 @@ namespace NDepend.Helpers.SourceCode
     public class PositionInSourceFile : IPositionInSourceFile, ISourceDecl
     {
         public readonly uint BeginLine;
-        public readonly uint EndLine;
 
         public PositionInSourceFile(SourceFile sourceFile, uint beginLine, uint endLine)
         {
             SourceFileImpl = sourceFile;
             BeginLine = beginLine;
-            EndLine = endLine;
         }
 
         public SourceFile SourceFileImpl { get; }
@@ -48,11 +46,8 @@ namespace NDepend.Helpers.SourceCode.DuringAnalysis
 {
     public class SourceFileAnalyzed : SourceFile
     {
-        public readonly DocumentLanguage Language;
-
         public SourceFileAnalyzed(IAbsoluteFilePath fullPath, DocumentLanguage language) : base(fullPath)
         {
-            Language = language;
         }
     }
 

@@ -29,7 +29,6 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         //Attriutes
         //-------------------------------------------------------
         public bool visited = false;
-        private bool m_isArtificial = false;
         // Names as the bytecode gives them: "a/b/C" for the base class, interfaces and generic
         // arguments, "a.b.C" for annotations.
         public String supername = null;
@@ -65,14 +64,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         //-------------------------------------------------------
         //Methods
         //-------------------------------------------------------
+        // Only members are told apart by being artificial: nothing reads it on a type.
         public void SetArtificial(bool isArtificial)
         {
-            this.m_isArtificial = isArtificial;
-        }
-
-        public bool isArtificial()
-        {
-            return this.m_isArtificial;
         }
 
         /// <summary>
