@@ -305,8 +305,9 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
                 issuesSummary.OldDebt = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllDebtIn(oldCodeElement));
                 issuesSummary.OldBreakingPoint = issuesSet.DebtFormatter.ToManDay(issueSetDiff.OlderIssuesSet.AllBreakingPointIn(oldCodeElement));
             }
-            issuesSummary.BreakingPoint = issuesSet.DebtFormatter.ToManDay(issuesSet.AllBreakingPointIn(codeElement));
-            issuesSummary.FormattedBreakingPoint = DateHelper.GetRoughTimeSpanDescriptionShortUnit(issuesSet.AllBreakingPointIn(codeElement));
+            var breakingPoint = issuesSet.AllBreakingPointIn(codeElement);
+            issuesSummary.BreakingPoint = issuesSet.DebtFormatter.ToManDay(breakingPoint);
+            issuesSummary.FormattedBreakingPoint = DateHelper.GetRoughTimeSpanDescriptionShortUnit(breakingPoint);
             issuesSummary.FormattedDebt = issuesSet.DebtFormatter.ToString((TimeSpan)issuesSet.AllDebtIn(codeElement));
             // "A" is the rating reported when the issues set gives none for this element.
             issuesSummary.DebtRank = "A";
