@@ -47,6 +47,7 @@ namespace Tests
             Assert.Equal(deep.ILHash, Member<NodeMethod>("twin(int,int)").ILHash);
             Assert.NotEqual(deep.ILHash, getCount.ILHash);
             Assert.Equal(2, deep.BCNestingDepth);
+            Assert.Equal(1, Member<NodeMethod>("loop(int)").BCNestingDepth);
             Assert.True(getCount.IsPropertyGetter);
             Assert.True(Member<NodeMethod>("isOpenNow()").IsPropertyGetter);
             Assert.True(Member<NodeMethod>("setCount(long)").IsPropertySetter);

@@ -66,14 +66,19 @@ namespace Tests
                 "// <Name>Complex methods</Name>\nfrom m in JustMyCode.Methods where m.CyclomaticComplexity > 1 select new { m, m.CyclomaticComplexity }",
                 "// <Name>Deprecated</Name>\nfrom f in Application.Fields where f.IsDeprecated select f",
                 "// <Name>Annotations</Name>\nfrom t in Application.Types.Concat(ThirdParty.Types) where t.IsAnnotationClass select new { t, t.IsInTierJar, t.ParentProject.IsTierJar }",
+                "// <Name>Elements</Name>\nfrom e in Application.Namespaces.Where(n => n.Name == \"metrics\").Cast<ICodeElement>().Concat(Application.Types.Where(t => t.Name == \"Counter\"))" +
+                    ".Concat(Application.Methods.Where(m => m.ParentType.Name == \"Counter\")) select new { e, Members = e is IType ? new IMember[] { (IType)e }.Concat(((IType)e).ChildMethods) : null }",
             }, null, analysis.IssuesSet, null, null);
 
-            Assert.Equal(new[] { "Final types", "Complex methods", "Deprecated", "Annotations" }, results.Select(r => r.Name));
+            Assert.Equal(new[] { "Final types", "Complex methods", "Deprecated", "Annotations", "Elements" }, results.Select(r => r.Name));
             Assert.Equal(new[] { "Counter", "1" }, results[0].Rows.Single(r => !r.IsParent).Values);
             Assert.Equal(new[] { "add(int)", "3" }, results[1].Rows.Single(r => !r.IsParent).Values);
             Assert.Equal(new[] { "width" }, results[2].Rows.Single(r => !r.IsParent).Values);
             // The annotation types, java.lang.Deprecated and the rule annotation's, are not in the jar: third-party types.
             Assert.Equal(new[] { "Deprecated,True,True", "CQLinqConstraint,True,True" }, results[3].Rows.Where(r => !r.IsParent).Select(r => string.Join(",", r.Values)));
+            // A namespace or type listed before its children is their parent row, in the records and in a cell's list.
+            Assert.Equal(new[] { "metrics", "metrics", "Counter", "Counter()", "add(int)", "get()" }, results[4].Rows.Select(r => r.Values[0]));
+            Assert.Equal(new[] { "metrics", "metrics", "Counter", "Counter()", "add(int)", "get()" }, results[4].Rows.Single(r => r.Values[0] == "Counter").SubResults[1].Rows.Select(r => r.Values[0]));
         }
     }
 }

@@ -106,6 +106,10 @@ namespace Tests
 
             Assert.Equal((1, 1, 2), (summary.NbWarnGatesFixed, summary.NbPassGatesAdded, summary.NbPassGatesFixed));
             Assert.Equal((1, 1, 1, 1), (summary.NbExecutedViolationsAdded, summary.NbExecutedViolationsFixed, summary.NbExecutedCriticalViolationsAdded, summary.NbExecutedCriticalViolationsFixed));
+            // Without an issues set the issues grid lists its queries with no issue.
+            var issuesGrid = new IssuesProvider().GetIssuesData(analysis.Project, analysis.CodeBase, newer.DebtFormatter, null, null, null).IssuesReults;
+            Assert.Contains(issuesGrid.QueriesDef, q => q.Name == "Critical issues");
+            Assert.All(issuesGrid.QueriesDef, q => Assert.Equal(0, q.NbRows));
             // An issue on a project is an assembly row.
             Assert.Equal("assembly", RecordHelper.GetRowFromRecord(newer.AllIssues.First().Record, newer.DebtFormatter, null, null).Kind);
         }

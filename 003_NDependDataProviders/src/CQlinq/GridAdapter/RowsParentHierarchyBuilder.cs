@@ -438,11 +438,13 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
                 namespaceRow = SetParentNamespaceRow(t.ParentNamespace, compareContext, ref parentClassRow, ref row);
                 projectRow = SetParentProjectRow(t.ParentProject, compareContext, ref namespaceRow, ref parentClassRow, ref row);
 
-                // For a type element, the element's own row is the type node under the namespace.
+                // For a type element, the element's own row is the type node under the namespace,
+                // and the parent row of its members.
                 if (!m_rowsById[row.ParentNamespaceId].Childrens.Contains(row))
                 {
                     m_rowsById[row.ParentNamespaceId].Childrens.Add(row);
                 }
+                m_parentIds[t] = row.Id;
 
                 if (!m_rowsById[row.ParentProjectId].Childrens.Contains(namespaceRow) && namespaceRow.Id > 0)
                 {
@@ -465,6 +467,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
                 {
                     m_rowsById[row.ParentProjectId].Childrens.Add(row);
                 }
+                m_parentIds[n] = row.Id;
             }
             else if (codeElement.IsProject)
             {
@@ -496,6 +499,10 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
             if (m_categoriesIds.ContainsKey(rule.Category))
             {
                 row.ParentClassId = m_categoriesIds[rule.Category];
+                if (rule.IsCritical)
+                {
+                    m_rowsById[row.ParentClassId].Severity = "critical";
+                }
             }
             else
             {
@@ -668,9 +675,10 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
 
             switch (recordCellValue.m_RecordCellType)
             {
-                // CodeType cells are read as IMember here, the same as Member cells; as gives null
-                // for any other value, and that null throws on m.ParentType.
+                // A CodeType cell may hold a member, type, namespace or project, placed by its kind.
                 case RecordCellType.CodeType:
+                    PopulateRowParentsForCodeElement(recordCellValue.m_UntypedValue as ICodeElement, compareContext, ref row);
+                    break;
                 case RecordCellType.Member:
                     IMember m = recordCellValue.m_UntypedValue as IMember;
 
@@ -708,6 +716,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
                     {
                         m_rowsById[row.ParentNamespaceId].Childrens.Add(row);
                     }
+                    m_parentIds[t] = row.Id;
 
                     if (!m_rowsById[row.ParentProjectId].Childrens.Contains(namespaceRow) && namespaceRow.Id > 0)
                     {
@@ -727,6 +736,7 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
                     {
                         m_rowsById[row.ParentProjectId].Childrens.Add(row);
                     }
+                    m_parentIds[n] = row.Id;
                     break;
                 case RecordCellType.Issue:
                     IIssue issue = recordCellValue.m_UntypedValue as IIssue;

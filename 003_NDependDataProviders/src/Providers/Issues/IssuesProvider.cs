@@ -104,8 +104,9 @@ namespace NDepend.DataProviders.Providers.Issues
 							prjIssues.AddIssue(addedIssue);
 						}
 					}
-					catch (Exception)
+					catch (Exception e)
 					{
+						Console.Error.WriteLine("An issue is left out of its project's issues: " + e.Message);
 					}
 				}
 			}
@@ -200,14 +201,15 @@ namespace NDepend.DataProviders.Providers.Issues
 		/// </summary>
 		public static Queries GetIssuesResults(IProject project, List<string> issuesQueries, ICodeBase codeBase, IIssuesSet issuesSet, IIssuesSetDiff issuesSetDiff, ICompareContext? compareContext)
 		{
-			var debtFormatter = issuesSet.DebtFormatter;
+			var debtFormatter = issuesSet?.DebtFormatter;
 			var queriesGridRows = QueriesGridRowsBuilder.GetQueriesGridRows(project);
 
 			var issuesResults = new List<QueryItem>();
 
 			var rowsBuilder = new GridRowsBuilder();
 			var queriesExecutor = new QueriesExecutor();
-			var issuesQueryResults = queriesExecutor.ExecuteQueries(project, issuesQueries, null, issuesSet, issuesSetDiff, compareContext);
+			// Without an issues set the queries find no issue to run on.
+			var issuesQueryResults = issuesSet == null ? new List<QueryResult>() : queriesExecutor.ExecuteQueries(project, issuesQueries, null, issuesSet, issuesSetDiff, compareContext);
 			rowsBuilder.PopulateRowsStatus(queriesGridRows, queriesExecutor.GetQueriesStatus(), ref issuesResults, false);
 
 			var queries = new Queries();

@@ -56,6 +56,18 @@ public class Slips {
         return r;
     }
 
+    // The loop's test jumps back to a label already visited.
+    public int loop(int n) {
+        int i = 0;
+        do {
+            i++;
+        } while (i < n);
+        if (n > 0) {
+            i--;
+        }
+        return i;
+    }
+
     public Object anonymous() {
         return new Object() {
         };

@@ -49,9 +49,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 string _signature = signature;
                 int startIdParam = _signature.IndexOf("<");
 
-                // Takes the first '>' only, so the text between may hold just the start of nested
-                // bounds; names are kept only where a ':' follows them.
-                int endIdParam = _signature.IndexOf(">");
+                // The '>' that closes the type parameters, past those of nested bounds; names are
+                // kept only where a ':' follows them.
+                int endIdParam = SignatureBuilder.typeParametersEnd(_signature);
 
                 if (startIdParam == 0 && endIdParam > 0)
                 {
@@ -250,6 +250,16 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                             {
                                 ret.ResetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsPublic);
                                 ret.SetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsPrivate);
+                            }
+                            else if (visibilityFromAsm == Modifier.PROTECTED)
+                            {
+                                ret.ResetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsPublic);
+                                ret.SetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsProtected);
+                            }
+                            else if (visibilityFromAsm == Modifier.PACKAGE)
+                            {
+                                ret.ResetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsPublic);
+                                ret.SetBooleanAttribute(NDepend.Core.CodeModelImpl.BooleanAttributes1.IsInternal);
                             }
                             else
                             {

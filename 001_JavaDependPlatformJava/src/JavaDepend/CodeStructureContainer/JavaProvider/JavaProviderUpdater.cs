@@ -81,10 +81,10 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             {
                 var jarInfo = new JarInfo();
                 jarInfo.url = urlJar;
-                var webclient = new WebClient();
+                using var webclient = new WebClient();
                 try
                 {
-                    webclient.OpenRead(urlJar);
+                    webclient.OpenRead(urlJar).Close();
                 }
                 catch (WebException e)
                 {
@@ -110,7 +110,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         /// </summary>
         private static string GetLastUpdateLocation()
         {
-            var webclient = new WebClient();
+            using var webclient = new WebClient();
             string html;
             try
             {

@@ -116,6 +116,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             HashSet<string> visitedfiles = new HashSet<string>();
             Dictionary<string, string> srcfolders = new Dictionary<string, string>();
 
+            libs.AppendLine("<classpathentry kind = \"con\" path = \"org.eclipse.jdt.launching.JRE_CONTAINER\" />");
+            libs.AppendLine("<classpathentry kind = \"con\" path = \"org.eclipse.pde.core.requiredPlugins\" />");
+
             // For all HD projects
             foreach (NodeAssemblyAnalyzed project in projects)
             {
@@ -134,11 +137,6 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 
                 String project_dir = project_parent_dir + "/" + nameProject;
                 Directory.CreateDirectory(project_dir);
-
-                // These container entries are appended once per project, so with several projects
-                // the classpath repeats them.
-                libs.AppendLine("<classpathentry kind = \"con\" path = \"org.eclipse.jdt.launching.JRE_CONTAINER\" />");
-                libs.AppendLine("<classpathentry kind = \"con\" path = \"org.eclipse.pde.core.requiredPlugins\" />");
 
                 foreach (String directory in project.sources)
                 {
@@ -215,7 +213,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                                     filesperproject[fileSpec.Replace("\\", "/").ToLower()] = project;
                                 }
                                 catch (System.Exception exceptdth)
-                                {}
+                                {
+                                    System.Console.WriteLine("Error when reading " + fileSpec + ": due to : " + exceptdth.Message);
+                                }
                             }
                         }
 
@@ -247,7 +247,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             {
                 // Create a process that launch the parser
 
-                Process commandLine = new Process();
+                using Process commandLine = new Process();
                 ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
                 startInfo.FileName = GetExecutingDirectory() + "/SourceAnalyzer/JavaParser.exe";
                 // -clean is passed to the parser on each run.
@@ -276,7 +276,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 }
                 catch (System.Exception e)
                 {
-
+                    System.Console.WriteLine("Error when parsing: due to : " + e.Message);
                 }
 
             }
@@ -349,7 +349,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             var arguments = "-cp \"" + javadir + "//scanyp-java-parser-0.4-SNAPSHOT.jar;"+ javadir + "\\*\" com.github.javaparser.scanyp.JarchitectParser \"" + filespec + "\"";
 
             ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
-            Process commandLine = new Process();
+            using Process commandLine = new Process();
             startInfo.FileName = javaexe + "/java.exe";
             startInfo.Arguments = arguments;
             startInfo.UseShellExecute = false;
@@ -373,7 +373,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             }
 
 
-            return true;
+            return false;
         }
 
         // Internal call from the workers
@@ -467,7 +467,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             string javaexe = m_productdir + "/SourceAnalyzer/jre/bin";
 
             ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
-            Process commandLine = new Process();
+            using Process commandLine = new Process();
             startInfo.FileName = javaexe + "/java.exe";
             startInfo.Arguments = arguments;
             startInfo.UseShellExecute = false;
@@ -580,7 +580,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         {
 
 
-            return "<?xml version='1.0' encoding='UTF - 8'?>\r\n"
+            return "<?xml version='1.0' encoding='UTF-8'?>\r\n"
                 + "                     <classpath >\r\n"
                 + "                       $sources\r\n"
                 + "                       $libs\r\n"

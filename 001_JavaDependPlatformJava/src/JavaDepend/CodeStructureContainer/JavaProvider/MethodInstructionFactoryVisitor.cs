@@ -21,6 +21,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         private NodeMethodAnalyzed memberVisited;
         private int currentTryCatchCount;
         private List<Label> nestingLabels;
+        private HashSet<Label> visitedLabels;
         private int currentLine;
 
         public MethodInstructionFactoryVisitor(NodeMethodAnalyzed visitedMethod)
@@ -33,6 +34,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             memberVisited.visited = true;
             currentTryCatchCount = 0;
             nestingLabels = new List<Label>();
+            visitedLabels = new HashSet<Label>();
         }
         private void updateBcHash(int opcode, String param)
         {
@@ -75,13 +77,13 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 
         private void isGetter(String param0)
         {
-            // "Active" gives "isActive" and "getActive"; an "is" prefix is kept. Only the get form
-            // is lower-cased before the compare, so the method name must match it in lower case.
+            // "Active" gives "isActive" and "getActive"; an "is" prefix is kept. Both forms and the
+            // method name are compared in lower case, without the parameter list.
             String param1 = !param0.StartsWith("is") ? new StringBuilder().Append("is").Append(param0).ToString() : param0;
             String param2 = new StringBuilder().Append("get").Append(param0).ToString();
 
-            String methodName = memberVisited.m_Name;
-            if ((param2.ToLower() == methodName || param1 == methodName) && memberVisited.NbParameters == 0)
+            String methodName = memberVisited.SimpleName.ToLower();
+            if ((param2.ToLower() == methodName || param1.ToLower() == methodName) && memberVisited.NbParameters == 0)
             {
                 memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertyGetter);
             }
@@ -90,7 +92,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         private void isSetter(String param0)
         {
             String param2 = new StringBuilder().Append("set").Append(param0).ToString();
-            String methodName = memberVisited.m_Name;
+            String methodName = memberVisited.SimpleName.ToLower();
 
             if ((param2.ToLower() == methodName) && memberVisited.NbParameters == 1)
             {
@@ -141,12 +143,16 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         public override void visitJumpInsn(int opcode, Label label)
         {
             // Each conditional jump opens a nesting level that closes when its target label is
-            // visited; the deepest level reached is recorded.
+            // visited; the deepest level reached is recorded. A jump back to a label already
+            // visited, as at the end of a do-while loop, closes its level at once.
             if (!(opcode == Opcodes.GOTO))
             {
-                nestingLabels.Add(label);
+                if (!visitedLabels.Contains(label))
+                    nestingLabels.Add(label);
                 currentNestingDepth++;
                 memberVisited.SetBCNestingDepth((ushort)System.Math.Max(currentNestingDepth, memberVisited.BCNestingDepth));
+                if (visitedLabels.Contains(label))
+                    currentNestingDepth--;
             }
             updateBcHash(opcode, "");
             if (Opcodes.GOTO == opcode)
@@ -178,6 +184,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
         public override void visitLabel(Label label)
         {
+            visitedLabels.Add(label);
             if ((nestingLabels.Count > 0))
             {
                 // Only the most recent target closes a level; a label for an older jump leaves the

@@ -34,8 +34,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             m_opcode = code;
             m_owner = owner;
             m_name = name;
-            // m_name2 receives name, not the name2 argument.
-            m_name2 = name;
+            m_name2 = name2;
             m_desc = desc;
             m_field = field;
         }
@@ -142,7 +141,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 {
                     String sign = signature;
                     int firstBracket = sign.IndexOf("<");
-                    int lastBracket = sign.IndexOf(">");
+                    int lastBracket = SignatureBuilder.typeParametersEnd(sign);
                     if (firstBracket == 0 && lastBracket > 0)
                     {
                         sign = sign.Substring(firstBracket + 1, lastBracket - firstBracket - 1);
@@ -202,7 +201,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 {
                     String sign = signature;
                     int firstBracket = sign.IndexOf("<");
-                    int lastBracket = sign.IndexOf(">");
+                    int lastBracket = SignatureBuilder.typeParametersEnd(sign);
                     if (firstBracket == 0 && lastBracket > 0)
                     {
                         sign = sign.Substring(firstBracket + 1, lastBracket - firstBracket - 1);

@@ -46,6 +46,20 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
 
         /// <summary>
+        /// The index of the '>' that closes the type parameters opening a generic signature, past
+        /// the brackets of their bounds: "&lt;T:Ljava/lang/Comparable&lt;TT;&gt;;U:Ljava/lang/Object;&gt;"
+        /// gives its last index. -1 when they are not closed.
+        /// </summary>
+        public static int typeParametersEnd(String signature)
+        {
+            int depth = 0;
+            for (int position = 0; position < signature.Length; position++)
+                if ((depth += signature[position] == '<' ? 1 : signature[position] == '>' ? -1 : 0) == 0)
+                    return position;
+            return -1;
+        }
+
+        /// <summary>
         /// The parameter types of a method descriptor, e.g. "(I[Ljava/lang/String;)V" gives "int"
         /// and "java.lang.String[]".
         /// </summary>
