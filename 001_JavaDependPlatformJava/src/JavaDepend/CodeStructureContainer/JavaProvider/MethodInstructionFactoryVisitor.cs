@@ -142,17 +142,18 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
         public override void visitJumpInsn(int opcode, Label label)
         {
-            // Each conditional jump opens a nesting level that closes when its target label is
-            // visited; the deepest level reached is recorded. A jump back to a label already
-            // visited, as at the end of a do-while loop, closes its level at once.
+            // Each conditional jump opens a nesting level, and the deepest level reached is
+            // recorded. A jump forward keeps its level open until its target label is visited; a
+            // jump back to a label already visited, as at the end of a do-while loop, closes it at
+            // once.
             if (!(opcode == Opcodes.GOTO))
             {
+                memberVisited.SetBCNestingDepth((ushort)System.Math.Max(currentNestingDepth + 1, memberVisited.BCNestingDepth));
                 if (!visitedLabels.Contains(label))
+                {
                     nestingLabels.Add(label);
-                currentNestingDepth++;
-                memberVisited.SetBCNestingDepth((ushort)System.Math.Max(currentNestingDepth, memberVisited.BCNestingDepth));
-                if (visitedLabels.Contains(label))
-                    currentNestingDepth--;
+                    currentNestingDepth++;
+                }
             }
             updateBcHash(opcode, "");
             if (Opcodes.GOTO == opcode)
