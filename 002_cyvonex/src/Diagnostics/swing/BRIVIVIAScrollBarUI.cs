@@ -15,22 +15,20 @@ namespace Diagnostics.swing
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 128, 66, 126 })]
         protected internal override javax.swing.JButton createDecreaseButton(int orientation)
         {
-            BRIVIVIAScrollBarUI ui = this;
             // Called before each button is built so the button class is ready; keep it ahead of
             // the constructor call.
-            BRIVIVIAScrollButton.uc();
+            BRIVIVIAScrollButton.initializeClass();
             // Stores the button in the inherited field as well as returning it, because the base
             // UI reads decreaseButton later.
-            ui.decreaseButton = new BRIVIVIAScrollButton(orientation, scrollBarWidth, isFreeStanding);
+            decreaseButton = new BRIVIVIAScrollButton(orientation, scrollBarWidth, isFreeStanding);
             return decreaseButton;
         }
 
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 127, 162, 126 })]
         protected internal override javax.swing.JButton createIncreaseButton(int orientation)
         {
-            BRIVIVIAScrollBarUI ui = this;
-            BRIVIVIAScrollButton.uc();
-            ui.increaseButton = new BRIVIVIAScrollButton(orientation, scrollBarWidth, isFreeStanding);
+            BRIVIVIAScrollButton.initializeClass();
+            increaseButton = new BRIVIVIAScrollButton(orientation, scrollBarWidth, isFreeStanding);
             return increaseButton;
         }
 

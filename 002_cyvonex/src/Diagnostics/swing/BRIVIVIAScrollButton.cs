@@ -11,7 +11,7 @@ namespace Diagnostics.swing
         }
 
         // Called before each button is built so that the class is ready; nothing to prepare.
-        public static void uc()
+        public static void initializeClass()
         {
         }
     }

@@ -6,16 +6,15 @@ namespace Diagnostics.swing
     {
         private bool _bStop;
 
-        private readonly ComponentHierachyFrame outerCompHierachyFrame_this;
+        private readonly ComponentHierachyFrame hierarchyFrame;
 
         public static void InitializeStatics()
         {
         }
 
-        public RefreshTimer(ComponentHierachyFrame param1)
+        public RefreshTimer(ComponentHierachyFrame frame)
         {
-            this.outerCompHierachyFrame_this = param1;
-            this._bStop = false;
+            this.hierarchyFrame = frame;
             this._bStop = false;
         }
 
@@ -27,7 +26,7 @@ namespace Diagnostics.swing
                 {
                     // The first refresh happens only after ten seconds, not at start.
                     Thread.sleep(10000L);
-                    this.outerCompHierachyFrame_this.refreshComponentsTree();
+                    this.hierarchyFrame.refreshComponentsTree();
                 }
                 catch (java.lang.Exception)
                 {
