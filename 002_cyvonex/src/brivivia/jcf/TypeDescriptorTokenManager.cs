@@ -108,7 +108,7 @@ public class TypeDescriptorTokenManager : Object, TypeDescriptorConstants
 			{
 				ReInitRounds();
 			}
-			if (curChar < '@')
+			if (curChar < 64)
 			{
 				long mask = 1L << curChar;
 				do
@@ -121,7 +121,7 @@ public class TypeDescriptorTokenManager : Object, TypeDescriptorConstants
 				}
 				while (i != startsAt);
 			}
-			else if (curChar < '\u0080')
+			else if (curChar < 128)
 			{
 				do
 				{
@@ -149,8 +149,8 @@ public class TypeDescriptorTokenManager : Object, TypeDescriptorConstants
 			{
 				// Characters from 128 upward are classified by their low byte only. jjbitVec0
 				// gives the allowed set for each group of 64 values.
-				int wordIndex = (curChar & '\u00ff') >> 6;
-				long mask = 1L << (curChar & '?');
+				int wordIndex = (curChar & 0xff) >> 6;
+				long mask = 1L << (curChar & 63);
 				do
 				{
 					if (jjstateSet[--i] == 1 && (jjbitVec0[wordIndex] & mask) != 0L)
