@@ -327,16 +327,16 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
                     // directly. Lines of code go in as the first value and comment lines as the
                     // second, so the result is comment lines as a percentage of code plus comment
                     // lines.
-                    var comments = ComputePercentageValue(codeBase, (codeBaseTmp) => codeBase.NbLinesOfCode.Value, (codeBaseTmp) => codeBase.NbLinesOfComment.Value);
-                    if (comments.HasValue) {
-                        if (comments != null) {
-                            commentsSummary.PercentComments = comments.Value;
+                    var percentComments = ComputePercentageValue(codeBase, (codeBaseTmp) => codeBase.NbLinesOfCode.Value, (codeBaseTmp) => codeBase.NbLinesOfComment.Value);
+                    if (percentComments.HasValue) {
+                        if (percentComments != null) {
+                            commentsSummary.PercentComments = percentComments.Value;
                         }
                     }
-                    var Comments = (float?)codeBase.NbLinesOfComment.Value;
-                    if (Comments.HasValue) {
-                        if (Comments != null) {
-                            commentsSummary.NbComments = Comments.Value;
+                    var nbComments = (float?)codeBase.NbLinesOfComment.Value;
+                    if (nbComments.HasValue) {
+                        if (nbComments != null) {
+                            commentsSummary.NbComments = nbComments.Value;
                         }
                     }
                 }
@@ -344,16 +344,16 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
             if (oldCodeBase != null) {
                 if (oldCodeBase.NbLinesOfComment.HasValue) {
                     if (oldCodeBase.NbLinesOfCode.HasValue) {
-                        var comments = ComputePercentageValue(oldCodeBase, (codeBaseTmp) => oldCodeBase.NbLinesOfCode.Value, (codeBaseTmp) => oldCodeBase.NbLinesOfComment.Value);
-                        if (comments.HasValue) {
-                            if (comments != null) {
-                                commentsSummary.OldPercentComments = comments.Value;
+                        var percentComments = ComputePercentageValue(oldCodeBase, (codeBaseTmp) => oldCodeBase.NbLinesOfCode.Value, (codeBaseTmp) => oldCodeBase.NbLinesOfComment.Value);
+                        if (percentComments.HasValue) {
+                            if (percentComments != null) {
+                                commentsSummary.OldPercentComments = percentComments.Value;
                             }
                         }
-                        var Comments = (float?)oldCodeBase.NbLinesOfComment.Value;
-                        if (Comments.HasValue) {
-                            if (Comments != null) {
-                                commentsSummary.OldNbComments = Comments.Value;
+                        var nbComments = (float?)oldCodeBase.NbLinesOfComment.Value;
+                        if (nbComments.HasValue) {
+                            if (nbComments != null) {
+                                commentsSummary.OldNbComments = nbComments.Value;
                             }
                         }
                     }
@@ -457,17 +457,17 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
             
             // Yields null when the container has no coverage data, so NbLinesOfCodeCovered keeps
             // its default.
-            var @float = ((Func<float?>)(() => ((bool)codeBase.CoverageDataAvailable) ? (float)codeBase.NbLinesOfCodeCovered.Value : default(float?)))();
-            if (@float.HasValue) {
-                if (@float != null) {
-                    coverageSummary.NbLinesOfCodeCovered = @float.Value;
+            var nbLinesOfCodeCovered = ((Func<float?>)(() => codeBase.CoverageDataAvailable ? (float)codeBase.NbLinesOfCodeCovered.Value : default(float?)))();
+            if (nbLinesOfCodeCovered.HasValue) {
+                if (nbLinesOfCodeCovered != null) {
+                    coverageSummary.NbLinesOfCodeCovered = nbLinesOfCodeCovered.Value;
                 }
             }
             
-            var @float1 = ((Func<float?>)(() => ((bool)codeBase.CoverageDataAvailable) ? (float)codeBase.NbLinesOfCodeNotCovered.Value : default(float?)))();
-            if (@float1.HasValue) {
-                if (@float1 != null) {
-                    coverageSummary.NbLinesOfCodeNotCovered = @float1.Value;
+            var nbLinesOfCodeNotCovered = ((Func<float?>)(() => codeBase.CoverageDataAvailable ? (float)codeBase.NbLinesOfCodeNotCovered.Value : default(float?)))();
+            if (nbLinesOfCodeNotCovered.HasValue) {
+                if (nbLinesOfCodeNotCovered != null) {
+                    coverageSummary.NbLinesOfCodeNotCovered = nbLinesOfCodeNotCovered.Value;
                 }
             }
             if (codeBase.NbLinesOfCode != null) {
@@ -477,10 +477,10 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
                         // lines with 400 covered and 150 not covered leaves 50. The result is
                         // computed only when all three counts are present and coverage data is
                         // available.
-                        var @double = ((Func<double?>)(() => ((bool)codeBase.CoverageDataAvailable) ? (double)(codeBase.NbLinesOfCode.Value - codeBase.NbLinesOfCodeCovered.Value - codeBase.NbLinesOfCodeNotCovered.Value) : default(double?)))();
-                        if (@double.HasValue) {
-                            if (@double != null) {
-                                coverageSummary.NbLinesOfCodeUnCovered = @double.Value;
+                        var nbLinesOfCodeUnCovered = ((Func<double?>)(() => codeBase.CoverageDataAvailable ? (double)(codeBase.NbLinesOfCode.Value - codeBase.NbLinesOfCodeCovered.Value - codeBase.NbLinesOfCodeNotCovered.Value) : default(double?)))();
+                        if (nbLinesOfCodeUnCovered.HasValue) {
+                            if (nbLinesOfCodeUnCovered != null) {
+                                coverageSummary.NbLinesOfCodeUnCovered = nbLinesOfCodeUnCovered.Value;
                             }
                         }
                     }
@@ -497,22 +497,22 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
             }
             // Same rule as the current data: the covered count is read only when the baseline
             // container reports coverage data.
-            float? float1 = ((bool)oldCodeBase.CoverageDataAvailable) ? (float)oldCodeBase.NbLinesOfCodeCovered.Value : default(float?);
-            if (float1 != null) {
-                coverageSummary.OldNbLinesOfCodeCovered = float1.Value;
+            float? nbLinesOfCodeCovered = oldCodeBase.CoverageDataAvailable ? (float)oldCodeBase.NbLinesOfCodeCovered.Value : default(float?);
+            if (nbLinesOfCodeCovered != null) {
+                coverageSummary.OldNbLinesOfCodeCovered = nbLinesOfCodeCovered.Value;
             }
-            float? @float = ((Func<float?>)(() => ((bool)oldCodeBase.CoverageDataAvailable) ? (float)oldCodeBase.NbLinesOfCodeNotCovered.Value : default(float?)))();
-            if (@float.HasValue) {
-                if (@float != null) {
-                    coverageSummary.OldNbLinesOfCodeNotCovered = @float.Value;
+            float? nbLinesOfCodeNotCovered = ((Func<float?>)(() => oldCodeBase.CoverageDataAvailable ? (float)oldCodeBase.NbLinesOfCodeNotCovered.Value : default(float?)))();
+            if (nbLinesOfCodeNotCovered.HasValue) {
+                if (nbLinesOfCodeNotCovered != null) {
+                    coverageSummary.OldNbLinesOfCodeNotCovered = nbLinesOfCodeNotCovered.Value;
                 }
             }
             if (oldCodeBase.NbLinesOfCode != null) {
                 if (oldCodeBase.NbLinesOfCodeCovered != null) {
                     if (oldCodeBase.NbLinesOfCodeNotCovered != null) {
-                        var @double = ((Func<double?>)(() => ((bool)oldCodeBase.CoverageDataAvailable) ? (double)(oldCodeBase.NbLinesOfCode.Value - oldCodeBase.NbLinesOfCodeCovered.Value - oldCodeBase.NbLinesOfCodeNotCovered.Value) : default(double?)))();
-                        if (@double != null) {
-                            coverageSummary.OldNbLinesOfCodeUnCovered = @double.Value;
+                        var nbLinesOfCodeUnCovered = ((Func<double?>)(() => oldCodeBase.CoverageDataAvailable ? (double)(oldCodeBase.NbLinesOfCode.Value - oldCodeBase.NbLinesOfCodeCovered.Value - oldCodeBase.NbLinesOfCodeNotCovered.Value) : default(double?)))();
+                        if (nbLinesOfCodeUnCovered != null) {
+                            coverageSummary.OldNbLinesOfCodeUnCovered = nbLinesOfCodeUnCovered.Value;
                         }
                     }
                 }
@@ -528,7 +528,7 @@ namespace NDepend.DataProviders.Providers.Metrics.Model
         static float? GetPercentageCoverage(ICodeContainer codeElement) {
             // The covered count is used only when the container reports coverage data. Otherwise
             // the percentage is null even if a count exists.
-            float? linesCovered = ((bool)codeElement.CoverageDataAvailable) ? (float?)codeElement.NbLinesOfCodeCovered : null;
+            float? linesCovered = codeElement.CoverageDataAvailable ? (float?)codeElement.NbLinesOfCodeCovered : null;
             float? nbLinesOfCode = (float?)codeElement.NbLinesOfCode;
             // Both operands use the non-short-circuit &, but both sides are plain null tests, so
             // the result is the same as with &&.
