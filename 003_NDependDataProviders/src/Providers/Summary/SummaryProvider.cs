@@ -34,13 +34,13 @@ namespace NDepend.DataProviders.Providers.Summary
         /// Builds every dashboard figure for codeBase; oldCodeBase may be null, and then the
         /// baseline date, build id and all Old fields keep their defaults.
         /// </summary>
-        internal DashboardSummary GetDashboardSummary(IProject project, ICodeBase codeBase, ICodeBase oldCodeBase, DateTime baselineDate, string compareBuilId)
+        internal DashboardSummary GetDashboardSummary(IProject project, ICodeBase codeBase, ICodeBase oldCodeBase, DateTime baselineDate, string compareBuildId)
         {
             var info = new DashboardSummary();
             if (oldCodeBase != null)
             {
                 info.BaseLineDate = GetFormattedDiffDate(baselineDate);
-                info.CompareBuildId = compareBuilId;
+                info.CompareBuildId = compareBuildId;
             }
 
             info.CodeLinesSummary = BuildLocSummary(project, codeBase, oldCodeBase);
@@ -147,13 +147,13 @@ namespace NDepend.DataProviders.Providers.Summary
                 // Percentage of comment lines over code plus comment lines, not over code alone:
                 // 300 comment and 700 code lines give 300 / 1000 * 100 = 30.
                 var percentCommentmentsAsFloat = ComputePercentageValue(codeBase, codeBaseTmp => { return codeBaseTmp.LocAvailable() ? codeBase.NbLinesOfCode.Value : default(float?); }, (codeBaseTmp => codeBaseTmp.CommentAvailable() ? codeBase.NbLinesOfComment.Value : default(float?)));
-                if (percentCommentmentsAsFloat != null && percentCommentmentsAsFloat != null)
+                if (percentCommentmentsAsFloat != null)
                 {
                     info.PercentComments = (float)percentCommentmentsAsFloat;
                 }
 
                 var nbCommentLinesAsFloat = (codeBase.CommentAvailable()) ? codeBase.NbLinesOfComment.Value : default(float?);
-                if (nbCommentLinesAsFloat != null && nbCommentLinesAsFloat != null)
+                if (nbCommentLinesAsFloat != null)
                 {
                     info.NbComments = (float)nbCommentLinesAsFloat;
                 }
@@ -164,13 +164,13 @@ namespace NDepend.DataProviders.Providers.Summary
                 if (isCommentAvailable)
                 {
                     var oldPercentCommentmentsAsFloat = ComputePercentageValue(oldCodeBase, codeBaseTmp => { return codeBaseTmp.LocAvailable() ? oldCodeBase.NbLinesOfCode.Value : default(float?); }, (codeBaseTmp => codeBaseTmp.CommentAvailable() ? oldCodeBase.NbLinesOfComment.Value : default(float?)));
-                    if (oldPercentCommentmentsAsFloat != null && oldPercentCommentmentsAsFloat != null)
+                    if (oldPercentCommentmentsAsFloat != null)
                     {
                         info.OldPercentComments = (float)oldPercentCommentmentsAsFloat;
                     }
 
                     var nbOldCommentLinesAsFloat = (oldCodeBase.CommentAvailable()) ? oldCodeBase.NbLinesOfComment.Value : default(float?);
-                    if (nbOldCommentLinesAsFloat != null && nbOldCommentLinesAsFloat != null)
+                    if (nbOldCommentLinesAsFloat != null)
                     {
                         info.OldNbComments = (float)nbOldCommentLinesAsFloat;
                     }
@@ -186,8 +186,8 @@ namespace NDepend.DataProviders.Providers.Summary
             var info = new CyclomaticComplexitySummary();
             // Kind is set only when some method has a complexity above 1, yet Max and Avg are
             // computed either way.
-            var codeAvailable = CCAvailable(codeBase);
-            if (codeAvailable)
+            var ccAvailable = CCAvailable(codeBase);
+            if (ccAvailable)
             {
                 info.Kind = "LOC";
             }
@@ -197,8 +197,8 @@ namespace NDepend.DataProviders.Providers.Summary
 
             if (oldCodeBase != null)
             {
-                var oldCodeAvailable = CCAvailable(oldCodeBase);
-                if (oldCodeAvailable)
+                var oldCcAvailable = CCAvailable(oldCodeBase);
+                if (oldCcAvailable)
                 {
                     info.OldKind = "LOC";
                 }
@@ -244,12 +244,12 @@ namespace NDepend.DataProviders.Providers.Summary
                 coverageSummary.PercentCoverage = (float)percentCoverage;
             }
             var nbLinesOfCodeCovered = codeBase.CoverageAvailable() ? codeBase.NbLinesOfCodeCovered.Value : default(float?);
-            if (nbLinesOfCodeCovered != null && nbLinesOfCodeCovered != null)
+            if (nbLinesOfCodeCovered != null)
             {
                 coverageSummary.NbLinesOfCodeCovered = (float)nbLinesOfCodeCovered;
             }
             var nbLinesOfCodeNotCovered = codeBase.CoverageAvailable() ? codeBase.NbLinesOfCodeNotCovered.Value : default(float?);
-            if (nbLinesOfCodeNotCovered != null && nbLinesOfCodeNotCovered != null)
+            if (nbLinesOfCodeNotCovered != null)
             {
                 coverageSummary.NbLinesOfCodeNotCovered = (float)nbLinesOfCodeNotCovered;
             }
@@ -258,7 +258,7 @@ namespace NDepend.DataProviders.Providers.Summary
             if (codeBase.NbLinesOfCode != null && codeBase.NbLinesOfCodeCovered != null && codeBase.NbLinesOfCodeNotCovered != null)
             {
                 var nbLinesOfCodeUnCovered = codeBase.CoverageAvailable() ? codeBase.NbLinesOfCode.Value - codeBase.NbLinesOfCodeCovered.Value - codeBase.NbLinesOfCodeNotCovered.Value : default(double?);
-                if (nbLinesOfCodeUnCovered != null && nbLinesOfCodeUnCovered != null)
+                if (nbLinesOfCodeUnCovered != null)
                 {
                     coverageSummary.NbLinesOfCodeUnCovered = (double)nbLinesOfCodeUnCovered;
                 }
@@ -273,19 +273,19 @@ namespace NDepend.DataProviders.Providers.Summary
                 coverageSummary.OldPercentCoverage = (float)percentCoverage;
             }
             var nbLinesOfCodeCovered = oldCodeBase.CoverageAvailable() ? oldCodeBase.NbLinesOfCodeCovered.Value : default(float?);
-            if (nbLinesOfCodeCovered != null && nbLinesOfCodeCovered != null)
+            if (nbLinesOfCodeCovered != null)
             {
                 coverageSummary.OldNbLinesOfCodeCovered = (float)nbLinesOfCodeCovered;
             }
             var nbLinesOfCodeNotCovered = oldCodeBase.CoverageAvailable() ? oldCodeBase.NbLinesOfCodeNotCovered.Value : default(float?);
-            if (nbLinesOfCodeNotCovered != null && nbLinesOfCodeNotCovered != null)
+            if (nbLinesOfCodeNotCovered != null)
             {
                 coverageSummary.OldNbLinesOfCodeNotCovered = (float)nbLinesOfCodeNotCovered;
             }
             if (oldCodeBase.NbLinesOfCode != null && oldCodeBase.NbLinesOfCodeCovered != null && oldCodeBase.NbLinesOfCodeNotCovered != null)
             {
                 var nbLinesOfCodeUnCovered = oldCodeBase.CoverageAvailable() ? oldCodeBase.NbLinesOfCode.Value - oldCodeBase.NbLinesOfCodeCovered.Value - oldCodeBase.NbLinesOfCodeNotCovered.Value : default(double?);
-                if (nbLinesOfCodeUnCovered != null && nbLinesOfCodeUnCovered != null)
+                if (nbLinesOfCodeUnCovered != null)
                 {
                     coverageSummary.OldNbLinesOfCodeUnCovered = (double)nbLinesOfCodeUnCovered;
                 }
@@ -328,7 +328,7 @@ namespace NDepend.DataProviders.Providers.Summary
             }
             var covered = codeBase.NbLinesOfCodeCovered == null ? default(float?) : (float?)codeBase.NbLinesOfCodeCovered;
             var total = codeBase.NbLinesOfCode == null ? default(float?) : (float?)codeBase.NbLinesOfCode;
-            return (covered != null && total != null) ? ((float?)((float?)covered / (float?)total) * 100) : default(float?);
+            return (covered != null && total != null) ? (covered / total * 100) : default(float?);
         }
 
         private static float? ComputePercentageValue(ICodeBase codeBase, Func<ICodeBase, float?> funcA, Func<ICodeBase, float?> funcB)
@@ -355,7 +355,7 @@ namespace NDepend.DataProviders.Providers.Summary
             {
                 return default(float?);
             }
-            return ((float?)valueB / (float?)total) * (float?)100;
+            return (valueB / total) * 100;
         }
     }
 }
