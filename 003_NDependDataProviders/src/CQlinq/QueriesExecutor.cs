@@ -57,8 +57,8 @@ public class QueriesExecutor
 
                 // Builds the parent hierarchy under m_root, which the caller must reset before
                 // each query so rows from earlier queries are not carried over.
-                RowsParentHierarchyBuilder rowsShortList = new RowsParentHierarchyBuilder(m_root);
-                rowsShortList.SetParents(success.Records, issuesSet, issuesSetDiff, debtFormatter, queryResult.Name, compareContext);
+                RowsParentHierarchyBuilder rowsBuilder = new RowsParentHierarchyBuilder(m_root);
+                rowsBuilder.SetParents(success.Records, issuesSet, issuesSetDiff, debtFormatter, queryResult.Name, compareContext);
 
                 var rowsList = new List<QueryResultRow>();
                 GridRowsBuilder gridRowsBuilder = new GridRowsBuilder();

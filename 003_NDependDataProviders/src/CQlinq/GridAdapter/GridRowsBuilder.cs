@@ -57,26 +57,26 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
                     if (queriesStatus.ContainsKey(current.Name))
                     {
                         current.Type = queriesStatus[current.Name];
-                        QueryItem current2;
+                        QueryItem ancestor;
                         // Walks from the direct parent up to the root, so a status found deep in
                         // the tree marks every ancestor.
-                        for (current2 = parent; current2 != null; current2 = current2.Parent)
+                        for (ancestor = parent; ancestor != null; ancestor = ancestor.Parent)
                         {
-                            current2.ChildStatus[current.Type] = 1;
+                            ancestor.ChildStatus[current.Type] = 1;
                             // Severity only rises: critical beats violation, which beats rule. For
                             // example, a violation under a critical ancestor leaves that ancestor
                             // critical.
                             if (current.Type == "critical")
                             {
-                                current2.Type = current.Type;
+                                ancestor.Type = current.Type;
                             }
-                            if (current.Type == "violation" && current2.Type != "critical")
+                            if (current.Type == "violation" && ancestor.Type != "critical")
                             {
-                                current2.Type = current.Type;
+                                ancestor.Type = current.Type;
                             }
-                            if (current.Type == "rule" && current2.Type != "critical" && current2.Type != "violation")
+                            if (current.Type == "rule" && ancestor.Type != "critical" && ancestor.Type != "violation")
                             {
-                                current2.Type = current.Type;
+                                ancestor.Type = current.Type;
                             }
                         }
                     }

@@ -30,8 +30,8 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
             rowsBuilder.SetParentsForCodeElements(elements, compareContext);
 
             var rowsForGrid = new List<QueryResultRow>();
-            var builderr = new GridRowsBuilder();
-            builderr.GetRowsForGrid(rootRow, ref rowsForGrid);
+            var gridRowsBuilder = new GridRowsBuilder();
+            gridRowsBuilder.GetRowsForGrid(rootRow, ref rowsForGrid);
 
             subResult.Rows.AddRange(rowsForGrid);
             return subResult;
@@ -55,8 +55,8 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
             rowsBuilder.SetParentsForSubResultIssues(issues, debtFormatter, issuesSetDiff, compareContext);
             
             var rowsForGrid = new List<QueryResultRow>();
-            var builderr =new GridRowsBuilder();
-            builderr.GetRowsForGrid(rootRow, ref rowsForGrid);
+            var gridRowsBuilder =new GridRowsBuilder();
+            gridRowsBuilder.GetRowsForGrid(rootRow, ref rowsForGrid);
 
             subResult.Rows.AddRange(rowsForGrid);
             return subResult;
@@ -197,13 +197,13 @@ namespace NDepend.DataProviders.CQlinq.GridAdapter
         /// Returns "A" for an added issue, "R" for a fixed one, and "" when there is no diff or no
         /// change; added is checked first.
         /// </summary>
-        internal static string GetRowStatus(IIssue issue, IIssuesSetDiff issueSeDiff)
+        internal static string GetRowStatus(IIssue issue, IIssuesSetDiff issuesSetDiff)
         {
-            if (issueSeDiff == null)
+            if (issuesSetDiff == null)
                 return "";
-            if (issueSeDiff.WasAdded(issue))
+            if (issuesSetDiff.WasAdded(issue))
                 return "A";
-            if (issueSeDiff.WasFixed(issue))
+            if (issuesSetDiff.WasFixed(issue))
                 return "R";
             return "";
         }
