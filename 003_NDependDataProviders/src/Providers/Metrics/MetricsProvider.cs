@@ -179,7 +179,6 @@ namespace NDepend.DataProviders.Providers.Metrics
         /// </summary>
         internal MetricList GetAllMetrics(IProject project, ICodeBase codeBase, IDebtFormatter debtFormatter, IIssuesSet issuesSet, IIssuesSetDiff issuesSetDiff, ICompareContext comparecontext)
         {
-            MetricList list = new MetricList();
             List<String> queries = new List<String>();
             foreach (var query in project.GetRulesInProjectFileAndInRuleFiles().RootParent.AllQueriesRecursive)
             {
@@ -190,8 +189,7 @@ namespace NDepend.DataProviders.Providers.Metrics
             }
 
             QueriesExecutor queryManager = new QueriesExecutor();
-            list = queryManager.ExecuteMetrics(project, queries, null, issuesSet, issuesSetDiff, comparecontext);
-            return list;
+            return queryManager.ExecuteMetrics(project, queries, null, issuesSet, issuesSetDiff, comparecontext);
         }
     }
 }
