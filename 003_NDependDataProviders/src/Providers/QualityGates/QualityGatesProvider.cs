@@ -32,22 +32,22 @@ namespace NDepend.DataProviders.Providers.QualityGates
         /// "all gates" entry. That name must match the QueryResult name set in GetQualityGates so
         /// the grid can pair them.
         /// </summary>
-        public static NDepend.DataProviders.CQlinq.Model.QueryItem GetQualityGates()
+        public static QueryItem GetQualityGates()
         {
-            NDepend.DataProviders.CQlinq.Model.QueryItem rootPackages = new NDepend.DataProviders.CQlinq.Model.QueryItem();
-            rootPackages.Type = "group";
-            rootPackages.IsGroup = true;
+            QueryItem rootGroup = new QueryItem();
+            rootGroup.Type = "group";
+            rootGroup.IsGroup = true;
 
-            NDepend.DataProviders.CQlinq.Model.QueryItem rules = new NDepend.DataProviders.CQlinq.Model.QueryItem();
-            rules.Type = "passgate";
-            rules.Name = "Quality Gates";
-            NDepend.DataProviders.CQlinq.Model.QueryItem item = new NDepend.DataProviders.CQlinq.Model.QueryItem();
+            QueryItem gatesGroup = new QueryItem();
+            gatesGroup.Type = "passgate";
+            gatesGroup.Name = "Quality Gates";
+            QueryItem item = new QueryItem();
             item.Name = "all gates";
             item.Type = "passgate";
-            rules.Childrens.Add(item);
-            rootPackages.Childrens.Add(rules);
+            gatesGroup.Childrens.Add(item);
+            rootGroup.Childrens.Add(gatesGroup);
 
-            return rootPackages;
+            return rootGroup;
         }
 
         private static void PopulateQualityGatesQueries(IIssuesSet issuesSet, QualityGatesData qualityGatesData)
@@ -105,10 +105,10 @@ namespace NDepend.DataProviders.Providers.QualityGates
             queryResult.Columns.Add("Value");
         }
 
-        public NDepend.DataProviders.CQlinq.Model.Queries GetQualityGates(IProject project, IIssuesSet issuesSet, IIssuesSetDiff issueSetDiff, ICompareContext comparecontext)
+        public Queries GetQualityGates(IProject project, IIssuesSet issuesSet, IIssuesSetDiff issueSetDiff, ICompareContext comparecontext)
         {
-            List<NDepend.DataProviders.CQlinq.Model.QueryItem> queriesData = new List<NDepend.DataProviders.CQlinq.Model.QueryItem>();
-            List<NDepend.DataProviders.CQlinq.Model.QueryResult> queryResults = new List<NDepend.DataProviders.CQlinq.Model.QueryResult>();
+            List<QueryItem> queriesData = new List<QueryItem>();
+            List<QueryResult> queryResults = new List<QueryResult>();
 
             // With no gates, no "all gates" result is added, but the query tree below is still
             // built and returned.
