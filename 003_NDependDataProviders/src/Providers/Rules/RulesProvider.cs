@@ -59,14 +59,14 @@ namespace NDepend.DataProviders.Providers.Rules
             QueryResult result  = new QueryResult();
             SetQueryStatus(rule);
             result.Name = rule.Name;
-            var list = issuesByRule[rule];
+            var ruleIssues = issuesByRule[rule];
             
             // The column names are taken from the first issue only, on the assumption that every
             // issue of a rule has the same columns.
-            if(list.Count > 0)
+            if(ruleIssues.Count > 0)
             {
                 int i = 0;
-                foreach (var issue in list)
+                foreach (var issue in ruleIssues)
                 {
                     if(i ==0)
                     {
@@ -82,7 +82,7 @@ namespace NDepend.DataProviders.Providers.Rules
                 // Fills m_root, so the caller has to reset m_root beforehand; otherwise this
                 // rule's rows would be added to the rows left over from the previous rule.
                 RowsParentHierarchyBuilder hb = new RowsParentHierarchyBuilder(m_root);
-                hb.SetParentsForIssues(list, issuesSet.DebtFormatter, issuesSetDiff, comparecontext);
+                hb.SetParentsForIssues(ruleIssues, issuesSet.DebtFormatter, issuesSetDiff, comparecontext);
                 
                 List<QueryResultRow> rows = new List<QueryResultRow>();
                 GridRowsBuilder gb = new GridRowsBuilder();
@@ -102,7 +102,7 @@ namespace NDepend.DataProviders.Providers.Rules
         public List<QueryResult> GetRulesResult(IProject project, IIssuesSet issuesSet, IIssuesSetDiff issueSetDiff, ICompareContext comparecontext, out HashSet<string> issuesRules)
         {
             issuesRules = new HashSet<string>();
-            List<QueryResult> list = new List<QueryResult>();
+            List<QueryResult> results = new List<QueryResult>();
 
             Dictionary<IRule, List<IIssue>> issuesByRule= new Dictionary<IRule, List<IIssue>>();
             
@@ -127,7 +127,7 @@ namespace NDepend.DataProviders.Providers.Rules
             {
                 m_root = new QueryResultRow();
                 var result  = GetRuleResult(rule,issuesSet,issueSetDiff,comparecontext,issuesByRule);
-                list.Add(result);
+                results.Add(result);
             }
 
 
@@ -145,12 +145,12 @@ namespace NDepend.DataProviders.Providers.Rules
                     result.Columns.Add("Severity");
                     result.Columns.Add("Debt");
                     result.Columns.Add("Annual Interest");
-                    list.Add(result);
+                    results.Add(result);
                 }
                 issuesRules.Add(rule.Name);
             }
 
-            return list; 
+            return results; 
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace NDepend.DataProviders.Providers.Rules
             
             GridRowsBuilder gb = new GridRowsBuilder();
             gb.PopulateRowsStatus(ruleQueries,GetQueriesStatus(), ref rows,true);
-            NDepend.DataProviders.CQlinq.Model.Queries queriesObj = new NDepend.DataProviders.CQlinq.Model.Queries();
+            Queries queriesObj = new Queries();
             queriesObj.QueriesDef.AddRange(rows);
             queriesObj.Results.AddRange(rulesResults);
             rulesData.RulesResults = queriesObj;
