@@ -144,12 +144,12 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                 if (!projectForAnalysis.IsFrameworkProject)
                 {
                     var lstTypes = projectForAnalysis.ListOfChildrenType;
-                    for (int index2 = lstTypes.Count, index3 = 0; index3 < index2; index3++)
+                    for (int typeCount = lstTypes.Count, typeIndex = 0; typeIndex < typeCount; typeIndex++)
                     {
 
 
 
-                        var type = lstTypes[index3];
+                        var type = lstTypes[typeIndex];
                          if (type is NodeTypeAnalyzed jtype && jtype.Declfile != null && jtype.NodesThatIUse != null)
                         {
                             string source = jtype.Declfile;
@@ -164,9 +164,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             if (type is NodeTypeAnalyzed nTypeA && nTypeA.list != null)
                             {
 
-                                for (int index5 = 0; index5 < nTypeA.list.Count; index5++)
+                                for (int memberIndex = 0; memberIndex < nTypeA.list.Count; memberIndex++)
                                 {
-                                    var member = nTypeA.list[index5];
+                                    var member = nTypeA.list[memberIndex];
                                     if (member != null && member is NodeMethodAnalyzed meth && meth.Declfile!=null && member.NodesThatIUse!=null)
                                     {
                                         var method = member as NodeMethodAnalyzed;
@@ -204,14 +204,13 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     builder.Append("' src='");
                     builder.Append(src);
                     builder.Append("'>");
-                    foreach(var key in new SortedSet<string>((projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies.Keys, StringComparer.Ordinal))
+                    foreach(var sourceFile in new SortedSet<string>((projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies.Keys, StringComparer.Ordinal))
                     {
-                        var sourceFile = key;
                         builder.Append("<Dependencies ");
                         builder.Append(" path='");
                         builder.Append(sourceFile);
                         builder.Append("'>");
-                        var files = (projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies[key];
+                        var files = (projectForAnalysis as NodeAssemblyAnalyzed).FilesDependencies[sourceFile];
                         foreach(var file in new SortedSet<string>(files.Keys, StringComparer.Ordinal))
                         {
                             builder.Append("<file ");
@@ -505,12 +504,11 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             List<string> fileProjects = new List<string>();
             foreach (var file in pIn.ApplicationProjectsSimpleName)
             {
-                var file1 = file;
-                if (file1.StartsWith("Directory:"))
+                if (file.StartsWith("Directory:"))
                 {
                     // The "Directory:" prefix is 10 characters, and Substring(10) strips it to get
                     // the folder path.
-                    var projectDescriptions = JavaProviderImpl.GetProjectDescriptions(file1.Substring(10));
+                    var projectDescriptions = JavaProviderImpl.GetProjectDescriptions(file.Substring(10));
 
                     foreach (var projectDescription in projectDescriptions)
                     {
@@ -525,15 +523,15 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                 {
                 
                
-                    if (System.IO.File.Exists(file1) || System.IO.Directory.Exists(file1))
+                    if (System.IO.File.Exists(file) || System.IO.Directory.Exists(file))
                     {
-                        var fi=new System.IO.FileInfo(file1);
+                        var fi=new System.IO.FileInfo(file);
                         if(fi.Exists && fi.Name.Equals(".project"))
                         {
-                            fileProjects.Add(file1);
+                            fileProjects.Add(file);
                             Dictionary<string, string> variables = new Dictionary<string, string>();
-                            var pd = EclipseInfo.GetProjectDescription(file1, variables);
-                            projectDescriptions[file1] = pd;
+                            var pd = EclipseInfo.GetProjectDescription(file, variables);
+                            projectDescriptions[file] = pd;
                             foreach (var lib in pd.Libs)
                             {
                                 directories.Add(lib);
@@ -542,7 +540,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         {
                             List<string> files = new List<string>();
 
-                            MavenInfo.GetAllMavenProjects(file1,ref files);
+                            MavenInfo.GetAllMavenProjects(file,ref files);
                             if(files.Count > 0)
                             {
                                 foreach (var name in files)
@@ -558,9 +556,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                 }
                             } else
                             {
-                                fileProjects.Add(file1);
-                                var pd = MavenInfo.GetProjectDescription(file1);
-                                projectDescriptions[file1] = pd;
+                                fileProjects.Add(file);
+                                var pd = MavenInfo.GetProjectDescription(file);
+                                projectDescriptions[file] = pd;
                                 foreach (var lib in pd.Libs)
                                 {
                                     directories.Add(lib);
@@ -574,9 +572,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         }
                         else if (fi.Exists && fi.Name.Equals("project.properties"))
                         {
-                            fileProjects.Add(file1);
-                            var pd = NetBeansInfo.GetProjectDescription(file1);
-                            projectDescriptions[file1] = pd;
+                            fileProjects.Add(file);
+                            var pd = NetBeansInfo.GetProjectDescription(file);
+                            projectDescriptions[file] = pd;
                             foreach (var lib in pd.Libs)
                             {
                                 directories.Add(lib);
@@ -584,8 +582,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         }
                         else if (fi.Exists && fi.Extension == ".ipr")
                         {
-                            IntellijInfo.PopulateVariables(file1);
-                            var projectNames = IntellijInfo.GetProjectsFromipr(file1);
+                            IntellijInfo.PopulateVariables(file);
+                            var projectNames = IntellijInfo.GetProjectsFromipr(file);
                             foreach (var name in projectNames)
                             {
                                 fileProjects.Add(name);
@@ -601,11 +599,11 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         }
                         else if (fi.Exists && fi.Extension == ".iml")
                         {
-                            IntellijInfo.PopulateVariables(file1);
-                            fileProjects.Add(file1);
-                            var pd = IntellijInfo.GetProjectDescription(file1);
-                            projectDescriptions[file1] = pd;
-                            var fi1 = new System.IO.FileInfo(file1);
+                            IntellijInfo.PopulateVariables(file);
+                            fileProjects.Add(file);
+                            var pd = IntellijInfo.GetProjectDescription(file);
+                            projectDescriptions[file] = pd;
+                            var fi1 = new System.IO.FileInfo(file);
                             if (fi1.Exists) directories.Add(fi1.DirectoryName);
                             foreach (var lib in pd.Libs)
                             {
@@ -614,8 +612,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         }
                         else if (fi.Exists && fi.Name.Equals("workspace.xml"))
                         {
-                            IntellijInfo.PopulateVariables(file1);
-                            var proNames = IntellijInfo.GetProjectsFromDirectory(file1);
+                            IntellijInfo.PopulateVariables(file);
+                            var proNames = IntellijInfo.GetProjectsFromDirectory(file);
                             if (proNames.Count > 0)
                             {
                                 foreach (var proName in proNames)
@@ -646,12 +644,12 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             }
                         }
                   
-                        else if (System.IO.Directory.Exists(file1))
+                        else if (System.IO.Directory.Exists(file))
                         {
 
 
                             Dictionary<string, string> variables = new Dictionary<string, string>();
-                            var eclipseProjectNames = EclipseInfo.GetEclipseProjects(file1, out variables);
+                            var eclipseProjectNames = EclipseInfo.GetEclipseProjects(file, out variables);
                             if (eclipseProjectNames.Count > 0)
                             {
                                 foreach (var name in eclipseProjectNames)
@@ -668,12 +666,12 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                 }
                             }
                             
-                            else fileProjects.Add(file1);
+                            else fileProjects.Add(file);
                             
                         }
                         else if (fi.Exists)
                         {
-                            fileProjects.Add(file1);
+                            fileProjects.Add(file);
                         }
                     }
                    
@@ -1767,7 +1765,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             string productExecutefolder = GetExecutingDirectory();
             string jrebin = productExecutefolder + "/SourceAnalyzer/jre/bin";
             string toolpath = s_pIn.OutputFolder.ToString()+ "/Plugins/PMD";
-            string toolpath1 = "\"" + productExecutefolder + "\\Plugins\\pmd-bin-5.3.4\\customrules.xml\"";
+            string customRules = "\"" + productExecutefolder + "\\Plugins\\pmd-bin-5.3.4\\customrules.xml\"";
              try
              {
             
@@ -1796,7 +1794,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             try { File.Delete(hash); }catch(Exception ex)
             {
             }
-            string paramString = "-cp \"" + productExecutefolder + "\\Plugins\\pmd-bin-5.3.4\\lib\\*\" net.sourceforge.pmd.PMD -d \"" + path + "\" -f xml -reportfile \"" + hash + "\" -R " + toolpath1;
+            string paramString = "-cp \"" + productExecutefolder + "\\Plugins\\pmd-bin-5.3.4\\lib\\*\" net.sourceforge.pmd.PMD -d \"" + path + "\" -f xml -reportfile \"" + hash + "\" -R " + customRules;
 
 
             ProcessStartInfo startInfo = new ProcessStartInfo();
@@ -1836,7 +1834,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             s_pIn.AnalysisLogger.LogAnalysisProgress.ParsePmdFiles();// progress status
             string productExecutefolder = GetExecutingDirectory();
             string toolpath = s_pIn.OutputFolder.ToString() +"/Plugins/PMD";
-            string toolpath1 = "\"" + productExecutefolder + "\\Plugins\\pmd-bin-6.10.0\\customrules.xml\"";
+            string customRules = "\"" + productExecutefolder + "\\Plugins\\pmd-bin-6.10.0\\customrules.xml\"";
             try
             {
 
@@ -1869,8 +1867,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             if (File.Exists(index_pmd))
             {
                 string line;
-                StreamReader file5 = new StreamReader(index_pmd);
-                while ((line = file5.ReadLine()) != null)
+                StreamReader indexReader = new StreamReader(index_pmd);
+                while ((line = indexReader.ReadLine()) != null)
                 {
                     if (line.Contains("="))
                     {
@@ -1884,7 +1882,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                 }
 
 
-                file5.Close();
+                indexReader.Close();
             }
             //exclude source file already parsed and not changed since then
             List<string> filesToAnalyze = new List<string>();
@@ -1927,7 +1925,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         
                 JavaSourceAnalyzer javaAnalyzer = new JavaSourceAnalyzer(s_pIn.Excludedes);
                 javaAnalyzer.m_productdir = productExecutefolder;
-                javaAnalyzer.ParseSourceFilesWithPMD(toolpath, toolpath1, filesToAnalyze);
+                javaAnalyzer.ParseSourceFilesWithPMD(toolpath, customRules, filesToAnalyze);
             }
 
             //update the index
@@ -1951,7 +1949,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             s_pIn.AnalysisLogger.LogAnalysisProgress.ParseCheckStyleFiles();
             string productExecutefolder = GetExecutingDirectory();
 
-            string toolpath1 = "\"" + productExecutefolder + "\\Plugins\\checkstyle-6.10.1\\config\\customrules.xml\"";
+            string customRules = "\"" + productExecutefolder + "\\Plugins\\checkstyle-6.10.1\\config\\customrules.xml\"";
             string jrebin = productExecutefolder + "/SourceAnalyzer/jre/bin";
 
             string toolpath = s_pIn.OutputFolder.ToString()+ "/Plugins/CheckStyle";
@@ -1989,8 +1987,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             if (File.Exists(index_pmd))
             {
                 string line;
-                StreamReader file5 = new StreamReader(index_pmd);
-                while ((line = file5.ReadLine()) != null)
+                StreamReader indexReader = new StreamReader(index_pmd);
+                while ((line = indexReader.ReadLine()) != null)
                 {
                     if(line.Contains("="))
                     {
@@ -2004,7 +2002,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                 }
 
 
-                file5.Close();
+                indexReader.Close();
             }
                 //exclude source file already parsed and not changed since then
                 List<string> filesToAnalyze = new List<string>();
@@ -2045,7 +2043,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                     try { File.Delete(hash); }catch(Exception ex)
                     {
                      }
-                    string paramString = "-jar \"" + productExecutefolder + "//Plugins//checkstyle-6.10.1//checkstyle-6.10.1-all.jar\" \"" + filepath + "\"  -c " + toolpath1 + " -f xml -o \"" + hash + "\"";
+                    string paramString = "-jar \"" + productExecutefolder + "//Plugins//checkstyle-6.10.1//checkstyle-6.10.1-all.jar\" \"" + filepath + "\"  -c " + customRules + " -f xml -o \"" + hash + "\"";
 
 
                     ProcessStartInfo startInfo = new ProcessStartInfo();
@@ -2154,10 +2152,10 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         /// The names are compared in lower case, without the parameter list, so a field "name"
         /// matches "getName()" and "isName()".
         /// </summary>
-        private void isGetter(string obj1, NodeMethodAnalyzed memberVisited)
+        private void isGetter(string fieldName, NodeMethodAnalyzed memberVisited)
         {
-            String getter = !obj1.StartsWith("is") ? "is" + obj1 : obj1;
-            String getter2 = "get" + obj1;
+            String getter = !fieldName.StartsWith("is") ? "is" + fieldName : fieldName;
+            String getter2 = "get" + fieldName;
             String memberName = memberVisited.SimpleName.ToLower();
 
             if ((getter2.ToLower() == (memberName) || getter.ToLower() == (memberName)) && memberVisited.NbParameters == 0)
@@ -2169,9 +2167,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         /// Marks a method as a setter when its name, in lower case, equals "set"+field in lower case
         /// and it takes exactly one parameter. Example: field "count" matches "setCount(int)".
         /// </summary>
-        private void isSetter(string obj1, NodeMethodAnalyzed memberVisited)
+        private void isSetter(string fieldName, NodeMethodAnalyzed memberVisited)
         {
-            String setter = "set" + obj1;
+            String setter = "set" + fieldName;
             String memberName = memberVisited.SimpleName.ToLower();
             if (setter.ToLower() == (memberName) && memberVisited.NbParameters == 1)
                 memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertySetter);
@@ -2269,9 +2267,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                 if (astClass != null && astClass.list != null)
                 {
-                    for (int index5 = 0; index5 < astClass.list.Count; index5++)
+                    for (int memberIndex = 0; memberIndex < astClass.list.Count; memberIndex++)
                     {
-                        NodeBase member = astClass.list[index5];
+                        NodeBase member = astClass.list[memberIndex];
                         if (member != null && (member is NodeMethodAnalyzed  ) && !member.IsInFrameworkProject)
                         {
                             NodeMethodAnalyzed memberVisited = (NodeMethodAnalyzed)member;
@@ -2281,14 +2279,14 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
 
                                 //the return type of methods
-                                if (((NodeMethodAnalyzed)member).unresolvedreturn != null)
+                                if (memberVisited.unresolvedreturn != null)
                                 {
-                                    memberVisited.ReturnType = (NodeType)Repository.ResolveType(((NodeMethodAnalyzed)member).unresolvedreturn,false,false,"");
+                                    memberVisited.ReturnType = Repository.ResolveType(memberVisited.unresolvedreturn,false,false,"");
                                     if (memberVisited.ReturnType != null) memberVisited.m_Parent.AddNodeThatIUse(memberVisited.ReturnType);
                                 }
 
 
-                                foreach (string annotation in ((NodeMethodAnalyzed)member).unresolvedannotations)
+                                foreach (string annotation in memberVisited.unresolvedannotations)
                                 {
                                     NodeTypeAnalyzed thisAttribute = Repository.ResolveType(annotation, false, false, "");
                                     if (thisAttribute.FullName.Equals("java.lang.Deprecated")) memberVisited.SetBooleanAttribute(BooleanAttributes1.IsObsolete);
@@ -2301,7 +2299,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
 
                                 //method used as type 
-                                foreach (string annotation in ((NodeMethodAnalyzed)member).unresolvedclasses)
+                                foreach (string annotation in memberVisited.unresolvedclasses)
                                 {
 
                                     var resolved = Repository.ResolveType(annotation, false, false, "");
@@ -2310,7 +2308,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                                 }
 
-                                foreach (DependencyInfo unresolved in ((NodeMethodAnalyzed)member).unresolvedtypes)
+                                foreach (DependencyInfo unresolved in memberVisited.unresolvedtypes)
                                 {
 
                                     // Field references come from field instructions. The opcode
@@ -2386,7 +2384,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             NodeFieldAnalyzed astField = (NodeFieldAnalyzed)member;
 
                             //the type of field
-                            if (((NodeFieldAnalyzed)astField).IsOfType != null) astClass.AddNodeThatIUse(astField.IsOfType);
+                            if (astField.IsOfType != null) astClass.AddNodeThatIUse(astField.IsOfType);
 
 
                             if (astField.annotaions != null)
@@ -2394,7 +2392,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                 foreach (string annotation in astField.annotaions)
                                 {
                                     NodeTypeAnalyzed thisAttribute = Repository.ResolveType(annotation, false, false, "");
-                                    if (thisAttribute.FullName.Equals("java.lang.Deprecated")) ((NodeFieldAnalyzed)astField).SetBooleanAttribute(BooleanAttributes1.IsObsolete);
+                                    if (thisAttribute.FullName.Equals("java.lang.Deprecated")) astField.SetBooleanAttribute(BooleanAttributes1.IsObsolete);
                                     thisAttribute.SetBooleanAttribute(BooleanAttributes1.IsAttributeClass);
                                     thisAttribute.SetBooleanAttribute(BooleanAttributes1.IsAttributeUsageDefined);
                                     thisAttribute.AddNodeThatITagAsAttribute(astField);
@@ -2423,17 +2421,16 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         /// Only the top level of each directory is listed, with no recursion. Only files whose
         /// extension is exactly ".jar" are kept.
         /// </summary>
-        private List<string> getFrameworkLibrariesURLs(List<string> loadedFiles,List<string>  strArray)
+        private List<string> getFrameworkLibrariesURLs(List<string> loadedFiles,List<string>  dirs)
         {
             List<string> list = new List<string>();
-            List<string> strArrays = strArray;
-            foreach (string str1 in strArrays)
+            foreach (string dir in dirs)
             {
-                DirectoryInfo directoryInfo = new DirectoryInfo(str1);
+                DirectoryInfo directoryInfo = new DirectoryInfo(dir);
                 if (directoryInfo.Exists)
                 {
                     FileInfo[] files = directoryInfo.GetFiles();
-                    for (int i = 0; i < (int)files.Length; i++)
+                    for (int i = 0; i < files.Length; i++)
                     {
                         FileInfo file = files[i];
                         if (file.Extension == ".jar" && !loadedFiles.Contains(file.FullName))
@@ -2457,25 +2454,25 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             List<string> libsFiles = getFrameworkLibrariesURLs(loadedFiles, dirs);
             foreach (string lib in libsFiles)
             {
-                java.util.Enumeration lib1;
-                java.util.jar.JarEntry lib2=null;
+                java.util.Enumeration entries;
+                java.util.jar.JarEntry entry=null;
                 try
                 {
-                    lib1 = new java.util.jar.JarFile(@lib).entries();
+                    entries = new java.util.jar.JarFile(lib).entries();
                 }
                 catch (Exception ex)
                 {
                     continue;
                     
                 }
-                while (lib1.hasMoreElements())
+                while (entries.hasMoreElements())
                 {
-                    lib2 = (java.util.jar.JarEntry)lib1.nextElement();
-                    if (lib2 != null)
+                    entry = (java.util.jar.JarEntry)entries.nextElement();
+                    if (entry != null)
                     {
-                        if (!lib2.isDirectory())
+                        if (!entry.isDirectory())
                         {
-                            this.fwkLibMap[lib2.getName()] = @lib;
+                            this.fwkLibMap[entry.getName()] = lib;
                         }
                     }
                 }
@@ -2685,9 +2682,9 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             var thisAssembly = parser.filesperproject[Files[name].Replace("\\", "/").ToLower()];
                             string filexmlpath = resultFiles + "/" + name;
 
-                                SourceFileParser parser1 = new SourceFileParser();
-                                parser1.m_ProviderImpl = this;
-                            var type = parser1.Parse(filexmlpath, thisAssembly, s_pIn, Files[name]);
+                                SourceFileParser fileParser = new SourceFileParser();
+                                fileParser.m_ProviderImpl = this;
+                            var type = fileParser.Parse(filexmlpath, thisAssembly, s_pIn, Files[name]);
                             allfiles.Add(Files[name]);
                             // filesByProject is keyed through formatFile (lower-case,
                             // backslashes). All later report imports look files up the same way.
@@ -2696,7 +2693,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             if (type != null)
                             {
                                     type.SetAssemblyParent(thisAssembly);
-                                    ((NodeProject)thisAssembly).SetNbLinesOfComment(((NodeBase)thisAssembly).NbLinesOfComment + ((NodeBase)type).NbLinesOfComment);
+                                    thisAssembly.SetNbLinesOfComment(thisAssembly.NbLinesOfComment + type.NbLinesOfComment);
                             }
                         }
                     }
@@ -2808,19 +2805,19 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                     if(!found)// Too long alternative solution
                     {
-                        java.util.jar.JarFile jarFile1 = new java.util.jar.JarFile(@path);
+                        java.util.jar.JarFile jarFile = new java.util.jar.JarFile(path);
 
 
-                        java.util.Enumeration entries1 = jarFile1.entries();
+                        java.util.Enumeration entries = jarFile.entries();
 
-                        while (entries1.hasMoreElements())
+                        while (entries.hasMoreElements())
                         {
 
-                            java.util.jar.JarEntry jar_entry = (java.util.jar.JarEntry)entries1.nextElement();
+                            java.util.jar.JarEntry jar_entry = (java.util.jar.JarEntry)entries.nextElement();
                             if (!jar_entry.isDirectory() && jar_entry.getName().EndsWith(".class"))
                             {
 
-                                java.io.InputStream jarInput = jarFile1.getInputStream(jar_entry);
+                                java.io.InputStream jarInput = jarFile.getInputStream(jar_entry);
                                 var type = handleJarEntry(jarInput);
                                 if (type != null)
                                 {
@@ -2831,7 +2828,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                             }
 
                         }
-                        jarFile1.close();
+                        jarFile.close();
                     }
                     
 
@@ -2905,17 +2902,17 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         {
             //analyze jar entries to find if the type is defined in the jar
             NodeTypeAnalyzed resolvedType = null;
-            java.util.jar.JarFile jarFile1 = new java.util.jar.JarFile(assembly.ProjectFilePath.ToString());
-          java.util.Enumeration entries1 = jarFile1.entries();
+            java.util.jar.JarFile jarFile = new java.util.jar.JarFile(assembly.ProjectFilePath.ToString());
+          java.util.Enumeration entries = jarFile.entries();
             string extendedClass= type.FullName.Replace(".", "/") + ".class";
-            while (entries1.hasMoreElements())
+            while (entries.hasMoreElements())
             {
                 
-                java.util.jar.JarEntry jar_entry = (java.util.jar.JarEntry)entries1.nextElement();
+                java.util.jar.JarEntry jar_entry = (java.util.jar.JarEntry)entries.nextElement();
                 if (!jar_entry.isDirectory() && jar_entry.getName().EndsWith(".class")  && jar_entry.getName() == extendedClass)
                 {
                     
-                    java.io.InputStream jarInput = jarFile1.getInputStream(jar_entry);
+                    java.io.InputStream jarInput = jarFile.getInputStream(jar_entry);
                     resolvedType = handleJarEntry(jarInput);
                     if (resolvedType != null)
                     {
@@ -2930,7 +2927,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                 }
 
             }
-            jarFile1.close();
+            jarFile.close();
             return resolvedType;
         }
 
@@ -3038,7 +3035,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
 
             string[] namespaces = type.FullName.Split('.');
-            string class1 = type.FullName.Replace('.', Path.DirectorySeparatorChar) + ".java";
+            string relativeFile = type.FullName.Replace('.', Path.DirectorySeparatorChar) + ".java";
             bool sourcesFound = false;
             try
             {
@@ -3053,7 +3050,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
 
                         // Only the package segments are walked (Length - 1). The last segment is
-                        // the class name and becomes the file name in class1.
+                        // the class name and becomes the file name in relativeFile.
                         for (int i = 0; i < namespaces.Length - 1; i++)
                         {
                             resolvedNamespace = resolvedNamespace + Path.DirectorySeparatorChar + namespaces[i];
@@ -3084,7 +3081,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                     if (found)
                     {
-                        var pathjavafile = directory + Path.DirectorySeparatorChar + class1;
+                        var pathjavafile = directory + Path.DirectorySeparatorChar + relativeFile;
                         FileInfo file = new FileInfo(pathjavafile);
                         if (file.Exists)
                         {
@@ -3146,7 +3143,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         {
             
             
-            javancss.Javancss ss = null;
+            javancss.Javancss ncss = null;
 
             //first parse methods to know type source
             try
@@ -3154,7 +3151,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                 java.io.File file = new java.io.File(path);
                 if (file.exists())
-                    ss = new javancss.Javancss(new java.io.File(path));
+                    ncss = new javancss.Javancss(new java.io.File(path));
                 else
                     return;
             }
@@ -3164,7 +3161,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             }
              
              
-            if (!ss.getObjectMetrics().isEmpty())
+            if (!ncss.getObjectMetrics().isEmpty())
             {
                 try
                 {
@@ -3173,21 +3170,21 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
                         // Only the first object metric is used. It is taken to be the top-level
                         // type of the file.
-                        type.SetNbLinesOfComment((uint)(((javancss.Metric)ss.getObjectMetrics().get(0)).multiLn +
-                            ((javancss.Metric)ss.getObjectMetrics().get(0)).singleLn +
-                            ((javancss.Metric)ss.getObjectMetrics().get(0)).javadocsLn));//add comments to the type
+                        type.SetNbLinesOfComment((uint)(((javancss.Metric)ncss.getObjectMetrics().get(0)).multiLn +
+                            ((javancss.Metric)ncss.getObjectMetrics().get(0)).singleLn +
+                            ((javancss.Metric)ncss.getObjectMetrics().get(0)).javadocsLn));//add comments to the type
                         type.GetAssemblyParent().SetNbLinesOfComment(type.GetAssemblyParent().NbLinesOfComment + type.NbLinesOfComment);
                     }
 
-                    java.util.Iterator iter = ss.getFunctionMetrics().iterator();
+                    java.util.Iterator iter = ncss.getFunctionMetrics().iterator();
                     while (iter.hasNext())
                     {
                         NodeTypeAnalyzed sType = type;
-                        javancss.FunctionMetric fiFoundev = (javancss.FunctionMetric)iter.next();
+                        javancss.FunctionMetric functionMetric = (javancss.FunctionMetric)iter.next();
                         // Removes everything up to and including "<TypeName>." from the metric's
                         // name. Example: "pkg.Foo.Inner.bar(int)" with m_Name "Foo" gives
                         // "Inner.bar(int)".
-                        string jmeth = fiFoundev.name.Substring(fiFoundev.name.LastIndexOf(type.m_Name + ".") + type.m_Name.Length + 1);
+                        string jmeth = functionMetric.name.Substring(functionMetric.name.LastIndexOf(type.m_Name + ".") + type.m_Name.Length + 1);
                         int intmeth = jmeth.IndexOf("(");
                         string jClass = jmeth.Substring(0, intmeth);
                         if (intmeth > 0 && jClass.Substring(0, intmeth).Contains("."))
@@ -3208,7 +3205,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         {
                             NodeMethodAnalyzed astMethodVisited = sType.findMatchingMethodWithHeuristics(jmeth);
                             if (astMethodVisited != null)
-                                 astMethodVisited.SetSourceMetrics(fiFoundev,type.GetAssemblyParent());
+                                 astMethodVisited.SetSourceMetrics(functionMetric,type.GetAssemblyParent());
                             continue;
                         }
                     }
@@ -3416,25 +3413,25 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
         /// same name or signature found on a visited ancestor. Constructors are skipped because
         /// they are never inherited. The walk stops once a match has been rewired.
         /// </summary>
-        private void replaceInheritedWithOriginal(NodeBase obj0)
+        private void replaceInheritedWithOriginal(NodeBase member)
         {
-            NodeBase method = obj0;
+            NodeBase method = member;
             bool found = false;
             string name = "";
-            if (obj0 is NodeFieldAnalyzed)
-                name = obj0.m_Name;
-            else if (obj0 is NodeMethodAnalyzed)
-                name = ((NodeMethodAnalyzed)obj0).GetRepoId();
+            if (member is NodeFieldAnalyzed)
+                name = member.m_Name;
+            else if (member is NodeMethodAnalyzed)
+                name = ((NodeMethodAnalyzed)member).GetRepoId();
             bool artificial = false;
             if (!(method is NodeMethodAnalyzed && ((NodeMethodAnalyzed)method).IsConstructor))
             {
-                NodeTypeAnalyzed parent = (NodeTypeAnalyzed)obj0.m_Parent;
+                NodeTypeAnalyzed parent = (NodeTypeAnalyzed)member.m_Parent;
                 NodeTypeAnalyzed tmpParent = parent;
                 while (!found && parent != null)
                 {
                     if (tmpParent != null && tmpParent.visited)
                     {
-                        if (obj0 is NodeMethodAnalyzed)
+                        if (member is NodeMethodAnalyzed)
                         {
                             method = tmpParent.getMethodMemberBySignaturePattern(name, name, false);
                             if (method != null)
@@ -3448,14 +3445,14 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                         }
 
 
-                        if (method != null && !artificial && !(method == obj0))
+                        if (method != null && !artificial && !(method == member))
                         {
                             // The users are copied into a separate list first because the loop
-                            // below removes entries from obj0.m_NodesWhichUseMe, and a live
+                            // below removes entries from member.m_NodesWhichUseMe, and a live
                             // enumeration of it would throw.
                             List<NodeBase> used = new List<NodeBase>();
-                            if(obj0.m_NodesWhichUseMe!=null)
-                            foreach (var u in obj0.m_NodesWhichUseMe)
+                            if(member.m_NodesWhichUseMe!=null)
+                            foreach (var u in member.m_NodesWhichUseMe)
                             {
                                     used.Add(u);
                             }
@@ -3470,8 +3467,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                     // The back-link is removed from both sides, so the artificial
                                     // member ends up with no users and CleanArtificial can then
                                     // drop it.
-                                    u.m_NodesThatIUse.Remove(obj0);
-                                    obj0.m_NodesWhichUseMe.Remove(u);
+                                    u.m_NodesThatIUse.Remove(member);
+                                    member.m_NodesWhichUseMe.Remove(u);
                                     
                                 }
 
