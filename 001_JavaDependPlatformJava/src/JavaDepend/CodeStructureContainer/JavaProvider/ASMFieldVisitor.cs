@@ -22,10 +22,10 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 
         public override AnnotationVisitor visitAnnotation(string desc, bool visible)
         {
-            string sizet = org.objectweb.asm.Type.getType(desc).getClassName();
-            fieldVisited.annotaions.Add(SignatureBuilder.typeWithoutDimension(sizet));
+            string className = org.objectweb.asm.Type.getType(desc).getClassName();
+            fieldVisited.annotaions.Add(SignatureBuilder.typeWithoutDimension(className));
 
-            return new CQLConstraintVisitor(sizet, fieldVisited);
+            return new CQLConstraintVisitor(className, fieldVisited);
         }
 	}
 }

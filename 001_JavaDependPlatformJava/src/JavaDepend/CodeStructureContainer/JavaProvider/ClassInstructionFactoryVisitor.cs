@@ -57,21 +57,21 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 {
                     _signature = _signature.Substring(startIdParam + 1, endIdParam - startIdParam - 1);
 
-                    string[] params1 = _signature.Split(';');
+                    string[] typeParameters = _signature.Split(';');
 
-                    if (params1 != null && params1.Length > 0)
+                    if (typeParameters != null && typeParameters.Length > 0)
                     {
-                        for (int i = 0; i < params1.Length; i++)
+                        for (int i = 0; i < typeParameters.Length; i++)
                         {
-                            int iendpo = params1[i].IndexOf(':');
+                            int colon = typeParameters[i].IndexOf(':');
                             // Pieces with no ':' past index 0, such as the empty tail after the
                             // last ';', add nothing.
-                            if (iendpo > 0)
+                            if (colon > 0)
                             {
                                 if (i == 0)
-                                    parametrizedTypes = params1[i].Substring(0, iendpo);
+                                    parametrizedTypes = typeParameters[i].Substring(0, colon);
                                 else
-                                    parametrizedTypes = parametrizedTypes + "," + params1[i].Substring(0, iendpo);
+                                    parametrizedTypes = parametrizedTypes + "," + typeParameters[i].Substring(0, colon);
                             }
 
                         }
@@ -202,7 +202,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 if (index == -1)
                     size = 4;
                 else
-                    size = (int)(Repository.primitiveDataTypesSizes[index]);
+                    size = Repository.primitiveDataTypesSizes[index];
 
                 NodeFieldAnalyzed ret = Repository.BuildField(name,typeVisited, Repository.ResolveType(SignatureBuilder.typeWithoutDimension(org.objectweb.asm.Type.getType(desc)),false,false,""), access, size);
                 

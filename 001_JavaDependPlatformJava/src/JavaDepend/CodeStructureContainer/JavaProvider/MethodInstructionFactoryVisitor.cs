@@ -75,26 +75,26 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
             memberVisited.AddInstruction();
         }
 
-        private void isGetter(String param0)
+        private void isGetter(String fieldName)
         {
             // "Active" gives "isActive" and "getActive"; an "is" prefix is kept. Both forms and the
             // method name are compared in lower case, without the parameter list.
-            String param1 = !param0.StartsWith("is") ? new StringBuilder().Append("is").Append(param0).ToString() : param0;
-            String param2 = new StringBuilder().Append("get").Append(param0).ToString();
+            String isName = !fieldName.StartsWith("is") ? new StringBuilder().Append("is").Append(fieldName).ToString() : fieldName;
+            String getName = new StringBuilder().Append("get").Append(fieldName).ToString();
 
             String methodName = memberVisited.SimpleName.ToLower();
-            if ((param2.ToLower() == methodName || param1.ToLower() == methodName) && memberVisited.NbParameters == 0)
+            if ((getName.ToLower() == methodName || isName.ToLower() == methodName) && memberVisited.NbParameters == 0)
             {
                 memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertyGetter);
             }
         }
 
-        private void isSetter(String param0)
+        private void isSetter(String fieldName)
         {
-            String param2 = new StringBuilder().Append("set").Append(param0).ToString();
+            String setName = new StringBuilder().Append("set").Append(fieldName).ToString();
             String methodName = memberVisited.SimpleName.ToLower();
 
-            if ((param2.ToLower() == methodName) && memberVisited.NbParameters == 1)
+            if ((setName.ToLower() == methodName) && memberVisited.NbParameters == 1)
             {
                 memberVisited.SetBooleanAttribute(BooleanAttributes1.IsPropertySetter);
             }

@@ -251,15 +251,15 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
 
 
-        private void updateBcHash(int obj0, string obj1)
+        private void updateBcHash(int opcode, string operand)
         {
-            if (obj0 == 0/*Opcodes.NOP*/)
+            if (opcode == 0/*Opcodes.NOP*/)
                 return;
             this.instructionOffsetForHash += 1;
             // Offset, opcode and operand hash are multiplied, and the result is truncated to 16
             // bits. Each call replaces ILHash with the new product rather than combining it with
             // the previous value.
-            this.ILHash = (ushort)(instructionOffsetForHash * (int)obj0 * (int)obj1.GetHashCode());
+            this.ILHash = (ushort)(instructionOffsetForHash * opcode * operand.GetHashCode());
         }
 
         private void setFirstLine()
