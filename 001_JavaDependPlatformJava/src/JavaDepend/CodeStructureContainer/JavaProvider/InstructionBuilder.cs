@@ -43,25 +43,23 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 		/// </summary>
 		public static NDepend.Core.CodeModelImpl.NodeBase GetDependency(int opcode, string owner, string name, string desc, int currentLine, bool field)
 		{
-			string name2 = owner.Replace("/", ".");
-			NodeTypeAnalyzed nodeTypeAnalyzed = Repository.ResolveType(name2, false,false,"");
+			string ownerName = owner.Replace("/", ".");
+			NodeTypeAnalyzed nodeTypeAnalyzed = Repository.ResolveType(ownerName, false,false,"");
 			if (field)
 			{
-				NodeFieldAnalyzed nodeFieldAnalyzed = Repository.ResolveField(nodeTypeAnalyzed, name, true);
-				return nodeFieldAnalyzed;
+				return Repository.ResolveField(nodeTypeAnalyzed, name, true);
 			}
-			string name3 = name;
+			string methodName = name;
 			// The "fromsource" marker means the name is already complete and no descriptor is
 			// available to build it.
 			if (desc != "fromsource")
 			{
-				name3 = SignatureBuilder.getMethodName(nodeTypeAnalyzed.m_Name, desc, name, 0);
+				methodName = SignatureBuilder.getMethodName(nodeTypeAnalyzed.m_Name, desc, name, 0);
 			}
                      
             
             
-			NodeMethodAnalyzed nodeMethodAnalyzed = Repository.ResolveMethod(nodeTypeAnalyzed, name3, name3,true,"", true);
-			return nodeMethodAnalyzed;
+			return Repository.ResolveMethod(nodeTypeAnalyzed, methodName, methodName,true,"", true);
 		}
 	}
 }

@@ -212,9 +212,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
 
                                     filesperproject[fileSpec.Replace("\\", "/").ToLower()] = project;
                                 }
-                                catch (System.Exception exceptdth)
+                                catch (System.Exception ex)
                                 {
-                                    System.Console.WriteLine("Error when reading " + fileSpec + ": due to : " + exceptdth.Message);
+                                    System.Console.WriteLine("Error when reading " + fileSpec + ": due to : " + ex.Message);
                                 }
                             }
                         }
@@ -230,9 +230,9 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
                 {
 
                     // Only jars directly in each directory are added; subfolders are not searched.
-                    foreach (string file3 in Directory.EnumerateFiles(directory, "*.jar", SearchOption.TopDirectoryOnly))
+                    foreach (string jar in Directory.EnumerateFiles(directory, "*.jar", SearchOption.TopDirectoryOnly))
                     {
-                        var libpath = "<classpathentry kind=\"lib\" path=\"" + file3 + "\"/>";
+                        var libpath = "<classpathentry kind=\"lib\" path=\"" + jar + "\"/>";
                         libs = libs.Append(libpath).Append("\n");
                     }
                 }

@@ -41,8 +41,7 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
          
                 if (myfiles.Count > 0)
                 {
-                    string _currentPath = currentPath;
-                    pm.ParseFiles(myfiles, core, _currentPath);
+                    pm.ParseFiles(myfiles, core, currentPath);
                 }
                 else
                     _shouldStop = true;
