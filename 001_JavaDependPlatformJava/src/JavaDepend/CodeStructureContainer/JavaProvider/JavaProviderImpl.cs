@@ -1736,10 +1736,10 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
 
 
         /// <summary>
-        /// Despite its name, this returns the upper-case hex SHA-1 of the UTF-8 text (40
-        /// characters). GetGeneratedJar names the jar made from an apk with it.
+        /// The upper-case hex SHA-1 of the UTF-8 text (40 characters). GetGeneratedJar names the
+        /// jar made from an apk with it.
         /// </summary>
-        private string HashWithMD5(string stringToHash)
+        private string HashWithSHA1(string stringToHash)
         {
             System.Security.Cryptography.SHA1 sha = System.Security.Cryptography.SHA1.Create();
 
@@ -2520,7 +2520,7 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
             string productExecutefolder = GetExecutingDirectory();
             string jrebin = productExecutefolder + "/SourceAnalyzer/jre/bin";
             string tools= productExecutefolder + "/Tools/dex2jar/lib";
-            string jarpath= outputFolder+ "//" + HashWithMD5(assemblyPath) + ".jar";
+            string jarpath= outputFolder+ "//" + HashWithSHA1(assemblyPath) + ".jar";
             var files=System.IO.Directory.GetFiles(tools, "*.jar");
             string libs = "";
             foreach(var lib in files)
