@@ -365,8 +365,8 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                 {
                     try
                     {
-                        var category = System.IO.Directory.GetParent(javaFile).FullName;
-                        if (!sourceFilesCollected.ContainsKey(category) &&   System.IO.Directory.Exists(category) && !category.Replace("\\", "/").Contains("/src/test/"))
+                        var sourceFolder = System.IO.Directory.GetParent(javaFile).FullName;
+                        if (!sourceFilesCollected.ContainsKey(sourceFolder) &&   System.IO.Directory.Exists(sourceFolder) && !sourceFolder.Replace("\\", "/").Contains("/src/test/"))
                         {
                             string parent = null;
                             int length = 0;
@@ -375,14 +375,14 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                 // The deepest matching root is chosen by the longest path. The
                                 // match uses Contains, so a root must appear inside the folder
                                 // path but need not be its prefix.
-                                if (category.Contains(a) && length < a.Length)
+                                if (sourceFolder.Contains(a) && length < a.Length)
                                 {
                                     parent = a; 
                                     length = a.Length;
                                 }
                             }
                             if (parent == null)
-                                defaultSrc.Sources.Add(category);
+                                defaultSrc.Sources.Add(sourceFolder);
                             else
                             {
 
@@ -423,12 +423,12 @@ namespace JavaDepend.CodeStructureContainer.JavaProvider
                                     sourceByProject[parent] = pd;
 
                                 }
-                                sourceByProject[parent].Sources.Add(category);
+                                sourceByProject[parent].Sources.Add(sourceFolder);
                             }
 
                             // Each source folder is recorded once, so a folder with many .java
                             // files is added only one time.
-                            sourceFilesCollected[category] = 1;
+                            sourceFilesCollected[sourceFolder] = 1;
 
 
                         }
