@@ -256,13 +256,12 @@ namespace JavaDepend.Platform.Java.JavaDepend.CodeStructureContainer.JavaProvide
         }
         public override void visitEnd()
         {
-            NodeMethodAnalyzed visitedMethod = memberVisited;
-            visitedMethod.ILHash = (ushort)(java.lang.Math.abs(bcHash) % 65521);
+            memberVisited.ILHash = (ushort)(java.lang.Math.abs(bcHash) % 65521);
             // Local variables include the parameters, e.g. 5 locals with 2 parameters gives 3. If
             // there are fewer locals than parameters, the count is left unchanged.
-            if (visitedMethod.NbVariables > 0 &&
-                    visitedMethod.NbVariables >= visitedMethod.NbParameters)
-                visitedMethod.SetNbVariables((ushort)(visitedMethod.NbVariables - visitedMethod.NbParameters));
+            if (memberVisited.NbVariables > 0 &&
+                    memberVisited.NbVariables >= memberVisited.NbParameters)
+                memberVisited.SetNbVariables((ushort)(memberVisited.NbVariables - memberVisited.NbParameters));
 
             memberVisited.endOfVisit();
         }
